@@ -1,0 +1,14 @@
+public enum ButtonType
+{
+    /// <summary>
+    /// None is zero, so an unset field reads as None.
+    /// </summary>
+    None,
+    ItemGridButton,
+    SubmenuButton,
+    TopPanelButton,
+    DoneButton,
+    OptionMenuButton,
+    MainMenuButton,
+    GenericButton
+}

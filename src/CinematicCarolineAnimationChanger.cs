@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it changes nothing at runtime.
+/// </summary>
+public class CinematicCarolineAnimationChanger : MonoBehaviour
+{
+    
+}

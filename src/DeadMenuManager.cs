@@ -1,0 +1,158 @@
+using TS.Items;
+using UnityEngine;
+using Rewired;
+using UnityEngine.SceneManagement;
+
+public partial class DeadMenuManager : MonoBehaviour, IGameplaySceneManager
+{
+    /// <summary>
+    /// Option shown first; confirming while it is current loads the last saved scene.
+    /// </summary>
+    public ItemOptionMenuButtonBehaviour continuePlaying;
+
+    public ItemOptionMenuButtonBehaviour exitToMainMenu;
+
+    public UserDataManager userDataManager;
+
+    public SceneDataSO gameData;
+
+    /// <summary>
+    /// Stays null until user data has loaded; Update keeps polling for it until then.
+    /// </summary>
+    Player player;
+    int playerId = 0;
+
+    /// <summary>
+    /// 0 selects continue, any other value selects exit, so the exit option is the default.
+    /// </summary>
+    int currentButton = 1;
+    bool disableInputs;
+    
+    void Start()
+    {
+        MusicLooper musicLooper = FindObjectOfType<MusicLooper>();
+        if (musicLooper != null)
+        {
+            musicLooper.FinishMusic();
+        }
+        
+        // Both buttons reuse the same label key; each differs only in its callback.
+        continuePlaying.SetButton("newgame", "", GoToLastScene);
+        exitToMainMenu.SetButton("newgame", "", ExitToMainMenuGame);
+
+        // Data must be set up and loaded before the last scene can be read, so the curtain opens
+        // and the cursor appears only inside the load callback.
+        userDataManager.SetupManager(this, (x) =>
+        {
+            userDataManager.Load((y) =>
+            {
+                LoadingCurtainsManager.ContinueCurtain(() =>
+                {
+                    Cursor.visible = true;
+                });
+
+                // Matches the default currentButton of 1, so the highlighted option and the
+                // confirmed one agree.
+                exitToMainMenu.FakeSelected();
+
+                player = ReInput.players.GetPlayer(playerId);
+            });            
+        }, false);
+    }
+
+    void Update()
+    {
+        if (disableInputs)
+        {
+            return;
+        }
+        
+        if (player == null)
+        {
+            player = ReInput.players.GetPlayer(playerId);
+            Debug.Log("Reinput not ready!!!!!!!!!!!!");
+            return;
+        }
+        // Mouse clicks are excluded here; they go through the buttons themselves, and counting
+        // them twice would confirm twice.
+        bool ConfirmButton = player.GetButtonDown("Confirm") && !player.IsCurrentInputSource("Confirm", ControllerType.Mouse);
+        
+        if (ConfirmButton)
+        {
+            if (currentButton == 0)
+            {
+                continuePlaying.FakeOnClick();
+            
+                // Blocks any further confirm. Nothing in this class clears it, so the menu takes
+                // one choice per load.
+                disableInputs = true;
+            }
+            else
+            {
+                exitToMainMenu.FakeOnClick();
+                
+                disableInputs = true;
+            }
+        }
+    }
+
+    public void SetCurrentButton(int value)
+    {
+        currentButton = value;
+    }
+
+    public void DisableButtons()
+    {
+        continuePlaying.DisableButton();        
+        exitToMainMenu.DisableButton();
+    }
+
+	public void GoToLastScene(string action)
+    {        
+        LoadingCurtainsManager.StartCurtain(OnCurtainReady_GoToLastScene);
+    }
+
+    /// <summary>
+    /// Runs only once the curtain has closed, so the scene switch is hidden.
+    /// </summary>
+    private void OnCurtainReady_GoToLastScene()
+    {
+        string scene = userDataManager.GetLastScene();
+
+        Debug.Log(scene);
+
+        SceneManager.LoadScene(scene);
+    }
+
+    public void ExitToMainMenuGame(string action)
+    {
+        LoadingCurtainsManager.StartCurtain(OnCurtainReady_GoToMainMenu);
+    }
+
+    private void OnCurtainReady_GoToMainMenu()
+    {
+        SceneManager.LoadScene(gameData.gameSettings.mainMenuSceneName);
+    }
+
+    public SceneDataSO GetSceneData()
+    {
+        return gameData;
+    }
+    
+    public string GetCurrentBuildVersion()
+    {
+        return gameData.gameSettings.buildSettings.buildVersion;
+    }
+
+    public bool UserInputsEnabled { get; }
+
+    public Sprite GetSceneSaveImage(string valueLastScene)
+    {
+        return null;
+    }
+
+    public bool CanShowTestingFeatures()
+    {
+        return false;
+    }
+}

@@ -1,0 +1,67 @@
+using FlowDirector.Data;
+using FlowDirector.Graph;
+using FlowDirectorUnityDB;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using XNode;
+
+namespace FlowDirector.Editor
+{
+    /// <summary>
+    /// Puzzle data for the graph: every entry for a flow graph, otherwise only entries of the
+    /// current puzzle.
+    /// </summary>
+    public class DataSource_DictDataValuePuzzleData : DataSource
+    {
+        private Dictionary<string, FlowDirector.Data.DataValue> data = new Dictionary<string, FlowDirector.Data.DataValue>();
+
+        private Dictionary<string, FlowDirectorUnityDB.TableData_PuzzleData> table_puzzledata = new Dictionary<string, TableData_PuzzleData>();
+
+        private GraphConnector m_graphConnector;
+
+        public DataSource_DictDataValuePuzzleData(GraphConnector graphConnector, DataSource_PuzzleDataTable DataValueTable)
+        {
+            m_graphConnector = graphConnector;
+            ListenSource(DataValueTable, this);
+        }
+
+        protected override void OnBindedSourceInformUpdate(DataSource dataSource)
+        {
+            if (dataSource is DataSource_PuzzleDataTable DataSource_PuzzleDataTable)
+            {
+                table_puzzledata = DataSource_PuzzleDataTable.GetData();
+            }
+
+            Dictionary<string, DataValue> newDict = new Dictionary<string, DataValue>();
+
+            foreach(var p in table_puzzledata)
+            {
+                var puzzleData = p.Value;
+                var uidPuzzle = puzzleData.ref_uid_puzzle;
+                var uidData = puzzleData.uid;
+                var dataValue = puzzleData.dataValue;
+
+                // Two entries with the same uid make Add throw.
+                if (m_graphConnector.isFlowGraph)
+                {
+                    newDict.Add(uidData, dataValue);
+                }
+                else if (string.Equals(uidPuzzle, m_graphConnector.puzzleID))
+                {
+                    newDict.Add(uidData, dataValue);
+                }
+            }
+
+            data = newDict;
+            InformDataUpdate(this);
+        }
+
+        public Dictionary<string, DataValue> GetData()
+        {
+            return new Dictionary<string, DataValue>(data);
+        }
+
+    }
+
+}

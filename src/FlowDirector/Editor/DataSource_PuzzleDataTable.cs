@@ -1,0 +1,43 @@
+using FDQuery.Puzzle;
+using FlowDirector.Graph;
+using FlowDirectorUnityDB;
+using System.Collections.Generic;
+
+namespace FlowDirector.Editor
+{
+    /// <summary>
+    /// Holds the whole puzzle data table and reloads it through a query whenever a bound source
+    /// reports a change.
+    /// </summary>
+    public class DataSource_PuzzleDataTable : DataSource
+    {
+        private Dictionary<string, TableData_PuzzleData> puzzleDataTable = new Dictionary<string, TableData_PuzzleData>();
+
+        private GraphConnector m_graphConnector;
+
+        public DataSource_PuzzleDataTable()
+        {
+        }
+
+
+        protected override void OnBindedSourceInformUpdate(DataSource dataSource)
+        {
+            PuzzleDataDictionary datavalue = new PuzzleDataDictionary();
+
+            // If the query fails, the old table is kept and no update is sent.
+            if (!FD_EditorManager.Query(datavalue))
+            {
+                return;
+            }
+
+            puzzleDataTable = datavalue.puzzledata;
+
+            InformDataUpdate(this);
+        }
+
+        public Dictionary<string, TableData_PuzzleData> GetData()
+        {
+            return new Dictionary<string, TableData_PuzzleData>(puzzleDataTable);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using FlowDirector.Data;
+using System.Collections.Generic;
+
+namespace FlowDirector.Editor
+{
+    /// <summary>
+    /// Relays the puzzle data values to outside listeners and keeps its own copy.
+    /// </summary>
+    public class ExternalListener_DictDataValuePuzzleData : DataSource
+    {
+        private Dictionary<string, DataValue> data = new Dictionary<string, DataValue>();
+
+        public ExternalListener_DictDataValuePuzzleData(DataSource_DictDataValuePuzzleData puzzleDataValue)
+        {
+            ListenSource(puzzleDataValue, this);
+        }
+
+        /// <summary>
+        /// Only this source type replaces the data, but every update still notifies listeners.
+        /// </summary>
+        protected override void OnBindedSourceInformUpdate(DataSource dataSource)
+        {
+            var puzzleDataValue = dataSource as DataSource_DictDataValuePuzzleData;
+
+            if (puzzleDataValue != null)
+            {
+                data = puzzleDataValue.GetData();
+            }
+
+            InformDataUpdate(this);
+        }
+
+        public Dictionary<string, DataValue> GetData()
+        {
+            return new Dictionary<string, DataValue>(data);
+        }
+    }
+}

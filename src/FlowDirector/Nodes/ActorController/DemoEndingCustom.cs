@@ -1,0 +1,23 @@
+using UnityEngine;
+using XNode;
+using FlowDirector.Data;
+
+namespace FlowDirector.Nodes.ActorController
+{
+	/// <summary>
+	/// Node that asks the game, each time getState is read, whether this is a demo build.
+	/// </summary>
+	public class DemoEndingCustom : FlowDirector.Nodes.Internal.FD_BaseNode
+	{
+		[Output(ShowBackingValue.Never, ConnectionType.Multiple)] public DataValue getState;
+
+        public override object GetValue(NodePort port)
+        {
+			UserDataManager.GameplayDataOperation data = new UserDataManager.GameplayDataOperation();
+			data.opType = UserDataManager.GameplayDataOperation.DataOperation.GetIsDemo;
+			// The reply is cast to GameplayDataOperation, so a reply of any other type throws.
+			var obs = (UserDataManager.GameplayDataOperation)SendQueryToGame(data);
+			return new DataValue(obs.getValue);
+        }
+    }
+}

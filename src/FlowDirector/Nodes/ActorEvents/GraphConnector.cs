@@ -1,0 +1,18 @@
+using FlowDirector.Nodes.Internal;
+using TS.Global.Display;
+using UnityEngine;
+using XNode;
+
+namespace FlowDirector.Nodes.ActorEvents
+{
+    /// <summary>
+    /// Node with no ports or behaviour of its own beyond the base node.
+    /// </summary>
+    public class GraphConnector : FD_BaseNode
+    {
+        protected override void Init()
+        {
+            base.Init();
+        }
+    }
+}

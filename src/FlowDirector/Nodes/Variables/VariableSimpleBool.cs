@@ -1,0 +1,33 @@
+using FlowDirector.Data;
+
+using XNode;
+using FlowDirector.Graph;
+using FlowDirector.Nodes.Internal;
+
+namespace FlowDirector.Nodes.Variables{
+  
+  /// <summary>
+  /// Constant bool source; makes a new DataValue on each read, so readers never share an instance.
+  /// </summary>
+  [Node.NodeTint("#ff9ee2")]
+  public class VariableSimpleBool : FD_BaseNode { 
+    public bool Value;
+    
+    //its an output because we wont want someone to set us information
+    //only get it , and we dont need an event because is assumed its static information
+    [Node.Output(ShowBackingValue.Never,dynamicPortList = false)]
+    public DataValue get;
+    
+    protected override void Init(){
+      base.Init();
+    }
+    public override object GetValue(NodePort port){
+      if(string.Equals(port.fieldName, "get")){
+        DataValue toReturn =new DataValue(){type = DataType.BOOL};
+        toReturn.Set(Value);
+        return toReturn;
+      }
+      return null;
+    }
+  }
+}

@@ -1,0 +1,20 @@
+using FlowDirector.Nodes.Internal;
+using UnityEngine;
+using XNode;
+using XNodeEditor;
+
+/// <summary>
+/// Start and Update have empty bodies, so this component does nothing at runtime.
+/// </summary>
+public class FlowPuzzleManager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+internal interface IFakeClick
+{
+    void OnMouseClick(MouseData data);
+    void MouseEnter(MouseData data);
+    void MouseExit(MouseData data);
+}
+
+public interface IFakeCursor
+{
+    bool MouseClickLeftUp { get; }
+    bool MouseClickLeftDown { get; }
+    Vector3 MousePosition { get; }
+    
+    /// <summary>
+    /// This has a setter, so callers can replace the release callback, which receives a Vector3.
+    /// </summary>
+    System.Action<Vector3> OnMouseLeftUp { get; set; }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class IdleCharacterAnimationRamdomizer : MonoBehaviour
+{
+	[SerializeField]
+	private Animator anim;
+
+	[SerializeField]
+	private string mainIdleName;
+
+	[SerializeField]
+	private string[] secundaryIdleNames;
+
+	private int iNRR;
+
+	private string currentAnimName;
+
+	private bool goToMain;
+
+	private void Start()
+	{
+		// secundaryIdleNames must not be empty, or Random.Range(0, 0) gives 0 and indexing fails.
+		iNRR = secundaryIdleNames.Length;
+		anim.Play(mainIdleName);
+		currentAnimName = mainIdleName;
+	}
+
+	private void Update()
+	{
+		bool boolean = anim.GetCurrentAnimatorStateInfo(0).IsName(currentAnimName);
+		float normalizedTime = anim.GetCurrentAnimatorStateInfo(0).normalizedTime;
+		// Switches just before the clip ends. The state-name check stops a state still blending in
+		// from triggering early.
+		if (boolean && normalizedTime >= 0.985f)
+		{
+			// Main and a random secondary idle alternate; Random.Range with ints excludes the
+			// upper bound.
+			string text = (goToMain ? mainIdleName : secundaryIdleNames[Random.Range(0, iNRR)]);
+			currentAnimName = text;
+			goToMain = !goToMain;
+			anim.Play(text);
+		}
+	}
+}

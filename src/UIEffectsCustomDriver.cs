@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// MonoBehaviour with no members.
+/// </summary>
+public class UIEffectsCustomDriver : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// MonoBehaviour with no members.
+/// </summary>
+public class UpdateAssets : MonoBehaviour
+{
+    
+}
