@@ -1,4 +1,3 @@
-using Caroline;
 using FlowDirector;
 using FlowDirector.Data;
 using FlowDirector.Nodes.ActorEvents;

@@ -1,5 +1,4 @@
 using FlowDirector.Nodes.ActorController;
-using HeneGames.DialogueSystem;
 using TMPro;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using DevionGames.UIWidgets;
 using FlowDirector.Nodes.ActorController;
 using UnityEngine;
 

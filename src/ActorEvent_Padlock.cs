@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using DC.Tasks;
 using FlowDirector.Nodes.ActorController;
-using HeneGames.DialogueSystem;
 using TMPro;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using FlowDirector.Nodes.ActorController;
-using HeneGames.DialogueSystem;
 using TMPro;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
-using FlowDirector.Debug;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using FlowDirector;
-using FlowDirector.Nodes.flow;
-using ParadoxNotion.Services;
 
 public class ActorEvent_TriggerFlow: SceneActorEvent
 {

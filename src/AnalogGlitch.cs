@@ -22,3 +22,23 @@ public class AnalogGlitch : PostProcessEffectSettings
     [Tooltip("Color Drift")]
     [Range(0f, 1f)] public FloatParameter colorDrift = new FloatParameter { value = 0f };
 }
+
+public sealed class AnalogGlitchRenderer : PostProcessEffectRenderer<AnalogGlitch>
+{
+    public override void Render(PostProcessRenderContext context)
+    {
+        var sheet = context.propertySheets.Get(Shader.Find("Hidden/PostProcessing/AnalogGlitch"));
+        sheet.properties.SetFloat(ShaderPropertyID.ScanLineJitter, settings.scanLineJitter);
+        sheet.properties.SetFloat(ShaderPropertyID.VerticalJump, settings.verticalJump);
+        sheet.properties.SetFloat(ShaderPropertyID.HorizontalShake, settings.horizontalShake);
+        sheet.properties.SetFloat(ShaderPropertyID.ColorDrift, settings.colorDrift);
+        RuntimeUtilities.BlitFullscreenTriangle(context.command, context.source, context.destination, sheet, 0);
+    }
+
+    private static class ShaderPropertyID {
+        internal static readonly int ScanLineJitter = Shader.PropertyToID("_ScanLineJitter");
+        internal static readonly int VerticalJump = Shader.PropertyToID("_VerticalJump");
+        internal static readonly int HorizontalShake = Shader.PropertyToID("_HorizontalShake");
+        internal static readonly int ColorDrift = Shader.PropertyToID("_ColorDrift");
+    }
+}

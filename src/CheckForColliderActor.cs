@@ -1,7 +1,6 @@
 using FlowDirector.Nodes.ActorController;
 using FlowDirector.Nodes.Custom;
 using FlowDirector.Ports;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

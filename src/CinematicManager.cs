@@ -1,6 +1,6 @@
 using System;
 using Cinemachine;
-using FlowDirector.Nodes.ActorController.ActorCinematic;
+using static FlowDirector.Nodes.ActorController.ActorCinematic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Playables;
@@ -340,7 +340,7 @@ public class CinematicManager : TormentedManager
         if (!String.IsNullOrEmpty(currentCinematicData.CinematicSFXID))
         {
             SFXManagerProxy.Instance.PlayMonolithicSFX("CinematicSFX", currentCinematicData.CinematicSFXID,
-                1f, currentCinematicData.loopSFX, channel: GlobalSFXManager.SoundChannels.Default);
+                1f, currentCinematicData.loopSFX, sfxGroup: GlobalSFXManager.SoundChannels.Default);
             // seekTime starts the SFX partway in, in seconds, applied after the play call.
             SFXManagerProxy.Instance.GetMonolithicReference("CinematicSFX").time = currentCinematicData.seekTime;
         }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using TS.Inventory;
 using TS.Items;
-using TS.State;
 using UnityEngine.SceneManagement;
 
 public class CollectablesManager : InteractuableType

@@ -1,7 +1,6 @@
 using Sirenix.OdinInspector;
 using System.Collections.Generic;
 using UnityEngine;
-using static ArchiveFolder;
 using TS.Items;
 using System.Linq;
 using static SceneDataSO;

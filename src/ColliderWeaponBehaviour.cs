@@ -1,5 +1,4 @@
 using UnityEngine;
-using static CharacterTypes;
 
 /// <summary>
 /// Weapon that damages through a trigger collider switched on for a short window per attack instead

@@ -15,7 +15,7 @@ public class ControlSpriteConfig
 	public Sprite GetSprite(HintableMarks.Config config, HintableMarks.Actions action)
 	{
 		ActionSpriteMap actionSpriteMap;
-		if (config == HintableMarks.Config.ConfigA)
+		if (config == HintableMarks.Config.A)
 		{
 			actionSpriteMap = A;
 		}

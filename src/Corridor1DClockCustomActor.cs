@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlowDirector.Actors;
 /// <summary>
 /// Combination lock driven by ten +/- buttons; the current reading is compared every frame against
 /// correctCombination and a correct match runs the cuckoo door cycle until the card is grabbed or

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlowDirector.Actors;
 using System.ComponentModel.Design;
 
 /// <summary>

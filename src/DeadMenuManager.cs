@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using TS.Items;
 using UnityEngine;
 using Rewired;
 using UnityEngine.SceneManagement;
 
-public partial class DeadMenuManager : MonoBehaviour, IGameplaySceneManager
+public class DeadMenuManager : MonoBehaviour, IGameplaySceneManager
 {
     /// <summary>
     /// Option shown first; confirming while it is current loads the last saved scene.
@@ -53,7 +54,7 @@ public partial class DeadMenuManager : MonoBehaviour, IGameplaySceneManager
 
                 // Matches the default currentButton of 1, so the highlighted option and the
                 // confirmed one agree.
-                exitToMainMenu.FakeSelected();
+                exitToMainMenu.FakeSelected(true);
 
                 player = ReInput.players.GetPlayer(playerId);
             });            
@@ -154,5 +155,185 @@ public partial class DeadMenuManager : MonoBehaviour, IGameplaySceneManager
     public bool CanShowTestingFeatures()
     {
         return false;
+    }
+
+    public string GetCurrentSceneID()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string GetCurrentSceneNameForUsers()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.DoorConnector GetDoorConnectorCurrScene(string doorID)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.DoorConnector GetDoorConnector(string sceneID, string doorID)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string GetSceneIndex(string sceneID)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneEntrancePoints GetSceneEntrancePoints()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public CollectableBase GetItemBase(string itemId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public GameObject GetWeapon(string weaponId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public string GetWeaponAmmo(string weaponId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public List<CollectableBase> GetFakeItems()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.SceneVideo[] GetSceneCutVideos(string SceneId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.SceneVideo GetCutsceneVideoOnCurrScene(string videoID)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.CinematicGlobalnfo GetEntryCinematic(string sceneId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public List<CollectableSaveData> AddItemsToInventory(List<CollectableBase> itemsBaseToAdd)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public CollectableSaveData AddItemToInventory(CollectableBase itemBaseToAdd, CollectableSaveData itemSaveData = null)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void AddItemToInventory(string itemID, System.Action<bool, CollectableSaveData> callbackAction)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public bool RemoveItemFromInventory(string itemGUID, int ammount = 1, bool keepInWorld = false)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public List<SceneDataSO.BaseSceneCommentary> GetCommentary(string commentaryId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.SceneCommentary GetSceneCommentary(string commentaryId, string sceneID)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public SceneDataSO.SceneCommentary GetGeneralCommentary(string commentaryId)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public bool CanTriggerActionableHintable()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public bool EquipWeapon(bool equip, CollectableSaveData weaponEquipped)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public bool UnEquipCurrentWeapon()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public MusicLooper GetMusicManager()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public GameplayCameraManager GetGameplayCameraManager()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public UserDataManager GetUserDataManager()
+    {
+        return userDataManager;
+    }
+
+    public bool CheckSceneOnBuild(string sceneToGo)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SoftSave()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public DoorData GetDoorData(SceneDataSO.DoorConnector doorConnector)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public TapeRecorder FindRecorderOnCurrScene()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void SetInputs(bool pkSetTo)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public GameSettingsSO GetGameSettings()
+    {
+        return gameData.gameSettings;
+    }
+
+    public void Testing_AddFakeItems()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void Testing_ToggleDebugPanel()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void Testing_ToggleKonamiCode(bool b)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    public void ResetManager(System.Action<bool> action = null)
+    {
+        throw new System.NotImplementedException();
     }
 }

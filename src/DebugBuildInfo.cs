@@ -20,7 +20,7 @@ public class DebugBuildInfo : MonoBehaviour
     private float timeleft; // Left time for current interval
     private bool lastHudStatus;
 
-    private TS.Gameplay.Core.GameplaySceneManager m_gameplayManager;
+    private GameplaySceneManager m_gameplayManager;
     private bool m_menuOn = false;
 
     private UserDataManager m_userDataManager;
@@ -28,7 +28,7 @@ public class DebugBuildInfo : MonoBehaviour
 
     public void InitialSetup(ManagerRefs gameplayManagerRefs)
     {
-        m_gameplayManager = (TS.Gameplay.Core.GameplaySceneManager)gameplayManagerRefs.gameplaySceneManager;
+        m_gameplayManager = (GameplaySceneManager)gameplayManagerRefs.gameplaySceneManager;
         m_userDataManager = gameplayManagerRefs.userDataManager;
     }
     public void OnSceneEnter()

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Cinemachine;
-using Doozy.Engine.Progress;
 using Rewired;
 using TMPro;
-using TS.Audio;
-using TS.Flags;
 using TS.Items;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using System.Linq;
-using TS.MenuFramework;
-using TS.Scene;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

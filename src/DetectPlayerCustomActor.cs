@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlowDirector.Actors;
 
 /// <summary>
 /// Arms the detector when Input arrives; OnDetected is sent on the next detection.

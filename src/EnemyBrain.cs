@@ -457,7 +457,7 @@ public class EnemyBrain : MonoBehaviour, WeaponOwnerInterface
 
     protected void PlayReceiveHitSound(AttackData attackData)
     {
-        if (attackData.Weapon == WeaponType.Nailer)
+        if (attackData.Weapon == WeaponType.OneHanded)
         {
             SFXManagerProxy.Instance.PlayMonolithicSFXWithLocation("nailerHit", receiveHitNailerSFXId, m_ownGO);
         }

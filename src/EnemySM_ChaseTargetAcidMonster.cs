@@ -188,7 +188,7 @@ public class EnemySM_ChaseTargetAcidMonster : EnemySM_ChaseTarget
 
             if (Vector2.Distance(Vector2.zero, desiredOffset) > 0.8f)
             {
-                Vector3 possibleGoal;
+                Vector3 possibleGoal = center;
                 possibleGoal.x = center.x + desiredOffset.x;
                 possibleGoal.y = center.y;
                 possibleGoal.z = center.z + desiredOffset.y;

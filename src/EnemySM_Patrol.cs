@@ -238,7 +238,7 @@ public class EnemySM_Patrol : SceneLinkedSMB<EnemyBrain>
 
     private void ChangePatrolPoint()
     {
-        if (m_Brain.typeOfPatrol == EnemyBrain.TypeOfPatrol.Loop) // Si debe volver al primer punto cuando llege al final
+        if (m_Brain.typeOfPatrol == EnemyBrain.TypeOfPatrol.Circular) // Si debe volver al primer punto cuando llege al final
         {
             // Loop wraps back to the start: with 3 points the order is 0, 1, 2, 0.
             currentPatrolIndex = (currentPatrolIndex + 1) % patrolPoints.Count;

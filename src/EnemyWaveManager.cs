@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Slate;
 using UnityEngine;
 
 public class EnemyWaveManager : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FlowDirector.Actors;
 public class FinalBossCustomActor : SceneActorEvent
 {
     public FinalBossEnemyListener listener;

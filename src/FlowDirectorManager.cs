@@ -2,18 +2,18 @@ using Cinemachine;
 using FlowDirector.Graph;
 using FlowDirector.Nodes.ActorController;
 using FlowDirector.Nodes.ActorEvents;
-using FlowDirector.Nodes.Common;
 using FlowDirector.Nodes.Gameplay.DataManager;
 using FlowDirector.Nodes.Gameplay.Enemies;
 using FlowDirector.Nodes.Gameplay.Menu;
 using FlowDirector.Nodes.Gameplay.Player;
 using FlowDirector.Nodes.Gameplay.SFX;
-using FlowDirectorUnityDB;
+using static FlowDirectorUnityDB;
 using System;
 using System.Collections.Generic;
 using TS;
 using TS.Items;
 using UnityEngine;
+using GraphConnector = FlowDirector.Graph.GraphConnector;
 
 public class FlowDirectorManager : TormentedManager
 {
@@ -716,7 +716,7 @@ public class FlowDirectorManager : TormentedManager
                 {
                     // Monolithic sounds start the monolithic track and also play the same SFX id
                     // at volume 0, using its end callback as the completion signal for the graph.
-                    m_menuManager.m_sfxManager.PlayMonolithicSFX(sfxPacket.MonolithicID, sfxPacket.SFXId, 1, sfxPacket.shouldLoop, 1);
+                    m_menuManager.m_sfxManager.PlayMonolithicSFX(sfxPacket.MonolithicID, sfxPacket.SFXId, 1, sfxPacket.shouldLoop, 1, GlobalSFXManager.SoundChannels.Default);
                     m_menuManager.m_sfxManager.PlaySFX(sfxPacket.SFXId, 0, 1, () =>
                     {
                         SendGamePacketEventToPuzzle(packetEvent);

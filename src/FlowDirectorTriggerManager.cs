@@ -1,5 +1,4 @@
 using FlowDirector.Graph;
-using FlowDirector.Nodes.ActorController.ActorAnimator;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using FlowDirector.Nodes.Internal;
 using UnityEngine;
 using XNode;
-using XNodeEditor;
 
 /// <summary>
 /// Start and Update have empty bodies, so this component does nothing at runtime.

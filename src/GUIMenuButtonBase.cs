@@ -1,6 +1,4 @@
-using Rewired.UI;
 using TS;
-using TS.Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

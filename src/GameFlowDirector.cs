@@ -1,7 +1,5 @@
 using FlowDirector;
-using FlowDirector.Events;
 using UnityEngine;
-using XNodeEditor;
 
 public class GameFlowDirector : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System;
-using Cinemachine.PostFX;
 using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;

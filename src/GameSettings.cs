@@ -7,7 +7,7 @@ using UnityEngine;
 [System.Serializable]
 public class BuildSettings
 {
-    public GameSettingsSO.BuildTypes buildType = GameSettingsSO.BuildTypes.NONE;
+    public GameSettingsSO.BuildTypes buildType = GameSettingsSO.BuildTypes.Full;
     public bool isDemoVersion = false;
     public bool isPressDemoVersion = false;
     public bool isCensored = false;

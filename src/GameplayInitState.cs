@@ -36,9 +36,7 @@ public class GameplayInitState : FSMBehaviour
         m_seqLoader = null;
         if (string.Equals(eventID, "None"))
         {
-            // The init loader keeps its steps after completing, while the scene-enter loader
-            // clears them.
-            m_seqLoader = new SequentialLoader(OnSeqLoaderInitReady, clearAfterComplete:false);
+            m_seqLoader = new SequentialLoader(OnSeqLoaderInitReady);
             InitManagers(m_seqLoader);
         
         
@@ -46,7 +44,7 @@ public class GameplayInitState : FSMBehaviour
         else if(string.Equals(eventID,
             GameplaySceneManager.GameplayEvents.StartOnEnterScene.ToString()))
         {
-            m_seqLoader = new SequentialLoader(OnSeqLoaderSceneEnterReady, clearAfterComplete: true);
+            m_seqLoader = new SequentialLoader(OnSeqLoaderSceneEnterReady);
             RunManagers(m_seqLoader);
             
         }

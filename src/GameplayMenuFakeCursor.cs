@@ -6,12 +6,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
-public interface IFakeCursor
-{
-    void Reset();
-    void SetCursorType(GameplayMenuFakeCursor.PointerType pointerTypeToSet);
-}
-
 public class GameplayMenuFakeCursor : MonoBehaviour, IFakeCursor
 {
     public static GameplayMenuFakeCursor Instance;

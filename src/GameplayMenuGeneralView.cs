@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using ItemGrid;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using UnityToolbag;
 
 /// <summary>
 /// Pause-menu view that owns the sub-panels, slides the top panel and item grid in and out, and
@@ -249,7 +247,7 @@ public class GameplayMenuGeneralView : MenuView, ICursorHandler
                 // The cursor is placed only after the short scroll finishes, so it lands on the
                 // button's scrolled position. An exception there is swallowed so that it does not
                 // break the tween callback.
-                LeanTween.value(gameObject, TweenScrollHeight, itemGridScroll.verticalNormalizedPosition, normalizedScroll, 0.05f).setOnComplete(delegate
+                LeanTween.value(gameObject, TweenScrollHeight, itemGridScroll.verticalNormalizedPosition, normalizedScroll, 0.05f).setOnComplete(() =>
                         {
                             try
                             {

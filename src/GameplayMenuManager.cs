@@ -1,10 +1,9 @@
-using DG.Tweening.Core.Easing;
+using CYSAREX.Gameplay.Menu;
 using FlowDirector.Nodes.Gameplay.Menu;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using TS.Gameplay.Menu;
-using TS.Gameplay.Savefiles;
 using TS.Items;
 using UnityEngine;
 
@@ -290,13 +289,13 @@ public class GameplayMenuManager : TormentedManager
     {
         // States share one view and are created once; transitions reuse these instances instead of
         // building new ones.
-        hidenStateReference = new GM_StateHidden(m_normalMenuView);
-        normalStateReference = new GM_StateNormal(this, m_normalMenuView, m_userInputManager);
-        grabItemStateReference = new GM_StateGrabObject(this, m_normalMenuView, m_userInputManager);
-        grabInitialItemStateReference = new GM_StateGrabInitialObject(this, m_normalMenuView, m_userInputManager,m_cameraManager);
-        commentaryStateReference = new GM_StateCommentary(this, m_normalMenuView);
-        optionsMenuStateReference = new GM_StateOptionsMenu(this, m_normalMenuView, m_userInputManager);
-        saveScreenStateReference = new GM_StateSaveScreenMenu(this, m_normalMenuView, m_userInputManager);
+        hidenStateReference = new GM_StateHidden(m_normalMenuView, null);
+        normalStateReference = new GM_StateNormal(this, m_normalMenuView, m_userInputManager, null);
+        grabItemStateReference = new GM_StateGrabObject(this, m_normalMenuView, m_userInputManager, null);
+        grabInitialItemStateReference = new GM_StateGrabInitialObject(this, m_normalMenuView, m_userInputManager,m_cameraManager, null);
+        commentaryStateReference = new GM_StateCommentary(this, m_normalMenuView, null);
+        optionsMenuStateReference = new GM_StateOptionsMenu(this, m_normalMenuView, m_userInputManager, null);
+        saveScreenStateReference = new GM_StateSaveScreenMenu(this, m_normalMenuView, m_userInputManager, null);
 
         m_normalMenuView.InitialSetup(this);
         // The hidden state is entered first so the view starts closed.
@@ -684,7 +683,7 @@ public class GameplayMenuManager : TormentedManager
 
         }
         else
-            commentList = m_gameplayManager.GetCommentary(commentID: m_commentary.CommentaryID);
+            commentList = m_gameplayManager.GetCommentary(commentaryId: m_commentary.CommentaryID);
 
 
 
@@ -762,7 +761,7 @@ public class GameplayMenuManager : TormentedManager
         m_currCommentaryIndex++;
 
 
-        var commentList = m_gameplayManager.GetCommentary(commentID: m_commentary.CommentaryID);
+        var commentList = m_gameplayManager.GetCommentary(commentaryId: m_commentary.CommentaryID);
 
         // Once the index passes the last line, the next request closes the dialogue and runs its
         // done callback.
@@ -794,7 +793,7 @@ public class GameplayMenuManager : TormentedManager
 
 
 
-        var commentList = m_gameplayManager.GetCommentary(commentID: m_commentary.CommentaryID);
+        var commentList = m_gameplayManager.GetCommentary(commentaryId: m_commentary.CommentaryID);
 
         // The subtitle index keeps growing past the list, so later requests show nothing until
         // OnSceneExit resets it to 0.
@@ -894,7 +893,7 @@ public class GameplayMenuManager : TormentedManager
             Debug.LogError("Item not found id: " + itemID);
             return null;
         }
-        if (grabbedObject.itemType == CollectableItem.ItemType.Consumibles || grabbedObject.itemType == CollectableItem.ItemType.Resources)
+        if (grabbedObject.itemType == CollectableItem.ItemType.Item || grabbedObject.itemType == CollectableItem.ItemType.Resources)
         {
 
             item = new CollectableItem((CollectableItem)grabbedObject);

@@ -372,7 +372,7 @@ public class GameplaySceneManager : MonoBehaviour, IGameplaySceneManager
     {
         List<CollectableBase> itemsList = new List<CollectableBase>();
 
-        List<string> fakeItems = m_gameDataGameplay.GetFakeItems();
+        List<string> fakeItems = m_gameDataGameplay.GetFakeItems().ToList();
 
         foreach (var fakeItem in fakeItems)
         {
@@ -762,7 +762,7 @@ public class GameplaySceneManager : MonoBehaviour, IGameplaySceneManager
     List<SceneDataSO.BaseSceneCommentary> FixAudioOnOtherLangs(SceneDataSO.SceneCommentary sceneComentary,
         List<SceneDataSO.BaseSceneCommentary> commentaryList, SceneDataSO.LanguagesEnum currLang)
     {
-        if (currLang == SceneDataSO.LanguagesEnum.English)
+        if (currLang == SceneDataSO.LanguagesEnum.EN)
         {
             return commentaryList;
         }
@@ -770,7 +770,7 @@ public class GameplaySceneManager : MonoBehaviour, IGameplaySceneManager
         SceneDataSO.CommentaryPerLanguage engDataCPL = null;
         foreach (var cpl in sceneComentary.CommentaryPerLanguageList)
         {
-            if (cpl.languageID == SceneDataSO.LanguagesEnum.English)
+            if (cpl.languageID == SceneDataSO.LanguagesEnum.EN)
             {
                 engDataCPL = cpl;
                 break;

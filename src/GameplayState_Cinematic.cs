@@ -1,5 +1,4 @@
 using Abstract.FSM;
-using FlowDirector.Nodes.Gameplay.CutScenes;
 using UnityEngine;
 
 /// <summary>
@@ -91,7 +90,7 @@ public class GameplayState_Cinematic : FSMBehaviour
     /// </summary>
     public void OnCurtainBlack()
     {
-        if (m_cinematicManager.currState == CinematicManager.CinematicState.NotStarted)
+        if (m_cinematicManager.currState == CinematicManager.CinematicState.WaitingStart)
         {
             SetupPreCinematicReferences();
         }

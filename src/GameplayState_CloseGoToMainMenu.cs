@@ -1,6 +1,4 @@
 using Abstract.FSM;
-using DG.Tweening;
-using HeathenEngineering.FEEL;
 using Newtonsoft.Json;
 using Sirenix.OdinInspector;
 using Sirenix.Utilities;

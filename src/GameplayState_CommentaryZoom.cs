@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Abstract.FSM;
-using DG.Tweening;
-using FlowDirector.Nodes.Gameplay.Menu.ActorConversation;
-using TS.Common;
+using static FlowDirector.Nodes.Gameplay.Menu.ActorConversation;
 using UnityEngine;
 
 /// <summary>

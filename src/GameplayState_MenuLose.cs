@@ -1,5 +1,4 @@
 using Abstract.FSM;
-using FlowDirector.Nodes.Gameplay.Common;
 using FlowDirector.Nodes.Gameplay.Menu;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Abstract.FSM;
-using FlowDirector.Nodes.Gameplay.CutScenes;
 using UnityEngine;
 
 /// <summary>

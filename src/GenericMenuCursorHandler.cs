@@ -157,7 +157,7 @@ public class GenericMenuCursorHandler : MonoBehaviour, ICursorHandler
 		instance = this;
 		player = ReInput.players.GetPlayer(playerId);
 		Cursor.Open();
-		Cursor.InitialSetup();
+		Cursor.InitialSetup(null);
 	}
 
 	public void OnUserActionEvent(UserInputManager.UserAction action, object payload)

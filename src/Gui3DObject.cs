@@ -1,6 +1,5 @@
 using System;
 using TS.Items;
-using UIEffects;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.ResourceManagement.AsyncOperations;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TS.Hub;
 using UnityEngine;
 
 public class HintableBehaviour : MonoBehaviour

@@ -2,9 +2,9 @@ using UnityEngine;
 
 internal interface IFakeClick
 {
-    void OnMouseClick(MouseData data);
-    void MouseEnter(MouseData data);
-    void MouseExit(MouseData data);
+    void OnMouseClick(MouseData data = null);
+    void MouseEnter(MouseData data = null);
+    void MouseExit(MouseData data = null);
 }
 
 public interface IFakeCursor
@@ -17,4 +17,6 @@ public interface IFakeCursor
     /// This has a setter, so callers can replace the release callback, which receives a Vector3.
     /// </summary>
     System.Action<Vector3> OnMouseLeftUp { get; set; }
+    void Reset();
+    void SetCursorType(GameplayMenuFakeCursor.PointerType pointerTypeToSet);
 }

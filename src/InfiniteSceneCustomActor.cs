@@ -510,7 +510,7 @@ public class InfiniteSceneCustomActor : SceneActorEvent
             {
             // Stopping the "door" channel first keeps the open and closed sounds from overlapping.
             SFXManagerProxy.Instance.sfxManager.StopMonolithicSFX("door");
-            SFXManagerProxy.Instance.sfxManager.PlayMonolithicSFX(
+            SFXManagerProxy.Instance.PlayMonolithicSFX(
                 "door",
                 sfxId,
                 volume:1.0f,

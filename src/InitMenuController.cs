@@ -116,7 +116,7 @@ public class InitMenuController : BaseMenuController
 	{
 		base.gameObject.SetActive(value: true);
 		// The first item gets focus, which is Continue when a save exists and New Game otherwise.
-		GameplayMenuFakeCursor.SetNavOption(navItems[0], resetPos: true);
+		GameplayMenuFakeCursor.SetNavOption(navItems[0], placeOnPosition: true);
 		if (onEndCallback != null)
 		{
 			onEndCallback();

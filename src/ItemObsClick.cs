@@ -17,7 +17,7 @@ public class ItemObsClick : MonoBehaviour, IFakeClick
 
     GameplayMenuFakeCursor.PointerType pointerType = GameplayMenuFakeCursor.PointerType.Magnify;
 
-    public void Setup(string uid, System.Action<string> ClickUpAction, System.Action<string,bool> HoverAction)
+    public void Setup(string uid, System.Action<string> ClickUpAction, System.Action<string,bool> HoverAction = null)
     {
         m_uid = uid;
         m_isEnabled = true;

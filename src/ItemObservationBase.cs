@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using UI.Items;
 using UnityEngine;
 using Sirenix.OdinInspector;
 using Sirenix.Utilities;
 using System.Linq;
 using TS.Items;
-using TS.Items.ItemObservation;
+using static TS.Items.ItemObservation;
 
 /// <summary>
 /// Set up on a loaded item prefab. It wires archive page tabs, commentary click targets and extra

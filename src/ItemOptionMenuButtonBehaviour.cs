@@ -1,5 +1,4 @@
 using System;
-using UIEffects;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

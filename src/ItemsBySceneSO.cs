@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SceneDataSO;
+using static SceneDataSO;
 
 public class ItemsBySceneSO : ScriptableObject
 {

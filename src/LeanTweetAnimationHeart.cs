@@ -43,7 +43,7 @@ public class LeanTweetAnimationHeart : MonoBehaviour
         if (gameObject.activeInHierarchy&&heartBeatAllowed&&BPM>=160)
         {
             RumbleOnce(true);
-            LeanTween.value(gameObject,startValue:0,endValue:1,time: pauseBetweenRumbles).setOnComplete(()=>RumbleOnce(false));
+            LeanTween.value(gameObject,from:0,to:1,time: pauseBetweenRumbles).setOnComplete(()=>RumbleOnce(false));
         }
     }
     private void RumbleOnce(bool beat)
@@ -58,7 +58,7 @@ public class LeanTweetAnimationHeart : MonoBehaviour
         }
         // Intensity is 1 at 160 BPM and above 1 for faster rates.
         float intensity = BPM / 160;
-        RumbleManager.Instance?.SetVibration(intensity, duration: rumbleDuration);
+        RumbleManager.Instance?.SetVibration(intensity, time: rumbleDuration);
     }
 
     public void AllowHeartBeat(bool value)

@@ -1,11 +1,8 @@
-using Shared.SceneManagement;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using TMPro;
-using UIEffects;
-using UIEffects.Tweens;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;

@@ -81,7 +81,7 @@ public class LoadingCurtainsManager : MonoBehaviour
         m_instance.StartCurtain();
     }
 
-    public static void ContinueCurtain(System.Action onCurtainReady)
+    public static void ContinueCurtain(System.Action onCurtainReady = null)
     {
         if (m_instance == null)
         {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TS.Items;
-using TS.Scripts;
-using UIEffect;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DigitalRubyShared;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -85,7 +84,7 @@ public class MapHelperRoom : MonoBehaviour
             {
                 if (item.isAvailable && currentTabID == item.tabID)
                 {
-                    obsBase.ArchiveLetterController.TabPressed(item, playsound: false);
+                    obsBase.ArchiveLetterController.TabPressed(item);
                 }
             }
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using SceneData;
 
 /// <summary>
 /// Looks up interface text, object names and scene names for the language held by the user data

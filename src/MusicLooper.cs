@@ -9,7 +9,6 @@ using Sirenix.OdinInspector;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.AddressableAssets;
-using Focus;
 using UnityEngine.ResourceManagement.AsyncOperations;
 
 public class MusicLooper : TormentedManager

@@ -21,3 +21,23 @@ public sealed class Pencil : PostProcessEffectSettings
     [Range (0.0f, 100.0f)]
     public FloatParameter  sensivity = new FloatParameter  { value =  10f };
 }
+
+public sealed class PencilRenderer : PostProcessEffectRenderer<Pencil>
+{
+	static class ShaderPropertyID
+	{
+        internal static readonly int GradThreshold = Shader.PropertyToID ("_GradThreshold");
+        internal static readonly int ColorThreshold = Shader.PropertyToID ("_ColorThreshold");
+        internal static readonly int Sensivity = Shader.PropertyToID ("_Sensivity");
+	}
+
+	public override void Render (PostProcessRenderContext context)
+	{
+		var sheet = context.propertySheets.Get (Shader.Find ("Hidden/PostProcessing/Pencil"));
+        sheet.properties.SetFloat (ShaderPropertyID.GradThreshold, settings.gradThreshold);
+        sheet.properties.SetFloat (ShaderPropertyID.ColorThreshold, settings.colorThreshold);
+        sheet.properties.SetFloat (ShaderPropertyID.Sensivity, settings.sensivity);
+
+		RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, 0);
+	}
+}

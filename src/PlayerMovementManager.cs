@@ -1,4 +1,3 @@
-using TS.Generics;
 using TS.Items;
 using UnityEngine;
 
@@ -46,6 +45,7 @@ public class PlayerMovementManager : TormentedManager
     public System.Action triggerShootInShadowsMessage;
     private bool playerControllerOnScene;
     private GameplayCameraManager m_cameraManager;
+    private GameplaySceneManager ji;
 
     public CarolineSkinSwitcher skinChanger => m_playerController.skinChanger;
     private void OnDestroy()

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 public class PlayerSM_Backdash : SceneLinkedSMB<PlayerController>
@@ -27,8 +26,8 @@ public class PlayerSM_Backdash : SceneLinkedSMB<PlayerController>
 	public override void OnSLStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		m_playerController.GetPlayerMovement().EnableMovement(enable: false);
-		m_playerController.SetInvulnerability(enableInvulnerability: true);
-		m_Brain.SetClothsState(isCloth: false);
+		m_playerController.SetInvulnerability(value: true);
+		m_Brain.SetClothsState(enabled: false);
 	}
 
 	public override void OnSLStateNoTransitionUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
@@ -39,14 +38,14 @@ public class PlayerSM_Backdash : SceneLinkedSMB<PlayerController>
 		// Invulnerability ends halfway through the state, so the second half can be hit.
 		if (stateInfo.normalizedTime >= 0.5f)
 		{
-			m_playerController.SetInvulnerability(enableInvulnerability: false);
+			m_playerController.SetInvulnerability(value: false);
 		}
 	}
 
 	public override void OnSLStatePreExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
 		m_playerController.GetPlayerMovement().EnableMovement(enable: true);
-		m_playerController.SetInvulnerability(enableInvulnerability: false);
-		m_Brain.SetClothsState(isCloth: true);
+		m_playerController.SetInvulnerability(value: false);
+		m_Brain.SetClothsState(enabled: true);
 	}
 }

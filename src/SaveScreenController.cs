@@ -1,13 +1,9 @@
-using Assets;
-using DialogueEditor;
 using FlowDirector.Nodes.Gameplay.Menu;
 using System;
 using System.Collections.Generic;
-using TS.Gameplay.Core;
 using TS.Gameplay.Menu;
 using UnityEngine;
 using UnityEngine.UI;
-using static TS.Gameplay.Menu.GameplayMenuManager;
 
 /// <summary>
 /// Controller for the three-slot save/load screen with overwrite, load-loss and direct-exit warning

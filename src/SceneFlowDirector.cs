@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Featurize.Tools;
 using FlowDirector.Graph;
 using UnityEngine;
 using Abstract.SerializableCollection;

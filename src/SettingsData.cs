@@ -23,7 +23,7 @@ public class SettingsData
 	public float musicVolume=1;
 	public float SFXVolume=1;
 	public bool brightnessShown = true;
-	public SceneData.SceneDataSO.LanguagesEnum currentLanguage;
+	public SceneDataSO.LanguagesEnum currentLanguage;
 
 	public int joysticConfig;
 	public string selectedSaveSlot;

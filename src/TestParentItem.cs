@@ -1,4 +1,3 @@
-using Rewired.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

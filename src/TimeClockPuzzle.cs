@@ -1,6 +1,4 @@
 using UnityEngine;
-using Minijuegos.UI;
-using Minigame;
 
 /// <summary>
 /// Door puzzle that moves to the door scene once the chosen item is the expected one.

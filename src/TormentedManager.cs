@@ -10,7 +10,7 @@ public class TormentedManager : MonoBehaviour
     protected ManagerRefs m_managerRefs;
     protected GameplaySceneManager m_sceneManager;
 
-    public virtual void InitialSetup(ManagerRefs managerRefs, Action<bool> onManagerReady)
+    public virtual void InitialSetup(ManagerRefs managerRefs, Action<bool> onManagerReady = null)
     {
         m_managerRefs = managerRefs;
     }

@@ -2,14 +2,6 @@ using System;
 using System.Collections.Generic;
 using Rewired;
 using Sirenix.OdinInspector;
-using TinyHelpers;
-using TinyHelpers.Utils;
-using TS.Artifacts;
-using TS.AudioService;
-using TS.Generics;
-using TS.Inventory;
-using TS.InventorySystem.V2;
-using UniRx;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using FlowDirector.Data;
-using FlowDirector.Audio;
 using Newtonsoft.Json;
 using System.Globalization;
 
@@ -43,7 +42,7 @@ public class UserDataManager : TormentedManager, IGameplayData
     /// </summary>
     private SceneDataSO.LanguagesEnum LangTempFix(SceneDataSO.LanguagesEnum lang)
     {
-        if (lang == SceneDataSO.LanguagesEnum.FeFR || lang == SceneDataSO.LanguagesEnum.DeDE || lang == SceneDataSO.LanguagesEnum.ItIT || lang == SceneDataSO.LanguagesEnum.PtPT)
+        if (lang == SceneDataSO.LanguagesEnum.FR || lang == SceneDataSO.LanguagesEnum.GER || lang == SceneDataSO.LanguagesEnum.IT || lang == SceneDataSO.LanguagesEnum.POR)
         {
             return SceneDataSO.LanguagesEnum.EN;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TS.Gameplay.Player;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Serialization;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngineInternal;
 
 /// <summary>
 /// Wall monster brain; holds objects hidden on death and a collider left in place.

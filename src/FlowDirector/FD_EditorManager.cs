@@ -1,6 +1,5 @@
 using UnityEngine;
-using FDQuery.Base;
-using FlowDirector.ScenePevs;
+using FlowDirector.FDQuery.Base;
 
 namespace FlowDirector
 {

@@ -1,4 +1,4 @@
-using FDQuery.SceneActor;
+using FlowDirector.FDQuery.SceneActor;
 using FlowDirector.Graph;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,7 +30,7 @@ namespace FlowDirector.Editor
                 ListSceneActorsBySceneUID a = new ListSceneActorsBySceneUID(m_graphConnector.puzzleSceneID);
 
                 // If the query fails, the previous list is kept and no update is reported.
-                if (!FD_EditorManager.Query<ListSceneActorsBySceneUID>(a))
+                if (!FD_EditorManager.Query(a))
                 {
                     return;
                 }
@@ -52,7 +52,7 @@ namespace FlowDirector.Editor
             {
                 ListActorsByPuzzleUID a = new ListActorsByPuzzleUID(m_graphConnector.puzzleID);
 
-                if (!FD_EditorManager.Query<ListActorsByPuzzleUID>(a))
+                if (!FD_EditorManager.Query(a))
                 {
                     return;
                 }

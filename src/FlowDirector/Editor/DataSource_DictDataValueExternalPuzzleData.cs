@@ -1,6 +1,6 @@
 using FlowDirector.Data;
 using FlowDirector.Graph;
-using FlowDirectorUnityDB;
+using static FlowDirectorUnityDB;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

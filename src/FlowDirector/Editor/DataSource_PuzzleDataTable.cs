@@ -1,6 +1,6 @@
-using FDQuery.Puzzle;
+using FlowDirector.FDQuery.Puzzle;
 using FlowDirector.Graph;
-using FlowDirectorUnityDB;
+using static FlowDirectorUnityDB;
 using System.Collections.Generic;
 
 namespace FlowDirector.Editor

@@ -3,7 +3,7 @@ using FlowDirector;
 using FlowDirector.Data;
 using FlowDirector.Graph;
 using FlowDirector.Nodes;
-using FlowDirector.Nodes.ActorController.ActorAnimator;
+using static FlowDirector.Nodes.ActorController.ActorAnimator;
 using FlowDirector.Nodes.ActorEvents;
 using FlowDirector.Nodes.Gameplay.UserActions;
 using FlowDirector.Nodes.Internal;

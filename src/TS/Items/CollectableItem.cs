@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Sirenix.OdinInspector;
 using System.Collections.Generic;
 using UnityEngine;
-using static ArchiveFolder;
 using static SceneDataSO;
 using static UnityEngine.Object;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Sirenix.Utilities;
 
 namespace TS.Items
 {

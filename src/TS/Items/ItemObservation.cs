@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
-using TS.InventorySystem.V2;
-using TS.InventorySystem.V2.Base;
-using TS.InventorySystem.V2.Util;
-using TS.Generics;
 using UnityEngine;
 
 namespace TS.Items

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameplayScene;
-using PuzzlePlatform.UX;
 using Rewired;
 using UnityEngine;
 using UnityEngine.Serialization;

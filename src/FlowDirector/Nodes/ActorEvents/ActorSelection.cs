@@ -1,16 +1,11 @@
 using Cinemachine;
 using FlowDirector.Data;
 using FlowDirector.Nodes.Internal;
-using FlowDirector.Outputs;
 using FlowDirector.Ports;
-using MyBox;
 using Newtonsoft.Json.Linq;
 using TS;
-using TS.Global.Display;
-using TS.UI;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Experimental.Video;
 using UnityEngine.Video;
 using XNode;
 

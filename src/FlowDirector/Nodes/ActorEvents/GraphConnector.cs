@@ -1,5 +1,4 @@
 using FlowDirector.Nodes.Internal;
-using TS.Global.Display;
 using UnityEngine;
 using XNode;
 

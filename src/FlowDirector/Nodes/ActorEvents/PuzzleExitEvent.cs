@@ -1,7 +1,6 @@
 using FlowDirector.Data;
 using FlowDirector.Nodes.Internal;
 using FlowDirector.Ports;
-using TS.Global.Display;
 using XNode;
 
 namespace FlowDirector.Nodes.ActorEvents

@@ -1,6 +1,5 @@
 using FlowDirector.Nodes.Internal;
 using FlowDirector.Ports;
-using TS.Global.Display;
 using XNode;
 
 namespace FlowDirector.Nodes.ActorEvents

@@ -1,18 +1,13 @@
 using FlowDirector.Data;
 using FlowDirector.Nodes.Internal;
-using FlowDirector.Nodes.UI;
 using FlowDirector.Ports;
-using Evlatia;
-using Evlatia.Utils;
 using Rewired.Utils.Libraries.TinyJson;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
-using UIEffect;
 using UnityEngine;
 using XNode;
-using static NTools.Extensions.StringUtil;
 namespace FlowDirector.Nodes.Basic
 {
     /// <summary>

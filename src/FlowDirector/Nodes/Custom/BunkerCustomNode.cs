@@ -1,5 +1,4 @@
 using System;
-using FlowDirector.Actors;
 using FlowDirector.Data;
 using FlowDirector.Nodes.Internal;
 using FlowDirector.Ports;

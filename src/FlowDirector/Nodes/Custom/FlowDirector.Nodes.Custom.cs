@@ -1,11 +1,6 @@
-using Actor.Events;
 using FlowDirector.Data;
-using FlowDirector.Nodes.Game_specific;
 using FlowDirector.Nodes.Internal;
 using FlowDirector.Ports;
-using PuzzleEvents;
-using Sistema;
-using SoundEvents;
 using System;
 using System.Collections.Generic;
 using System.Linq;

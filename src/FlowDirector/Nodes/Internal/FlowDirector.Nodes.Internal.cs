@@ -1,14 +1,7 @@
 using FlowDirector.Data;
-using FlowDirector.Nodes.Actors;
-using FlowDirector.Nodes.Systems;
 using FlowDirector.Nodes.Time;
 using FlowDirector.Ports;
-using Evlatia;
-using Evlatia.Utils.Debugging;
-using Evlatia.Utilities;
-using Evlatia.Utils;
 using XNode;
-using static NTools.Extensions.EnumUtil;
 
 namespace FlowDirector.Nodes.Internal
 {

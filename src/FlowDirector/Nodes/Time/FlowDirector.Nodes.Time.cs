@@ -1,13 +1,8 @@
-using DG.Tweening;
 using FlowDirector.Data;
-using FlowDirector.Events;
 using FlowDirector.Nodes.Internal;
 using FlowDirector.Ports;
-using Evlatia;
-using Evlatia.Utilities;
 using UnityEngine;
 using XNode;
-using static NTools.Extensions.ObjectUtil;
 namespace FlowDirector.Nodes.Time
 {
     /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using Abstract.FSM;
-using TS.Combat;
 using TS.Items;
-using TS.Weapons;
 using UnityEngine;
 using UnityEngine.UI;
 using static GameplayMenuManager;

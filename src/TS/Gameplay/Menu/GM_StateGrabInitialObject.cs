@@ -1,7 +1,7 @@
 using FlowDirector.Nodes.Gameplay.Menu;
 using System;
 using TS.Items;
-using TS.Items.ItemObservation;
+using static TS.Items.ItemObservation;
 using UnityEngine;
 
 namespace TS.Gameplay.Menu
@@ -72,7 +72,7 @@ namespace TS.Gameplay.Menu
         public override void OnEnter(string eventID = "None")
         {
             OnLetterPopup = false;
-            MenuData menuSceneData = m_gameplayMenuManager.m_MenuData;
+            GameplayMenuManager.MenuData menuSceneData = m_gameplayMenuManager.m_MenuData;
             CollectableGuiItem item = m_gameplayMenuManager.m_currentGrabbedObject;
             isClosing = false;
             m_itemGrabbed = item;

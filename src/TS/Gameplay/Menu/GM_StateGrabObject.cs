@@ -1,12 +1,8 @@
 using UnityEngine;
 using Abstract.FSM;
 using TS.Items;
-using SceneDataSO;
-using TS.Gameplay.Actions;
-using TS.Gameplay.Scenes;
 using System.Collections.Generic;
 using Rewired;
-using static SceneDataSO.BaseSceneData;
 
 namespace TS.Gameplay.Menu
 {

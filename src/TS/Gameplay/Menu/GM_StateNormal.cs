@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Abstract.FSM;
-using I2.Loc;
-using SceneDataSO;
-using TS.Gameplay.Events;
+using static SceneDataSO;
 using TS.Items;
 using UnityEngine;
 using UnityEngine.EventSystems;

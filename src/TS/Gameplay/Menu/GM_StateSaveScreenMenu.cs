@@ -1,11 +1,9 @@
-using DialogueEditor;
 using FlowDirector;
 using FlowDirector.Nodes.Gameplay.Menu;
 using System;
 using TS.Items;
 using UnityEngine;
 using UnityEngine.UI;
-using static TS.Gameplay.Menu.GameplayMenuManager;
 
 namespace TS.Gameplay.Menu
 {

@@ -1,9 +1,7 @@
 using FlowDirector.Data;
-using FlowDirector.Nodes.ActorController.ActorAnimator;
 using FlowDirector.Nodes.Internal;
 using Sirenix.OdinInspector;
 using TS.Items;
-using TS.Items.Slots;
 using UnityEngine;
 using XNode;
 
@@ -41,7 +39,7 @@ namespace FlowDirector.Nodes.Gameplay.DataManager
         [Input(ShowBackingValue.Unconnected, ConnectionType.Multiple)] public DataValue ItemGUIDToRemove;
         [Input(ShowBackingValue.Unconnected, ConnectionType.Multiple)] public FlowPort RemoveItemOnInventory;
 
-        [Output(backingValue: ShowBackingValue.Never, typeConstraint: ConnectionType.Multiple)] public FlowPort OnInventoryOperationReady;
+        [Output(backingValue: ShowBackingValue.Never, connectionType: ConnectionType.Multiple)] public FlowPort OnInventoryOperationReady;
 
         public string Item;
         

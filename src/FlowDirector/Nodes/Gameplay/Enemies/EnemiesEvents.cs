@@ -2,7 +2,6 @@ using FlowDirector.Data;
 using FlowDirector.Nodes.Internal;
 using UnityEngine;
 using XNode;
-using XNodeEditor;
 
 namespace FlowDirector.Nodes.Gameplay.Enemies
 {
@@ -18,7 +17,7 @@ namespace FlowDirector.Nodes.Gameplay.Enemies
 
         /// <summary>
         /// There is no enabledInputs check here. An unconnected ListeningStatus counts as
-        /// listening, and each OnEnemyDestroyed packet fires OnEnemyDefeated once.
+        /// listening, and each OnEnemyDefeated packet fires OnEnemyDefeated once.
         /// </summary>
         public override void EventReceivedFromGame(object o)
         {
@@ -31,7 +30,7 @@ namespace FlowDirector.Nodes.Gameplay.Enemies
                     isListening = data.Get<bool>();
                 }
 
-                if (isListening && packet.actionType == EnemiesManager.EnemiesManagerActionPacket.ActionType.OnEnemyDestroyed)
+                if (isListening && packet.actionType == EnemiesManager.EnemiesManagerActionPacket.ActionType.OnEnemyDefeated)
                 {
                     SendEventToNodePort("OnEnemyDefeated");
                 }

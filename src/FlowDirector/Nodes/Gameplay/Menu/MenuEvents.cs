@@ -1,9 +1,7 @@
 using FlowDirector.Data;
-using FlowDirector.Events;
 using FlowDirector.Nodes.Internal;
 using UnityEngine;
 using XNode;
-using XNodeEditor;
 
 namespace FlowDirector.Nodes.Gameplay.Menu
 {
@@ -28,7 +26,7 @@ namespace FlowDirector.Nodes.Gameplay.Menu
 
             if (o is GameplayMenuManager.MenuManagerActionPacket packet)
             {
-                // An unconnected ListeningStatus counts as listening. Only OnCloseMenu actions
+                // An unconnected ListeningStatus counts as listening. Only OnUserTriggerExitMenu actions
                 // fire OnUserTriggerExit.
                 bool isListening = true;
                 DataValue data = GetInputValue<DataValue>("ListeningStatus");
@@ -37,7 +35,7 @@ namespace FlowDirector.Nodes.Gameplay.Menu
                     isListening = data.Get<bool>();
                 }
 
-                if (isListening && packet.actionType == GameplayMenuManager.MenuManagerActionPacket.ActionType.OnCloseMenu)
+                if (isListening && packet.actionType == GameplayMenuManager.MenuManagerActionPacket.ActionTypes.OnUserTriggerExitMenu)
                 {
                     SendEventToNodePort("OnUserTriggerExit");
                 }

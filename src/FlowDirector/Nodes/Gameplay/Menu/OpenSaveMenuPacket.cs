@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Sirenix.Serialization;
 using TS.Gameplay.Menu;
 
 namespace FlowDirector.Nodes.Gameplay.Menu

@@ -1,9 +1,7 @@
 using FlowDirector.Data;
-using FlowDirector.Events;
 using FlowDirector.Nodes.Internal;
 using UnityEngine;
 using XNode;
-using XNodeEditor;
 
 namespace FlowDirector.Nodes.Gameplay.Player
 {

@@ -1,8 +1,6 @@
 using FlowDirector.Nodes.Internal;
-using MyBox;
 using Newtonsoft.Json.Linq;
 using TS;
-using TS.Global.Display;
 using UnityEngine;
 using UnityEngine.Events;
 using XNode;
