@@ -3,6 +3,10 @@ using UnityEngine.Rendering.PostProcessing;
 
 namespace XPostProcessing
 {
+    /// <summary>
+    /// Hands the bokeh blur settings to its shader and draws the source through it into the
+    /// destination.
+    /// </summary>
     public sealed class BokehBlurRenderer : PostProcessEffectRenderer<BokehBlur>
     {
         private Shader shader;

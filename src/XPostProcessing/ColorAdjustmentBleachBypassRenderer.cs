@@ -3,6 +3,10 @@ using UnityEngine.Rendering.PostProcessing;
 
 namespace XPostProcessing
 {
+    /// <summary>
+    /// Hands the bleach bypass strength to its shader and draws the source through it into the
+    /// destination.
+    /// </summary>
     public sealed class ColorAdjustmentBleachBypassRenderer : PostProcessEffectRenderer<ColorAdjustmentBleachBypass>
     {
         private Shader shader;

@@ -3,6 +3,10 @@ using UnityEngine.Rendering.PostProcessing;
 
 namespace XPostProcessing
 {
+    /// <summary>
+    /// Hands the noise speed, fading and jitter threshold (with the time) to its shader and draws
+    /// the source through it into the destination.
+    /// </summary>
     public sealed class GlitchAnalogNoiseRenderer : PostProcessEffectRenderer<GlitchAnalogNoise>
     {
         private Shader shader;

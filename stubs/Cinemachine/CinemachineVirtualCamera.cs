@@ -43,7 +43,7 @@ namespace Cinemachine
             Transform lookAt = LookAt;
             state.ReferenceLookAt = lookAt != null ? lookAt.position : CameraState.NoPoint;
 
-            InvokeExtensions(CinemachineCore.Stage.Body, ref state, deltaTime);
+            InvokeExtensions(this, CinemachineCore.Stage.Body, ref state, deltaTime);
 
             if (lookAt != null)
             {
@@ -51,9 +51,9 @@ namespace Cinemachine
                 if (direction.sqrMagnitude > 0.000001f)
                     state.RawOrientation = Quaternion.LookRotation(direction, Vector3.up);
             }
-            InvokeExtensions(CinemachineCore.Stage.Aim, ref state, deltaTime);
+            InvokeExtensions(this, CinemachineCore.Stage.Aim, ref state, deltaTime);
 
-            InvokeExtensions(CinemachineCore.Stage.Noise, ref state, deltaTime);
+            InvokeExtensions(this, CinemachineCore.Stage.Noise, ref state, deltaTime);
 
             if (m_Lens.Dutch != 0f)
                 state.RawOrientation = state.RawOrientation * Quaternion.AngleAxis(m_Lens.Dutch, Vector3.forward);

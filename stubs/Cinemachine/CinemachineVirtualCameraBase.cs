@@ -63,13 +63,17 @@ namespace Cinemachine
 
         internal abstract CameraState CalculateNewState(int update, float deltaTime);
 
-        internal void InvokeExtensions(CinemachineCore.Stage stage, ref CameraState state, float deltaTime)
+        // Calls the extensions on this camera, then those of the cameras managing it, for vcam's pipeline.
+        internal void InvokeExtensions(CinemachineVirtualCameraBase vcam, CinemachineCore.Stage stage, ref CameraState state, float deltaTime)
         {
             foreach (var extension in GetComponents<CinemachineExtension>())
             {
                 if (extension.enabled)
-                    extension.InvokePostPipelineStageCallback(this, stage, ref state, deltaTime);
+                    extension.InvokePostPipelineStageCallback(vcam, stage, ref state, deltaTime);
             }
+            var parent = ParentCamera;
+            if (parent != null)
+                parent.InvokeExtensions(vcam, stage, ref state, deltaTime);
         }
     }
 }

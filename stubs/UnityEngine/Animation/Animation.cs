@@ -71,7 +71,12 @@ namespace UnityEngine
                     state.Stop();
                 }
             }
-            target.enabled = true;
+            if (!target.enabled)
+            {
+                target.enabled = true;
+                // Events at the very time it starts from are sent too.
+                target.eventCursor = target.time - 0.0001f;
+            }
             return true;
         }
 
@@ -126,13 +131,15 @@ namespace UnityEngine
         {
             foreach (AnimationState state in States().ToArray())
             {
+                if (this == null)
+                {
+                    return;
+                }
                 if (!state.enabled)
                 {
                     continue;
                 }
-                float before = state.time;
-                state.time += deltaTime * state.speed;
-                state.clip.FireEvents(before, state.time, gameObject);
+                state.Advance(deltaTime, gameObject);
                 bool ended = state.speed > 0f ? state.time >= state.length : state.speed < 0f && state.time <= 0f;
                 if (ended && !state.clip.isLooping)
                 {
@@ -184,6 +191,8 @@ namespace UnityEngine
     {
         internal readonly AnimationClip clip;
         internal bool enabled;
+        // Clip seconds up to which events were sent.
+        internal float eventCursor;
 
         internal AnimationState(AnimationClip clip, string name)
         {
@@ -193,8 +202,18 @@ namespace UnityEngine
 
         internal string name { get; }
 
-        // Seconds into the clip.
-        public float time { get; set; }
+        private float m_Time;
+
+        // Seconds into the clip; setting it sends no events.
+        public float time
+        {
+            get { return m_Time; }
+            set
+            {
+                m_Time = value;
+                eventCursor = value;
+            }
+        }
 
         public float speed { get; set; } = 1f;
 
@@ -204,6 +223,13 @@ namespace UnityEngine
         {
             get { return clip.length > 0f ? time / clip.length : 0f; }
             set { time = value * clip.length; }
+        }
+
+        internal void Advance(float deltaTime, GameObject target)
+        {
+            m_Time += deltaTime * speed;
+            clip.FireEvents(eventCursor, m_Time, target);
+            eventCursor = m_Time;
         }
 
         // A clip that is not looping stops at its end and is rewound, as Unity's default wrap mode does.

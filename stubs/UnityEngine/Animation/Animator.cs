@@ -21,7 +21,7 @@ namespace UnityEngine
                 if (!ReferenceEquals(m_Controller, value))
                 {
                     m_Controller = value;
-                    m_Binding = null;
+                    Unbind();
                 }
             }
         }
@@ -217,7 +217,7 @@ namespace UnityEngine
         // Back to the default states and parameter values; the behaviours are made anew.
         public void Rebind()
         {
-            m_Binding = null;
+            Unbind();
         }
 
         private void Play(int hash, int layer, float normalizedTime, string label)
@@ -279,6 +279,20 @@ namespace UnityEngine
         }
 
         // ---- binding the controller ----
+
+        // The state and parameter values are dropped and this Animator's behaviours destroyed, as in Unity.
+        private void Unbind()
+        {
+            if (m_Binding == null)
+            {
+                return;
+            }
+            foreach (StateMachineBehaviour behaviour in m_Binding.behaviours)
+            {
+                Destroy(behaviour);
+            }
+            m_Binding = null;
+        }
 
         private Binding Bind()
         {
@@ -373,7 +387,7 @@ namespace UnityEngine
 
         private static StateEntry DefaultState(Layer layer, AnimatorStateMachine machine)
         {
-            for (int depth = 0; machine != null && depth < 64; depth++)
+            while (machine != null)
             {
                 if (machine.defaultState != null)
                 {
@@ -442,8 +456,7 @@ namespace UnityEngine
             {
                 return;
             }
-            bool started = false;
-            if (layer.next != null)
+            if (layer.next != null && !layer.nextFresh)
             {
                 layer.transitionTime += Mathf.Abs(dt);
                 if (layer.transitionTime >= layer.transitionDuration)
@@ -464,7 +477,6 @@ namespace UnityEngine
                     string fromShort = fromAny ? "AnyState" : layer.current.entry.state.name;
                     string fromFull = fromAny ? "AnyState" : layer.current.entry.fullName;
                     StartTransition(binding, layer, index, destination, duration, transition.offset, fromShort + " -> " + destination.state.name, fromFull + " -> " + destination.fullName);
-                    started = true;
                 }
             }
             if (m_Binding != binding)
@@ -475,10 +487,11 @@ namespace UnityEngine
             {
                 CallUpdate(binding, layer.current, index);
             }
-            if (m_Binding == binding && layer.next != null && !started)
+            if (m_Binding == binding && layer.next != null && !layer.nextFresh)
             {
                 CallUpdate(binding, layer.next, index);
             }
+            layer.nextFresh = false;
         }
 
         // Returns true when a state was entered (it gets no update this frame).
@@ -521,6 +534,12 @@ namespace UnityEngine
                 CallExit(binding, old, index);
             }
             List<AnimatorStateMachine> from = old == null ? new List<AnimatorStateMachine>() : old.entry.chain;
+            if (oldNext != null && m_Binding == binding)
+            {
+                List<AnimatorStateMachine> kept = new List<AnimatorStateMachine>(from);
+                kept.AddRange(destination.chain);
+                ExitMachines(binding, oldNext.entry.chain, kept);
+            }
             if (m_Binding == binding)
             {
                 ExitMachines(binding, from, destination.chain);
@@ -539,6 +558,7 @@ namespace UnityEngine
         private void StartTransition(Binding binding, Layer layer, int index, StateEntry destination, float duration, float offset, string shortName, string fullName)
         {
             layer.next = new Playing(destination, offset, m_Controller);
+            layer.nextFresh = true;
             layer.transitionTime = 0f;
             layer.transitionDuration = duration;
             layer.transitionShortName = shortName;
@@ -832,7 +852,7 @@ namespace UnityEngine
         private void OnDisable()
         {
             s_Active.Remove(this);
-            m_Binding = null;
+            Unbind();
         }
 
         // ---- runtime records ----
@@ -900,6 +920,8 @@ namespace UnityEngine
             public readonly Dictionary<int, StateEntry> byHash = new Dictionary<int, StateEntry>();
             public Playing current;
             public Playing next;
+            // The next state was entered during this update (it gets its first update on the next one).
+            public bool nextFresh;
             public float transitionTime;
             public float transitionDuration;
             public string transitionShortName;

@@ -8,13 +8,11 @@ namespace UnityEngine
         private RuntimeAnimatorController m_Controller;
         private readonly Dictionary<AnimationClip, AnimationClip> m_Overrides = new Dictionary<AnimationClip, AnimationClip>();
 
-        public AnimatorOverrideController()
-        {
-        }
-
+        // An override of an override overrides the controller underneath, with none of the first one's swaps.
         public AnimatorOverrideController(RuntimeAnimatorController controller)
         {
-            m_Controller = controller;
+            AnimatorOverrideController other = controller as AnimatorOverrideController;
+            m_Controller = other != null ? other.m_Controller : controller;
         }
 
         // Get: the clip playing in place of the original clip of that name (the original when not overridden).

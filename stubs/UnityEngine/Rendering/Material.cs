@@ -54,11 +54,8 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader == null ? "" : shader.name;
         }
-
-        public Shader shader { get; set; }
 
         public Texture mainTexture
         {

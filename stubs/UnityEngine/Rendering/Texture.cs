@@ -7,12 +7,12 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        protected int m_Width;
-        protected int m_Height;
+        internal int m_Width;
+        internal int m_Height;
 
-        public int width => m_Width;
+        internal int width => m_Width;
 
-        public int height => m_Height;
+        internal int height => m_Height;
     }
 
     public class Texture2D : Texture
