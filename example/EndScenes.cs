@@ -1,0 +1,6 @@
+public static class EndScenes
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,1 @@
+public static partial class GameData { static partial void AddRooms(SceneDataSO db) { } }

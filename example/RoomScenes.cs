@@ -1,0 +1,6 @@
+public static class RoomScenes
+{
+    public static void Register()
+    {
+    }
+}
