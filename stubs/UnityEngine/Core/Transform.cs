@@ -37,7 +37,7 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return m_LocalRotation; }
-            set { m_LocalRotation = TransformMath.Normalize(value); }
+            set { m_LocalRotation = value.normalized; }
         }
 
         public Vector3 localScale
@@ -54,11 +54,11 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return m_Parent == null ? m_LocalRotation : TransformMath.Mul(m_Parent.rotation, m_LocalRotation); }
+            get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
             set
             {
-                var q = m_Parent == null ? value : TransformMath.Mul(TransformMath.Inverse(m_Parent.rotation), value);
-                m_LocalRotation = TransformMath.Normalize(q);
+                var q = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+                m_LocalRotation = q.normalized;
             }
         }
 
@@ -74,30 +74,30 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
-        public Vector3 forward => TransformMath.Rotate(rotation, new Vector3(0f, 0f, 1f));
+        public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 right => TransformMath.Rotate(rotation, new Vector3(1f, 0f, 0f));
+        public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up => TransformMath.Rotate(rotation, new Vector3(0f, 1f, 0f));
+        public Vector3 up => rotation * Vector3.up;
 
-        internal Vector3 LossyScale => m_Parent == null ? m_LocalScale : TransformMath.Scale(m_Parent.LossyScale, m_LocalScale);
+        internal Vector3 LossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.LossyScale, m_LocalScale);
 
         public Vector3 TransformPoint(Vector3 position)
         {
-            var p = TransformMath.Add(TransformMath.Rotate(m_LocalRotation, TransformMath.Scale(m_LocalScale, position)), m_LocalPosition);
+            var p = m_LocalRotation * Vector3.Scale(m_LocalScale, position) + m_LocalPosition;
             return m_Parent == null ? p : m_Parent.TransformPoint(p);
         }
 
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             var p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
-            var local = TransformMath.Rotate(TransformMath.Inverse(m_LocalRotation), TransformMath.Sub(p, m_LocalPosition));
-            return TransformMath.Unscale(local, m_LocalScale);
+            var local = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+            return Unscale(local, m_LocalScale);
         }
 
         public Vector3 TransformDirection(Vector3 direction)
         {
-            return TransformMath.Rotate(rotation, direction);
+            return rotation * direction;
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -107,16 +107,16 @@ namespace UnityEngine
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
-            var dir = TransformMath.Sub(worldPosition, position);
+            var dir = worldPosition - position;
             if (dir.x * dir.x + dir.y * dir.y + dir.z * dir.z > 1e-10f)
             {
-                rotation = TransformMath.LookRotation(dir, worldUp);
+                rotation = Quaternion.LookRotation(dir, worldUp);
             }
         }
 
         public void Rotate(Vector3 eulers)
         {
-            localRotation = TransformMath.Mul(m_LocalRotation, Quaternion.Euler(eulers.x, eulers.y, eulers.z));
+            localRotation = m_LocalRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
@@ -127,7 +127,7 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
             var worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
-            rotation = TransformMath.Mul(TransformMath.AngleAxis(angle, worldAxis), rotation);
+            rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
         }
 
         public void SetParent(Transform p)
@@ -183,7 +183,7 @@ namespace UnityEngine
             {
                 position = pos;
                 rotation = rot;
-                m_LocalScale = p == null ? scale : TransformMath.Unscale(scale, p.LossyScale);
+                m_LocalScale = p == null ? scale : Unscale(scale, p.LossyScale);
             }
 
             bool nowActive = go.activeInHierarchy;
@@ -317,6 +317,12 @@ namespace UnityEngine
             rt.Register();
             MarkDestroyed();
             return rt;
+        }
+
+        // Component-wise a / b; a zero scale component gives zero.
+        static Vector3 Unscale(Vector3 a, Vector3 b)
+        {
+            return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
         }
     }
 }
