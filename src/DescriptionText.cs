@@ -92,7 +92,7 @@ public class DescriptionText : MonoBehaviour
                 // Clearing isActive stops Update from scheduling the destroy tween again.
                 isActive = false;
 
-                LeanTween.value(gameObject, 0f, 1f, lingeringTime + 3f).setOnComplete(
+                currentTween = LeanTween.value(gameObject, 0f, 1f, lingeringTime + 3f).setOnComplete(
                     () =>
                     {
                         // The object may already be destroyed by CleanUp before the tween
@@ -104,7 +104,7 @@ public class DescriptionText : MonoBehaviour
                             finalCallback?.Invoke();
                         }
                     }
-                );
+                ).id;
             }
 
             return;
@@ -141,7 +141,7 @@ public class DescriptionText : MonoBehaviour
             textMesh.text = fullText;
 
             isActive = false;
-            LeanTween.value(gameObject, 0f, 1f, lingeringTime).setOnComplete(
+            currentTween = LeanTween.value(gameObject, 0f, 1f, lingeringTime).setOnComplete(
                 () =>
                 {
                     if (this != null && gameObject != null)
@@ -151,13 +151,12 @@ public class DescriptionText : MonoBehaviour
                         finalCallback?.Invoke();
                     }
                 }
-            );
+            ).id;
         }
     }
 
     public void CleanUp()
     {
-        // currentTween is never assigned, so it keeps its default of 0.
         if (LeanTween.isTweening(currentTween))
         {
             LeanTween.cancel(currentTween, true);

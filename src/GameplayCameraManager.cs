@@ -188,6 +188,7 @@ public class GameplayCameraManager : TormentedManager
         var playerReferences = m_managerRefs.characterManager.PlayerReferences();
 
         SetPlayerReferences(playerReferences);
+        CompanionCamera?.SetupCamera(playerReferences);
 
         // m_gameplayCameraEffects must be assigned before this call; SetCameraProfile reaches it
         // through a null-conditional and would silently do nothing otherwise.

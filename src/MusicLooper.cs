@@ -209,7 +209,8 @@ public class MusicLooper : TormentedManager
                     Debug.Log("Old Music is Ending?" + looper.EndMusic.ToString());
                     if (clip.adressableClipName == normalclip.adressableClipName && !looper.EndMusic)
                     {
-                        looper.musicData.battleclip = musicData.battleclip;
+                        looper.musicData = musicData;
+                        looper.battleClip = null;
                         looper.ChangeToNormalMusic();
                         looper.gameplayManager = this.gameplayManager;
 
@@ -407,6 +408,7 @@ public class MusicLooper : TormentedManager
         firstPlaybackPuzzle = false;
 
         musicData.puzzleclip = newclip;
+        puzzleClip = LoadAudioClipFromAdressable(newclip.adressableClipName, m_ownGO);
 
         audioSources[4].clip = puzzleClip;
         audioSources[5].clip = puzzleClip;

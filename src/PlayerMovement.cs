@@ -489,22 +489,22 @@ public class PlayerMovement : MonoBehaviour
                         speed = 0;
                 }
             }
-            
-            // Runs after the stairs block, so animationMove and speed always end as the floor
-            // values; the stairs assignments above never reach the rigidbody.
-            animationMove = AnimationMove.FloorForw;
-            // If les igual to the max, run, if its superior to the min and equal to max make it walk, if it is less than the min take as is designed to dont move the character
-            if (inputLength > m_walkInputRange.max)
-            {
-                speed = m_runSpeed;
-            }
-            else if (inputLength > m_walkInputRange.min)
-            {
-                speed = m_walkSpeed;
-            }
             else
-            {   
-                speed = 0;
+            {
+                animationMove = AnimationMove.FloorForw;
+                // If les igual to the max, run, if its superior to the min and equal to max make it walk, if it is less than the min take as is designed to dont move the character
+                if (inputLength > m_walkInputRange.max)
+                {
+                    speed = m_runSpeed;
+                }
+                else if (inputLength > m_walkInputRange.min)
+                {
+                    speed = m_walkSpeed;
+                }
+                else
+                {   
+                    speed = 0;
+                }
             }
             
         }
@@ -627,7 +627,7 @@ public class PlayerMovement : MonoBehaviour
     {
         // Exact float equality with the configured speeds; a wounded multiplier other than 1 means
         // only m_run can report running.
-        if (m_run || targetSpeed == m_runSpeed || targetSpeed == m_runSpeedStairsDown || targetSpeed == m_runSpeedStairsDown)
+        if (m_run || targetSpeed == m_runSpeed || targetSpeed == m_runSpeedStairsUp || targetSpeed == m_runSpeedStairsDown)
         {
             return true;
         }

@@ -192,14 +192,13 @@ public class QualitySettingsManager : TormentedManager
 
     public bool SetMotionBlur()
     {
-        // The stored flag is inverted when applied, so a stored true means the effect is inactive.
-        motionblur.active = !PersistentData.GetSettingsData().motionblur;
+        motionblur.active = PersistentData.GetSettingsData().motionblur;
         return motionblur.active;
     }
 
     public bool SetGrain()
     {
-        grain.active = !PersistentData.GetSettingsData().grain;
+        grain.active = PersistentData.GetSettingsData().grain;
         return grain.active;
     }
     public bool IterateGrain()

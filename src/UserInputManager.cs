@@ -196,11 +196,9 @@ public class UserInputManager : TormentedManager
     /// </summary>
     public HintableMarks.Console SelectControllerType()
     {
-        // JoistickNo maps to Default and anything else to MouseKeyboard; because controllerPC
-        // stores JoistickNo for mouse and keyboard, keyboard users get the Default set.
         var consoleType = HintableMarks.Console.Default;
 
-        if (joistickActivated == HintableMarks.PcJoystick.JoistickNo)
+        if (joistickActivated == HintableMarks.PcJoystick.JoistickYes)
         {
             consoleType = HintableMarks.Console.Default;
         }
