@@ -451,12 +451,7 @@ namespace FlowDirector.Nodes.Basic
             {
                 case "inputFlow":
                     var connections = GetPort("outputEvents").GetConnections();
-                    foreach (var con in connections)
-                    {
-                        // The pick is independent each round, so one target can fire several times
-                        // and another none.
-                        SendEventToSingleNodePort(connections.PickRandom());
-                    }
+                    SendEventToSingleNodePort(connections.PickRandom());
                     break;
             }
         }
