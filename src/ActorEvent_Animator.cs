@@ -86,6 +86,8 @@ public class ActorEvent_Animator : SceneActorEvent
             // A fresh reply carries this request's nodeID, so only the requesting node reacts.
             returnPacket = new ActorAnimator.Packet();
             returnPacket.nodeID = packet.nodeID;
+            callbackSent = false;
+            extraCallback = false;
 
             // A request that paused input (false) gets true back to resume it. A null request
             // leaves input unchanged.

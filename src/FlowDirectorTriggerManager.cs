@@ -163,12 +163,10 @@ public class FlowDirectorTriggerManager
         }
         else if(actor.graphType == FlowDirectorManager.GraphType.FLOWGRAPH)
         {
-            // Flowgraph references are sent only if they are of the GraphDirector type. Any other
-            // flowgraph reference gets nothing.
-            if (!(actor is FlowDirectorManager.PuzzleReferenceGraphDirector))
+            if (!(actor is FlowDirectorManager.PuzzleReferenceFlowGraph))
                 return;
-            FlowDirectorManager.PuzzleReferenceGraphDirector flowGraphActor = (FlowDirectorManager.PuzzleReferenceGraphDirector)actor;
-            directorManager.SendActorEventToScene(flowGraphActor.puzzleUID,flowGraphActor.actorID, triggerpayload);
+            FlowDirectorManager.PuzzleReferenceFlowGraph flowGraphActor = (FlowDirectorManager.PuzzleReferenceFlowGraph)actor;
+            directorManager.SendActorEventToScene(flowGraphActor.flowGraphInstanceUID,flowGraphActor.actorID, triggerpayload);
         }
     }
 }

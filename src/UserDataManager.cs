@@ -1023,13 +1023,13 @@ public class UserDataManager : TormentedManager, IGameplayData
 
             if (data1.opType == GameplayDataOperation.DataOperation.GetNewGamePlus)
             {
-                SetNewGamePlus(data1.setValue);
+                data1.getValue = GetNewGamePlus();
                 return data1;
             }
 
             if (data1.opType == GameplayDataOperation.DataOperation.SetNewGamePlus)
             {
-                data1.getValue = GetNewGamePlus();
+                SetNewGamePlus(data1.setValue);
                 return data1;
             }
         }

@@ -14,6 +14,7 @@ namespace FlowDirector.Nodes.ActorController
 		#region Ports
 		[Input(ShowBackingValue.Unconnected, ConnectionType.Multiple)] public FlowPort TurnOn;
 		[Input(ShowBackingValue.Unconnected, ConnectionType.Multiple)] public FlowPort TurnOff;
+		[Output(ShowBackingValue.Never, ConnectionType.Multiple)] public FlowPort OnActorPressed;
 		#endregion // Ports
 
 		[HideInInspector] public string selectedActor = string.Empty;

@@ -47,12 +47,10 @@ namespace FlowDirector.Nodes.ActorController
       base.OnExternalActorEvent(actorId, o);
 
       var newPayload = o as Packet;
-      // Runs before the type check, so a non-Packet event makes newPayload null and this line
-      // throws.
-      Debug.Log("Node| receiving packet from iron fist actor string comp: " + string.Equals(uid, newPayload.nodeID) );
       // uid match keeps replies from other knock nodes from firing this node's outputs.
       if ((o is Packet) && string.Equals(uid, newPayload.nodeID) )
       {
+        Debug.Log("Node| receiving packet from iron fist actor string comp: " + string.Equals(uid, newPayload.nodeID) );
         if(newPayload.SequenceCorrect)
         {
           SendEventToNodePort("CombinationCorrect");

@@ -57,10 +57,10 @@ namespace FlowDirector.Nodes.ActorController
         {
             base.OnExternalActorEvent(actorId, o);
             Packet packetTest = o as Packet;
-            Debug.Log("Node| receiving packet from padlock actor string comp: " + string.Equals(uid, packetTest.nodeID));
 
             if (o is Packet packet)
             {
+                Debug.Log("Node| receiving packet from padlock actor string comp: " + string.Equals(uid, packetTest.nodeID));
                 if (string.Equals(uid, packet.nodeID))
                 {
                     if (packet.completed)

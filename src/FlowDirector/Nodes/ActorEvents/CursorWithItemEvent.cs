@@ -178,9 +178,8 @@ namespace FlowDirector.Nodes.ActorEvents
                             else
                             {
                                 // With no checks turned on, any held item counts as wrong. An
-                                // empty hand only drops the pointer and returns, so
-                                // OnWrongItemEmptyHand does not fire and the pending port stays
-                                // set.
+                                // empty hand drops the pointer first, and OnWrongItemEmptyHand
+                                // fires once the game answers in EventReceivedFromGame.
                                 if (string.IsNullOrEmpty(lastMouseData.grabbedItemID))
                                 {
                                     nodePortToSendEvent = nameof(OnWrongItemEmptyHand);
@@ -270,12 +269,12 @@ namespace FlowDirector.Nodes.ActorEvents
 
         public override void EventReceivedFromGame(object o)
         {
-            // This is the reply to the unselect sent for a correct item. Either ask the game to
-            // take one of that item away, then fire on its reply, or fire the pending port at
-            // once.
+            // This is the reply to the unselect sent for a correct item or an empty hand. With
+            // RemoveItemOnCorrect a correct item asks the game to take one of that item away and
+            // fires on its reply; otherwise the pending port fires at once.
             if (o is GameplayMenuManager.UnselectCurrentPointer)
             {
-                if (RemoveItemOnCorrect)
+                if (RemoveItemOnCorrect && string.Equals(nodePortToSendEvent, nameof(OnCorrectItem)))
                 {
                     var packet = new GameplayMenuManager.AddRemoveItem();
                     packet.AddItem = false;

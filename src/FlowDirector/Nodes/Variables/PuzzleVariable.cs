@@ -96,7 +96,7 @@ namespace FlowDirector.Nodes.Variables{
     public override void OnPuzzleDataChangeEvent(string otherDataUID, DataValue data){
 
       // Copies the incoming value so later edits to the caller's object do not reach the cache.
-      PuzzleDataPort getData = GetInputValue<PuzzleDataPort>("get");
+      PuzzleDataPort getData = GetInputValue<PuzzleDataPort>("puzzleData");
       if (getData == null)
         return;
       

@@ -29,8 +29,6 @@ namespace FlowDirector.Nodes.Variables{
     public override object GetValue(XNode.NodePort port){
       switch (port.fieldName){
         case "Get":
-          break;
-        case "DataSelected":
           return new FlowDirector.Ports.PuzzleDataPort(){dataUID = dataSelected};
       }
       
@@ -60,7 +58,7 @@ namespace FlowDirector.Nodes.Variables{
     {
       UpdatePuzzleDataUsedByNode(  null);
 
-      NodePort portToLook = GetPort("DataSelected");
+      NodePort portToLook = GetPort("Get");
 
       UpdatePuzzleDataUsedByNode(  null,uid);
     }
