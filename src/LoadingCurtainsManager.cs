@@ -331,8 +331,8 @@ public class LoadingCurtainsManager : MonoBehaviour
     private static int s_loadCount = 0;
 
     /// <summary>
-    /// Loads go active scene -&gt; empty mid scene -&gt; target; the mid scene is expected to call
-    /// MidLoadSceneReady.
+    /// Loads go active scene -&gt; empty mid scene -&gt; target; MidLoadSceneReady runs once the mid
+    /// scene has loaded.
     /// </summary>
     public static void LoadIntermediateScene(string sceneToGo, bool forceReset = false)
     {
@@ -351,12 +351,12 @@ public class LoadingCurtainsManager : MonoBehaviour
         if (s_loadCount >= m_timesToResetMemory)
         {
             unloadingScene = null;
-            SceneManager.LoadScene(emptyLoadScene);
+            SceneManager.LoadSceneAsync(emptyLoadScene).completed += (operation) => MidLoadSceneReady();
         }
         else
         {
             // Additive path keeps the old scene loaded; it is unloaded after the target activates.
-            SceneManager.LoadSceneAsync(emptyLoadScene, LoadSceneMode.Additive);
+            SceneManager.LoadSceneAsync(emptyLoadScene, LoadSceneMode.Additive).completed += (operation) => MidLoadSceneReady();
         }
     }
 

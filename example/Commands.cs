@@ -1,0 +1,155 @@
+using System;
+using System.Globalization;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The typed commands: each presses the player's controls or lets time pass; `screen` prints what the screen shows.
+//   press <Action>                 press a controller action (Confirm, Cancel, Menu...) and run 1 frame
+//   hold <Axis> <value> <frames>   hold an axis ("Vertical DPAD", "Horizontal Axis"...) at value for those frames
+//   key <KeyCode>                  press a key (Escape, Return, Mouse0...) and run 1 frame
+//   wait <frames> | wait <sec>s    run frames
+//   until <SceneName>              run frames until that scene is active (at most 60 s)
+//   screen                         the active scene and the text of every active text component
+//   quit                           end (so does the end of the input)
+public static class Commands
+{
+    const float MaxSeconds = 60f;
+    static double s_lastLoadTime;
+    static TextWriter s_out = Console.Out;
+
+    static int MaxFrames => (int)Math.Ceiling(MaxSeconds / EngineHost.TimeStep);
+
+    // Prints each scene load and remembers when it came.
+    public static void Attach(TextWriter output)
+    {
+        s_out = output;
+        EngineHost.SceneLoaded += (scene, mode) =>
+        {
+            s_lastLoadTime = Time.realtimeSinceStartupAsDouble;
+            s_out.WriteLine("[scene] " + scene.name + " (" + mode + ")");
+        };
+    }
+
+    // Runs frames until the scene is active and no scene has loaded for 1.5 s, at most 60 s of game time.
+    public static bool Settle(string scene)
+    {
+        return EngineHost.StepUntil(() => SceneManager.GetActiveScene().name == scene && Time.realtimeSinceStartupAsDouble - s_lastLoadTime >= 1.5, MaxFrames);
+    }
+
+    // Reads commands until the input ends, `quit`, or the game quits.
+    public static void Run(TextReader input, bool echo)
+    {
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                continue;
+            }
+            if (echo)
+            {
+                s_out.WriteLine("> " + line);
+            }
+            if (!Execute(line))
+            {
+                return;
+            }
+            if (EngineHost.QuitRequested)
+            {
+                s_out.WriteLine("[quit] the game quit");
+                return;
+            }
+        }
+    }
+
+    // Runs one command; false when it ends the session.
+    public static bool Execute(string line)
+    {
+        string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        string rest = words.Length > 1 ? line.Substring(line.IndexOf(words[1], words[0].Length, StringComparison.Ordinal)) : "";
+        switch (words[0].ToLowerInvariant())
+        {
+            case "press":
+                if (rest.Length == 0)
+                {
+                    return Error("press <Action>");
+                }
+                EngineHost.PressAction(rest);
+                EngineHost.Step();
+                return true;
+            case "hold":
+                if (words.Length < 4 || !float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value)
+                    || !int.TryParse(words[words.Length - 1], out int holdFrames) || holdFrames < 1)
+                {
+                    return Error("hold <Axis> <value> <frames>");
+                }
+                EngineHost.HoldAxis(string.Join(" ", words, 1, words.Length - 3), value, holdFrames);
+                EngineHost.Step(holdFrames);
+                return true;
+            case "key":
+                if (!Enum.TryParse(rest, true, out KeyCode key) || rest.Length == 0 || char.IsDigit(rest[0]))
+                {
+                    return Error("key <KeyCode>");
+                }
+                EngineHost.PressKey(key);
+                EngineHost.Step();
+                return true;
+            case "wait":
+                if (rest.EndsWith("s") && float.TryParse(rest.TrimEnd('s'), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) && seconds >= 0f)
+                {
+                    EngineHost.StepSeconds(seconds);
+                    return true;
+                }
+                if (int.TryParse(rest, out int frames) && frames >= 0)
+                {
+                    EngineHost.Step(frames);
+                    return true;
+                }
+                return Error("wait <frames> | wait <seconds>s");
+            case "until":
+                if (rest.Length == 0)
+                {
+                    return Error("until <SceneName>");
+                }
+                bool reached = EngineHost.StepUntil(() => SceneManager.GetActiveScene().name == rest, MaxFrames);
+                s_out.WriteLine(reached ? "[until] " + rest + " is active" : "[until] " + rest + " not active after " + MaxSeconds + " s");
+                return true;
+            case "screen":
+                Screen();
+                return true;
+            case "quit":
+                return false;
+            default:
+                return Error("unknown command '" + words[0] + "' (press, hold, key, wait, until, screen, quit)");
+        }
+    }
+
+    // The active scene, then each active text component's text (empty ones show nothing and are left out).
+    static void Screen()
+    {
+        s_out.WriteLine("[screen] " + SceneManager.GetActiveScene().name);
+        foreach (TMP_Text text in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+        {
+            if (text.isActiveAndEnabled && text.text.Length > 0)
+            {
+                s_out.WriteLine("  " + text.text);
+            }
+        }
+        foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+        {
+            if (text.isActiveAndEnabled && text.text.Length > 0)
+            {
+                s_out.WriteLine("  " + text.text);
+            }
+        }
+    }
+
+    static bool Error(string message)
+    {
+        s_out.WriteLine("[error] " + message);
+        return true;
+    }
+}
