@@ -1,1 +1,427 @@
-public static partial class GameData { static partial void AddRooms(SceneDataSO db) { } }
+using System.Collections.Generic;
+using FlowDirector.Data;
+using TS.Items;
+using UnityEngine;
+using static SceneDataSO;
+
+// The rooms' part of the data asset: scene definitions, door pairs, items, weapons, enemies,
+// commentaries, music and the flow director's puzzle database.
+public static partial class GameData
+{
+    static partial void AddRooms(SceneDataSO db)
+    {
+        // New Game loads gameSettings.firstGameplayScene by its build name.
+        if (db.gameSettings != null)
+        {
+            db.gameSettings.firstGameplayScene = Rooms.HallBuild;
+        }
+
+        AddRoomScenes(db);
+        AddRoomDoors(db);
+        AddRoomItems(db);
+        AddRoomEnemies(db);
+        AddRoomCommentaries(db);
+        AddRoomMusic(db);
+        AddRoomPhantasm(db);
+        AddRoomTexts(db);
+        AddRoomSounds(db);
+        AddRoomCharacters(db);
+        AddRoomEmptyTables(db);
+        Rooms.AddPuzzleDatabase(db);
+    }
+
+    static void AddRoomScenes(SceneDataSO db)
+    {
+        if (db.gameScenes == null)
+        {
+            db.gameScenes = Build.Asset<SceneDefinitionsSO>("GameScenes");
+        }
+        if (db.gameScenes.scenes == null)
+        {
+            db.gameScenes.scenes = new List<SceneDefinition>();
+        }
+        db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = Rooms.HallId, SceneBuildName = Rooms.HallBuild, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_Hall") }));
+        db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = Rooms.OfficeId, SceneBuildName = Rooms.OfficeBuild, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_Office") }));
+
+        // The camera manager sets the profile of the room's scene type.
+        if (db.sceneSettingsByType == null)
+        {
+            db.sceneSettingsByType = Build.Asset<SceneTypeSettingsSO>("SceneTypeSettings");
+        }
+        if (db.sceneSettingsByType.settings == null)
+        {
+            db.sceneSettingsByType.settings = new List<SceneTypeSettings>();
+        }
+        if (!db.sceneSettingsByType.settings.Exists(s => s.sceneType == SceneType.Normal))
+        {
+            db.sceneSettingsByType.settings.Add(new SceneTypeSettings { sceneType = SceneType.Normal, profile = Build.Asset<UnityEngine.Rendering.PostProcessing.PostProcessProfile>("NormalProfile") });
+        }
+
+        if (db.MultilangSceneNames == null)
+        {
+            db.MultilangSceneNames = Build.Asset<MultilangSceneNames>("MultilangSceneNames");
+        }
+        // The loading curtain names the room by build name, the save slots by scene id.
+        foreach (string key in new[] { Rooms.HallId, Rooms.HallBuild })
+        {
+            db.MultilangSceneNames.scenes[key] = new MultilangSceneNames.SceneLocalizedName { { LanguagesEnum.EN, "Hall" }, { LanguagesEnum.ES, "Vestíbulo" } };
+        }
+        foreach (string key in new[] { Rooms.OfficeId, Rooms.OfficeBuild })
+        {
+            db.MultilangSceneNames.scenes[key] = new MultilangSceneNames.SceneLocalizedName { { LanguagesEnum.EN, "Office" }, { LanguagesEnum.ES, "Oficina" } };
+        }
+    }
+
+    // One door between the two rooms: the hall's door leads to the office's and back.
+    static void AddRoomDoors(SceneDataSO db)
+    {
+        if (db.doorData == null)
+        {
+            db.doorData = Build.Asset<DoorDataSO>("DoorData");
+        }
+        if (db.doorData.doorsByScene == null)
+        {
+            db.doorData.doorsByScene = new List<SceneTeleportDoor>();
+        }
+        db.doorData.doorsByScene.Add(new SceneTeleportDoor
+        {
+            SceneID = Rooms.HallId,
+            SceneDoors = new[] { Rooms.Serialized(new DoorConnector { DoorID = Rooms.HallDoor, SceneIdOnOpen = Rooms.OfficeId, DoorToTeleport = Rooms.OfficeDoor, SoundType = DoorSoundType.Default }) }
+        });
+        db.doorData.doorsByScene.Add(new SceneTeleportDoor
+        {
+            SceneID = Rooms.OfficeId,
+            SceneDoors = new[] { Rooms.Serialized(new DoorConnector { DoorID = Rooms.OfficeDoor, SceneIdOnOpen = Rooms.HallId, DoorToTeleport = Rooms.HallDoor, SoundType = DoorSoundType.Default }) }
+        });
+    }
+
+    // The hall holds a pistol and its ammo to pick up; the weapon's id is its item's id.
+    static void AddRoomItems(SceneDataSO db)
+    {
+        if (db.collectableDefinition == null)
+        {
+            db.collectableDefinition = Build.Asset<CollectablesSO>("Collectables");
+        }
+        ItemSO pistol = Rooms.Item(Rooms.PistolItem, CollectableItem.ItemType.Item, weapon: true);
+        ItemSO ammo = Rooms.Item(Rooms.AmmoItem, CollectableItem.ItemType.Resources, stack: 12);
+        ItemSO key = Rooms.Item(Rooms.KeyItem, CollectableItem.ItemType.Item);
+        db.collectableDefinition.itemsDB[Rooms.PistolItem] = pistol;
+        db.collectableDefinition.itemsDB[Rooms.AmmoItem] = ammo;
+        db.collectableDefinition.itemsDB[Rooms.KeyItem] = key;
+        // Caroline's default costume: every new game's inventory holds it.
+        ItemSO costume = Rooms.Item("Costume_A", CollectableItem.ItemType.Item);
+        costume.ItemData.isSkin = true;
+        db.collectableDefinition.itemsDB["Costume_A"] = costume;
+
+        if (db.itemsByScene == null)
+        {
+            db.itemsByScene = Build.Asset<ItemsBySceneSO>("ItemsByScene");
+        }
+        if (db.itemsByScene.itemsByScene == null)
+        {
+            db.itemsByScene.itemsByScene = new List<InteractableGameplayItemsByScene>();
+        }
+        db.itemsByScene.itemsByScene.Add(new InteractableGameplayItemsByScene
+        {
+            SceneID = Rooms.HallId,
+            ItemsList = new List<InteractableGameplayItemInfo>
+            {
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.PistolHintable, ItemID = Rooms.PistolItem, Quantity = 1 }),
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.AmmoHintable, ItemID = Rooms.AmmoItem, Quantity = 6 }),
+            }
+        });
+        db.itemsByScene.itemsByScene.Add(new InteractableGameplayItemsByScene
+        {
+            SceneID = Rooms.OfficeId,
+            ItemsList = new List<InteractableGameplayItemInfo>
+            {
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.KeyHintable, ItemID = Rooms.KeyItem, Quantity = 1 }),
+            }
+        });
+
+        if (db.ItemDefinitions == null)
+        {
+            db.ItemDefinitions = Build.Asset<GameItemsSO>("GameItems");
+        }
+        if (db.ItemDefinitions.weapons == null)
+        {
+            db.ItemDefinitions.weapons = new List<GameItem_Weapon>();
+        }
+        db.ItemDefinitions.weapons.Add(Rooms.Serialized(new GameItem_Weapon
+        {
+            weaponId = Rooms.PistolItem,
+            weaponObject = Rooms.PistolPrefab(),
+            weaponAmmoId = Rooms.AmmoItem,
+            weaponType = WeaponType.OneHanded,
+            weaponDamage = 40f,
+            attackRange = 10f,
+            magazineMaxRounds = 6,
+        }));
+    }
+
+    // The office holds one patrolling enemy.
+    static void AddRoomEnemies(SceneDataSO db)
+    {
+        if (db.enemiesDefinition == null)
+        {
+            db.enemiesDefinition = Build.Asset<EnemiesDefinitionSO>("EnemiesDefinition");
+        }
+        if (db.enemiesDefinition.enemies == null)
+        {
+            db.enemiesDefinition.enemies = new List<Enemies>();
+        }
+        db.enemiesDefinition.enemies.Add(Rooms.Serialized(new Enemies { refNameEnemy = "Tormented", enemyId = Rooms.EnemyType, StartState = EnemyController.EnemyStates.Idle, IntialHealth = 100 }));
+
+        if (db.enemiesOnScene == null)
+        {
+            db.enemiesOnScene = Build.Asset<EnemiesBySceneSO>("EnemiesOnScene");
+        }
+        if (db.enemiesOnScene.enemiesByScene == null)
+        {
+            db.enemiesOnScene.enemiesByScene = new List<EnemiesByScene>();
+        }
+        db.enemiesOnScene.enemiesByScene.Add(new EnemiesByScene
+        {
+            SceneID = Rooms.OfficeId,
+            enemiesList = new[] { Rooms.Serialized(new EnemyInfo { EnemyRefName = "Tormented", EnemyInstanceId = Rooms.EnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }) }
+        });
+    }
+
+    // A scene commentary is keyed (and identified) "SC_<sceneID>_<id>" in the global
+    // commentaries; the room's hintable names it by <id>.
+    static void AddRoomCommentaries(SceneDataSO db)
+    {
+        if (db.globalComments == null)
+        {
+            db.globalComments = Build.Asset<GlobalCommentariesSO>("GlobalCommentaries");
+        }
+        if (db.globalComments.commentaries == null)
+        {
+            db.globalComments.commentaries = new SceneCommentaryDict();
+        }
+        db.globalComments.commentaries["SC_" + Rooms.HallId + "_" + Rooms.HallCommentary] = Commentary("SC_" + Rooms.HallId + "_" + Rooms.HallCommentary,
+            "A cold hall. The door on the far side leads to the office.",
+            "Un vestíbulo frío. La puerta del fondo lleva a la oficina.");
+        db.globalComments.commentaries["SC_" + Rooms.OfficeId + "_" + Rooms.OfficeCommentary] = Commentary("SC_" + Rooms.OfficeId + "_" + Rooms.OfficeCommentary,
+            "Papers everywhere. Someone left in a hurry.",
+            "Papeles por todas partes. Alguien se fue con prisa.");
+
+        // General commentaries the gameplay shows: acting in darkness, and doors that do not open.
+        for (int i = 1; i <= 4; i++)
+        {
+            db.globalComments.commentaries["InShadows" + i] = Commentary("InShadows" + i, "It is too dark to do anything here.", "Está demasiado oscuro para hacer nada aquí.");
+        }
+        db.globalComments.commentaries["Door_Locked"] = Commentary("Door_Locked", "It's locked.", "Está cerrada.");
+        db.globalComments.commentaries["Door_ClosedOtherSide"] = Commentary("Door_ClosedOtherSide", "It's locked from the other side.", "Está cerrada por el otro lado.");
+        db.globalComments.commentaries["Door_UnlockedThisSide"] = Commentary("Door_UnlockedThisSide", "I unlocked it.", "La he abierto.");
+        db.globalComments.commentaries["Door_NoLight"] = Commentary("Door_NoLight", "There is no power.", "No hay corriente.");
+        db.doorData.defaultData = new DoorsDefaultData
+        {
+            DoorBlocked_CommentaryID = "Door_Locked",
+            DoorBlocked_SoundFXID = "Door_Locked",
+            NormalDoor_ClosedOtherSideCommentaryID = "Door_ClosedOtherSide",
+            NormalDoor_ClosedOtherSideSoundFXID = "Door_Locked",
+            NormalDoor_UnlockedOnThisSideCommentaryID = "Door_UnlockedThisSide",
+            NormalDoor_UnlockedOnThisSideSFXID = "Door_Unlock",
+            ElectricDoor_NoLightCommentaryID = "Door_NoLight",
+            ElectricDoor_NoLightSFXSoundID = "Door_Locked",
+        };
+    }
+
+    // The HUD's health states and the item menu's options, shown by id.
+    static void AddRoomTexts(SceneDataSO db)
+    {
+        if (db.MultilanguageUITexts == null)
+        {
+            db.MultilanguageUITexts = Build.Asset<MultilanguageUISO>("MultilanguageTextUI");
+        }
+        var texts = db.MultilanguageUITexts.uiTexts;
+        string[][] pairs =
+        {
+            new[] { "FINE", "Fine", "Bien" },
+            new[] { "CAUTION", "Caution", "Precaución" },
+            new[] { "DANGER", "Danger", "Peligro" },
+            new[] { "use_item", "Use", "Usar" },
+            new[] { "examinate_item", "Examine", "Examinar" },
+            new[] { "combine_item", "Combine", "Combinar" },
+            new[] { "equip", "Equip", "Equipar" },
+            new[] { "unequip", "Unequip", "Desequipar" },
+            new[] { "heal", "Heal", "Curar" },
+            new[] { "change_clothes", "Change clothes", "Cambiar de ropa" },
+            new[] { "Menu_ExitToMainMenu", "Exit to main menu", "Salir al menú principal" },
+            new[] { "Menu_ExitWarning", "Unsaved progress will be lost. Exit?", "Se perderá el progreso no guardado. ¿Salir?" },
+            new[] { "Menu_Yes", "Yes", "Sí" },
+            new[] { "Menu_No", "No", "No" },
+            new[] { "Menu_OverwriteWarning", "Overwrite this slot?", "¿Sobrescribir este espacio?" },
+            new[] { "Menu_LoseDataWarning", "Unsaved progress will be lost.", "Se perderá el progreso no guardado." },
+        };
+        foreach (string[] pair in pairs)
+        {
+            if (!texts.ContainsKey(pair[0]))
+            {
+                texts[pair[0]] = new System.Collections.Generic.Dictionary<LanguagesEnum, string> { { LanguagesEnum.EN, pair[1] }, { LanguagesEnum.ES, pair[2] } };
+            }
+        }
+
+        // The items' names in the inventory grid.
+        if (db.MultilanguageObjectsNames == null)
+        {
+            db.MultilanguageObjectsNames = Build.Asset<MultilanguageObjectsName>("MultilanguageObjectsName");
+        }
+        db.MultilanguageObjectsNames.texts[Rooms.PistolItem] = new System.Collections.Generic.Dictionary<LanguagesEnum, string> { { LanguagesEnum.EN, "Pistol" }, { LanguagesEnum.ES, "Pistola" } };
+        db.MultilanguageObjectsNames.texts[Rooms.AmmoItem] = new System.Collections.Generic.Dictionary<LanguagesEnum, string> { { LanguagesEnum.EN, "Pistol ammo" }, { LanguagesEnum.ES, "Munición de pistola" } };
+        db.MultilanguageObjectsNames.texts[Rooms.KeyItem] = new System.Collections.Generic.Dictionary<LanguagesEnum, string> { { LanguagesEnum.EN, "Office key" }, { LanguagesEnum.ES, "Llave de la oficina" } };
+    }
+
+    // The sounds the rooms play by id (placeholder clips), the door sounds and the shadow and
+    // phantasm music.
+    static void AddRoomSounds(SceneDataSO db)
+    {
+        if (db.generalSoundEffects == null)
+        {
+            db.generalSoundEffects = Build.Asset<SoundEffectsSO>("GeneralSoundEffects");
+        }
+        string[] sounds =
+        {
+            "LanternSwitch", "DeadByShadows", "Door_Locked", "Door_Unlock", "PasoIzquierdo", "PasoDerecho",
+            "WoodStep", "TileStep", "ConcreteStep", "DefaultStep", "bathroom-a-padlock-spin",
+            "nailer_hit", "shotgun_hit", "crowbar_hit", "electricstun_hit", "PistolShot", "PistolReload", "PistolEmpty",
+            "MenuEntry", "MenuExit", "MenuHighlight", "MenuClick", "Seagul", "heart_high", "heart_low", "Item_Grab",
+        };
+        foreach (string id in sounds)
+        {
+            if (!db.generalSoundEffects.effectDict.ContainsKey(id))
+            {
+                db.generalSoundEffects.effectDict[id] = Rooms.Serialized(new SoundEffect { sfxID = id, sfxClip = Build.Clip(id, 0.5f), category = SFXCategory.DEFAULT });
+            }
+        }
+
+        if (db.doorSoundEffects == null)
+        {
+            db.doorSoundEffects = Build.Asset<DoorSoundsSO>("DoorSounds");
+        }
+        if (db.doorSoundEffects.effects == null)
+        {
+            db.doorSoundEffects.effects = new List<DoorSound>();
+        }
+        db.doorSoundEffects.effects.Add(new DoorSound { SoundType = DoorSoundType.Default, clip = Build.Clip("DoorOpen", 1f), closeClip = Build.Clip("DoorClose", 1f) });
+
+        if (db.generalMusic == null)
+        {
+            db.generalMusic = Build.Asset<GeneralMusicSO>("GeneralMusic");
+        }
+        if (db.generalMusic.musicList == null)
+        {
+            db.generalMusic.musicList = new List<GeneralMusic>();
+        }
+        db.generalMusic.musicList.Add(new GeneralMusic { id = "ShadowLoop", clip = Rooms.Music("Music_ShadowLoop", 20f, 1f, 19f) });
+        db.generalMusic.musicList.Add(new GeneralMusic { id = "PhantasmMusic", clip = Rooms.Music("Music_Phantasm", 20f, 1f, 19f) });
+    }
+
+    // Caroline's portraits for the commentaries.
+    static void AddRoomCharacters(SceneDataSO db)
+    {
+        if (db.gameCharacters == null)
+        {
+            db.gameCharacters = Build.Asset<GameCharactersSO>("GameCharacters");
+        }
+        if (db.gameCharacters.characters == null)
+        {
+            db.gameCharacters.characters = new List<Character>();
+        }
+        List<Expression> expressions = new List<Expression>();
+        foreach (ExpressionEnum expression in System.Enum.GetValues(typeof(ExpressionEnum)))
+        {
+            expressions.Add(new Expression { expression = expression, image = Build.Sprite("Caroline_" + expression) });
+        }
+        db.gameCharacters.characters.Add(new Character { character = CharacterEnum.Caroline, expressions = expressions });
+    }
+
+    // Tables a gameplay run looks in even when the rooms have nothing there (videos, cinematics,
+    // actionables, interactive zooms, item observation texts), and the phantasm's settings.
+    static void AddRoomEmptyTables(SceneDataSO db)
+    {
+        if (db.cinematicVideos == null)
+        {
+            db.cinematicVideos = Build.Asset<CinematicVideosSO>("CinematicVideos");
+        }
+        if (db.cinematicDefinition == null)
+        {
+            db.cinematicDefinition = Build.Asset<CinematicsBySceneSO>("CinematicsByScene");
+        }
+        if (db.actionablesByScene == null)
+        {
+            db.actionablesByScene = Build.Asset<ActionablesBySceneSO>("ActionablesByScene");
+        }
+        if (db.interactiveZoom == null)
+        {
+            db.interactiveZoom = Build.Asset<InteractiveZoomSO>("InteractiveZoom");
+        }
+        if (db.ItemObservationTexts == null)
+        {
+            db.ItemObservationTexts = Build.Asset<ItemObservationTexts>("ItemObservationTexts");
+        }
+        if (db.phantasmSettings == null)
+        {
+            db.phantasmSettings = Build.Asset<PhantasmSettingsSO>("PhantasmSettings");
+            db.phantasmSettings.scenesToStart = 3;
+            db.phantasmSettings.scenesToMaxProbability = 4;
+            db.phantasmSettings.startProbability = 0.2f;
+        }
+    }
+
+    static SceneCommentary Commentary(string id, string english, string spanish)
+    {
+        SceneCommentary commentary = Rooms.Serialized(new SceneCommentary { CommentaryID = id, showPortraits = false });
+        foreach (CommentaryPerLanguage perLanguage in commentary.CommentaryPerLanguageList)
+        {
+            string text = perLanguage.languageID == LanguagesEnum.ES ? spanish : english;
+            perLanguage.CommentaryList = new List<BaseSceneCommentary>
+            {
+                Rooms.Serialized(new BaseSceneCommentary { Text = text, Character = CharacterEnum.Caroline, Expression = ExpressionEnum.Default, Align = AlignEnum.Left })
+            };
+            perLanguage.CommentaryID = new List<string> { id };
+        }
+        return commentary;
+    }
+
+    // Each room's music: its clips are loaded by address (Addressables).
+    static void AddRoomMusic(SceneDataSO db)
+    {
+        if (db.sceneMusic == null)
+        {
+            db.sceneMusic = Build.Asset<SceneMusicSO>("SceneMusic");
+        }
+        if (db.sceneMusic.musicList == null)
+        {
+            db.sceneMusic.musicList = new List<SceneMusic>();
+        }
+        db.sceneMusic.musicList.Add(new SceneMusic
+        {
+            SceneID = Rooms.HallId,
+            normalclip = Rooms.Music("Music_Hall", 40f, 4f, 36f),
+            battleclip = Rooms.Music("Music_Battle", 30f, 2f, 28f),
+            puzzleclip = Rooms.Music("Music_Puzzle", 30f, 2f, 28f),
+            afterAnnaClip = Rooms.Music("Music_AfterAnna", 30f, 2f, 28f),
+        });
+        db.sceneMusic.musicList.Add(new SceneMusic
+        {
+            SceneID = Rooms.OfficeId,
+            normalclip = Rooms.Music("Music_Office", 40f, 4f, 36f),
+            battleclip = Rooms.Music("Music_Battle", 30f, 2f, 28f),
+            puzzleclip = Rooms.Music("Music_Puzzle", 30f, 2f, 28f),
+            afterAnnaClip = Rooms.Music("Music_AfterAnna", 30f, 2f, 28f),
+        });
+    }
+
+    // The roaming phantasm asks for each room's probability; here it never appears.
+    static void AddRoomPhantasm(SceneDataSO db)
+    {
+        if (db.phantasmData == null)
+        {
+            db.phantasmData = new List<ScenePhantasmData>();
+        }
+        db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.HallId, probability = 0f }));
+        db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.OfficeId, probability = 0f }));
+    }
+}
