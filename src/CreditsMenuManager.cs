@@ -48,7 +48,7 @@ public class CreditsMenuManager : MonoBehaviour, IGameplaySceneManager
                 exitToMainMenu.FakeSelected(true);
                 player = ReInput.players.GetPlayer(playerId);
             });
-        });
+        }, false);
 
         // An ending value of 0 selects the bad-ending track; any other value plays the good-ending
         // track. This runs right after the load is requested, not inside its callback.
@@ -161,7 +161,7 @@ public class CreditsMenuManager : MonoBehaviour, IGameplaySceneManager
     {
         string lastSceneId = userDataManager.GetLastScene();
         Debug.Log(lastSceneId);
-        SceneManager.LoadScene(lastSceneId);
+        SceneManager.LoadScene(gameData.GetSceneIndex(lastSceneId));
     }
 
     public void ExitToMainMenuGame(string action)

@@ -118,7 +118,7 @@ public class DeadMenuManager : MonoBehaviour, IGameplaySceneManager
     /// </summary>
     private void OnCurtainReady_GoToLastScene()
     {
-        string scene = userDataManager.GetLastScene();
+        string scene = gameData.GetSceneIndex(userDataManager.GetLastScene());
 
         Debug.Log(scene);
 

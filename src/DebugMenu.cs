@@ -155,7 +155,7 @@ public class DebugMenu : MonoBehaviour
         {
             foreach (SceneDataSO.SceneDefinition scene in AllScenesData.gameScenes.scenes)
             {
-                sceneList.Add(scene.SceneBuildName);
+                sceneList.Add(scene.Name);
             }
         }
         // Sorted by name so indices in the IMGUI list and in the gamepad cycling refer to the same

@@ -150,9 +150,8 @@ public class GameResultSceneManager : MonoBehaviour, IGameplaySceneManager
     {
         
         
-        // The scene name comes from saved user data and goes straight to LoadScene, so it must
-        // name a scene included in the build.
-        string lastScene = userDataManager.GetLastScene();
+        // The saved user data holds the scene ID; LoadScene takes its build name.
+        string lastScene = gameData.GetSceneIndex(userDataManager.GetLastScene());
         Debug.Log(lastScene);
         SceneManager.LoadScene(lastScene);
     }

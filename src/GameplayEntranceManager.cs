@@ -593,7 +593,7 @@ public class GameplayEntranceManager : TormentedManager
                 if (!string.IsNullOrEmpty(gameSettings.loseMenuSceneName))
                 {
                         // A soft save is made before the lose menu, without the reset that the
-                        // main and credits menus apply.
+                        // main menu applies.
                         m_gameplaySceneManager.SoftSave();
                         LoadingCurtainsManager.StartCurtain(() =>
                         {
@@ -622,7 +622,6 @@ public class GameplayEntranceManager : TormentedManager
                         LoadingCurtainsManager.StartCurtain(() =>
                         {
                                 // keepind in this scope the use of m_userDataManager & m_gameplaySceneManager :)
-                                m_userDataManager.ResetData(false);
                                 m_userDataManager.Save();
                                 m_gameplaySceneManager.ResetManager((resetOK) =>
                                        {

@@ -228,7 +228,7 @@ public class InitMenuManager : MonoBehaviour, IGameplaySceneManager {
         PersistentData.LoadData(SingletonGameplaySceneManager.Instance.GetCurrentBuildVersion(), value => {
             if (value) {
                 var id = PersistentData.LoadGameplayDataFromSelectedOrNew();
-                string lastScene = id.lastScene;
+                string lastScene = gameData.GetSceneIndex(id.lastScene);
                 PersistentData.fromRecorder = true;
 
                 StartCurtains(() => {

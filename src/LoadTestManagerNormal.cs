@@ -128,7 +128,7 @@ public class LoadTestManagerNormal : MonoBehaviour
                 {
                     m_sceneLoadIndex = 0;
                 }
-                string currScene = Scenes[m_sceneLoadIndex];
+                string currScene = GameplaySceneManager.Instance().GetSceneData().GetSceneName(Scenes[m_sceneLoadIndex]);
                 LoadCancelManager.isCancelLoadingScenes = true;
                 ((GameplaySceneManager)GameplaySceneManager.Instance()).managerRefs.entranceManager.TeleportToScene(currScene);
             }

@@ -1550,9 +1550,7 @@ public class UserDataManager : TormentedManager, IGameplayData
             case "Archive_William":
                 data.diaryCompletedWilliams = true;
                 break;
-            // The archive id is spelled "Beltram" while the flag is Bertram; the mapping depends
-            // on this exact string.
-            case "Archive_Beltram":
+            case "Archive_Bertran":
                 data.diaryCompletedBertram = true;
                 break;
             case "Archive_Anna":

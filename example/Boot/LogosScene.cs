@@ -40,10 +40,10 @@ public static class LogosScene
         fade.langManager = lang;
     }
 
-    // Rewired's InputManager object; RewiredInputManagerSingletonFix keeps the first one across scenes, and the
-    // game's UserInputManager on it with it. The first one also holds Rewired's data: the layout rule sets
+    // Rewired's InputManager object, in each scene as its prefab is; RewiredInputManagerSingletonFix keeps the
+    // first one across scenes, and the game's UserInputManager on it with it. The first one also holds Rewired's data: the layout rule sets
     // UserInputManager picks by index (0 "Default", 1 "joyb") and the element names the prompts list.
-    static void RewiredInput()
+    public static void RewiredInput()
     {
         if (RewiredInputManagerSingletonFix.GetInputManager() == null)
         {

@@ -19,6 +19,7 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         Build.Go("EventSystem").AddComponent<EventSystem>();
+        LogosScene.RewiredInput();
 
         UserDataManager userData = Build.Add<UserDataManager>("UserDataManager");
         MultilanguageUIManager lang = Build.Add<MultilanguageUIManager>("MultilanguageUIManager");

@@ -60,8 +60,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    // Holds the selected object. It also does the one job of the scene's input module that the game
-    // needs: the controller's Confirm action submits the selected object (its Buttons get OnSubmit).
+    // Holds the selected object. It also does the jobs of the scene's input module that the game
+    // needs: the controller's Confirm action submits the selected object (its Buttons get OnSubmit),
+    // and a left mouse click goes to the click handler of the front-most graphic under the mouse.
     public class EventSystem : UIBehaviour
     {
         private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
@@ -122,6 +123,19 @@ namespace UnityEngine.EventSystems
 
         private void Update()
         {
+            if (current == this && Input.GetMouseButtonDown(0))
+            {
+                PointerEventData pointer = new PointerEventData(this) { position = Input.mousePosition, button = PointerEventData.InputButton.Left };
+                List<RaycastResult> hits = new List<RaycastResult>();
+                foreach (GraphicRaycaster raycaster in FindObjectsOfType<GraphicRaycaster>())
+                {
+                    raycaster.Raycast(pointer, hits);
+                }
+                if (hits.Count > 0)
+                {
+                    hits[0].gameObject.GetComponentInParent<IPointerClickHandler>()?.OnPointerClick(pointer);
+                }
+            }
             if (current != this || m_CurrentSelected == null || !m_CurrentSelected.activeInHierarchy)
             {
                 return;
