@@ -1,0 +1,16 @@
+using System.IO;
+using Xunit;
+
+public class StartTests : GameRun
+{
+    // J1: the logos load the data asset, the saves and the texts, then the menu is switched in behind the curtain.
+    [Fact]
+    public void BootsToTheMainMenuWithContinueOnlyWhenASaveExists()
+    {
+        Assert.True(Start());
+        Type("press Cancel", "wait 30", "screen");
+        Assert.Contains("  New Game", Log);
+        Assert.DoesNotContain("  Continue", Log);
+        Assert.True(File.Exists(Path.Combine(DataPath, "Saves", "usersettings")));
+    }
+}
