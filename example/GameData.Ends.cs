@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using UnityEngine;
 using static SceneDataSO;
 
 // The end scenes' part of the data: their build names in the settings, the results' ending texts,
-// and the chapel (the last room): its scene, name, music, phantasm chance and ending puzzle.
+// and the chapel (the last room): its scene, name, music, phantasm chance, entry video, window
+// cinematic and its choir, the lectern's text and the puzzles.
 public static partial class GameData
 {
     static partial void AddEndScenes(SceneDataSO db)
@@ -33,5 +35,25 @@ public static partial class GameData
         });
         db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.ChapelId, probability = 0f }));
         Rooms.AddChapelPuzzle();
+
+        // The chapel's entry video: shown on the first entry only, skippable.
+        db.cinematicVideos.videosByScene.Add(new SceneVideos
+        {
+            SceneID = Rooms.ChapelId,
+            VideoList = new[]
+            {
+                new SceneVideo { VideoID = Rooms.ChapelVideo, VideoUrl = EngineHost.CreateVideoClip("Video_ChapelEntry", 3.0), isEntrySceneVideo = true, isSkippable = true },
+            },
+        });
+        // The window's cinematic, started by the window's puzzle (not an entry cinematic).
+        db.cinematicDefinition.cinematics.Add(new CinematicsByScene
+        {
+            SceneID = Rooms.ChapelId,
+            CinematicsList = new[] { Rooms.Serialized(new CinematicGlobalnfo { CinematicInSceneID = Rooms.ChapelCinematic }) },
+        });
+        db.generalSoundEffects.effectDict[Rooms.ChapelCinematicSound] = Rooms.Serialized(new SoundEffect { sfxID = Rooms.ChapelCinematicSound, sfxClip = Build.Clip(Rooms.ChapelCinematicSound, 20f), volume = 1f, pitch = 1f, category = SFXCategory.DEFAULT });
+        db.globalComments.commentaries[Rooms.ChapelLecternText] = Commentary(Rooms.ChapelLecternText,
+            "A prayer book lies open on the lectern.",
+            "Un libro de oraciones yace abierto sobre el atril.");
     }
 }

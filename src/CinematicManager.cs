@@ -218,8 +218,7 @@ public class CinematicManager : TormentedManager
     {
         SetCinematicCarolineClothes();
         
-        // Passes TurnOffPlayerOnCinematic straight to ShowPlayer, so true shows the player mesh.
-        ShowPlayer(RemovePlayerOnCinematic());
+        ShowPlayer(!RemovePlayerOnCinematic());
         
         if (currentCinematicData.UseBlackBars)
         {

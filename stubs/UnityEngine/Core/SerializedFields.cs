@@ -172,7 +172,18 @@ namespace UnityEngine
             {
                 return Activator.CreateInstance(t, true);
             }
-            return RuntimeHelpers.GetUninitializedObject(t);
+            object bare = RuntimeHelpers.GetUninitializedObject(t);
+            // The engine's own part of an object (its id, enabled) is set up whatever the script's constructors are.
+            if (bare is Object)
+            {
+                Type engineType = t.BaseType;
+                while (engineType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                {
+                    engineType = engineType.BaseType;
+                }
+                engineType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(bare, null);
+            }
+            return bare;
         }
 
         // The value Unity gives a null field of this type ("" / empty list or array / a new instance), or null.
