@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// The start's scenes: the logos (first scene), the data asset's scene, the main menu and the hop scene of in-game loads.
+// The start's scenes: the logos (first scene), the data asset's scene, the main menu and the hop scene of in-game
+// loads; and the debug tools' load test scenes (DebugTools).
 public static class BootScenes
 {
     // Build names, as the code loads them: AuxDebugFunctions goes back to "LogosInit", XboxTesting goes
@@ -16,5 +17,6 @@ public static class BootScenes
         EngineHost.RegisterScene(GameDB, GameDBScene.Create);
         EngineHost.RegisterScene(MainMenu, MenuScene.Create);
         EngineHost.RegisterScene(MidLoad, MidLoadScene.Create);
+        DebugTools.Register();
     }
 }

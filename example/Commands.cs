@@ -8,7 +8,12 @@ using UnityEngine.SceneManagement;
 // The typed commands: each presses the player's controls or lets time pass; `screen` prints what the screen shows.
 //   press <Action>                 press a controller action (Confirm, Cancel, Menu...) and run 1 frame
 //   hold <Axis> <value> <frames>   hold an axis ("Vertical DPAD", "Horizontal Axis"...) at value for those frames
+//   keep <Axis> <value> <frames>   hold it so for the coming frames without running them: the next commands run
+//                                  while it is held (aim while shooting, run while moving)
+//   press|hold|keep 1 ...          the same for player 1, the second controller (the photo camera's)
 //   key <KeyCode>                  press a key (Escape, Return, Mouse0...) and run 1 frame
+//   device <Controller>            the player picks up that device (Joystick, Keyboard, Mouse): it becomes the last
+//                                  active controller and presses come from it; runs 1 frame
 //   wait <frames> | wait <sec>s    run frames
 //   until <SceneName>              run frames until that scene is active (at most 60 s)
 //   screen                         the active scene and the text of every active text component
@@ -18,6 +23,7 @@ public static class Commands
     const float MaxSeconds = 60f;
     static double s_lastLoadTime;
     static TextWriter s_out = Console.Out;
+    static int s_player;
 
     static int MaxFrames => (int)Math.Ceiling(MaxSeconds / EngineHost.TimeStep);
 
@@ -70,24 +76,41 @@ public static class Commands
     {
         string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         string rest = words.Length > 1 ? line.Substring(line.IndexOf(words[1], words[0].Length, StringComparison.Ordinal)) : "";
-        switch (words[0].ToLowerInvariant())
+        string verb = words[0].ToLowerInvariant();
+        if ((verb == "press" || verb == "hold" || verb == "keep") && words.Length > 2 && int.TryParse(words[1], out int player))
+        {
+            s_player = player;
+            try
+            {
+                return Execute(words[0] + " " + rest.Substring(words[1].Length));
+            }
+            finally
+            {
+                s_player = 0;
+            }
+        }
+        switch (verb)
         {
             case "press":
                 if (rest.Length == 0)
                 {
                     return Error("press <Action>");
                 }
-                EngineHost.PressAction(rest);
+                EngineHost.PressAction(rest, s_player);
                 EngineHost.Step();
                 return true;
             case "hold":
+            case "keep":
                 if (words.Length < 4 || !float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value)
                     || !int.TryParse(words[words.Length - 1], out int holdFrames) || holdFrames < 1)
                 {
-                    return Error("hold <Axis> <value> <frames>");
+                    return Error(verb + " <Axis> <value> <frames>");
                 }
-                EngineHost.HoldAxis(string.Join(" ", words, 1, words.Length - 3), value, holdFrames);
-                EngineHost.Step(holdFrames);
+                EngineHost.HoldAxis(string.Join(" ", words, 1, words.Length - 3), value, holdFrames, s_player);
+                if (verb == "hold")
+                {
+                    EngineHost.Step(holdFrames);
+                }
                 return true;
             case "key":
                 if (!Enum.TryParse(rest, true, out KeyCode key) || rest.Length == 0 || char.IsDigit(rest[0]))
@@ -95,6 +118,14 @@ public static class Commands
                     return Error("key <KeyCode>");
                 }
                 EngineHost.PressKey(key);
+                EngineHost.Step();
+                return true;
+            case "device":
+                if (!Enum.TryParse(rest, true, out Rewired.ControllerType device) || rest.Length == 0 || char.IsDigit(rest[0]))
+                {
+                    return Error("device <Joystick|Keyboard|Mouse>");
+                }
+                EngineHost.SetLastActiveController(device);
                 EngineHost.Step();
                 return true;
             case "wait":
@@ -123,7 +154,7 @@ public static class Commands
             case "quit":
                 return false;
             default:
-                return Error("unknown command '" + words[0] + "' (press, hold, key, wait, until, screen, quit)");
+                return Error("unknown command '" + words[0] + "' (press, hold, keep, key, device, wait, until, screen, quit)");
         }
     }
 

@@ -10,10 +10,12 @@ public static partial class GameData
 {
     static partial void AddRooms(SceneDataSO db)
     {
-        // New Game loads gameSettings.firstGameplayScene by its build name.
+        // New Game loads gameSettings.firstGameplayScene by its build name. The photo camera (a
+        // second controller, player 1) is on in this build.
         if (db.gameSettings != null)
         {
             db.gameSettings.firstGameplayScene = Rooms.HallBuild;
+            db.gameSettings.GetCorrectSetting().testingSettings.enabledCameraCompanion = true;
         }
 
         AddRoomScenes(db);
@@ -28,6 +30,7 @@ public static partial class GameData
         AddRoomCharacters(db);
         AddRoomEmptyTables(db);
         Rooms.AddPuzzleDatabase(db);
+        Rooms.AddPhantasmPuzzle();
     }
 
     static void AddRoomScenes(SceneDataSO db)
@@ -102,14 +105,14 @@ public static partial class GameData
         {
             db.collectableDefinition = Build.Asset<CollectablesSO>("Collectables");
         }
-        ItemSO pistol = Rooms.Item(Rooms.PistolItem, CollectableItem.ItemType.Item, weapon: true);
-        ItemSO ammo = Rooms.Item(Rooms.AmmoItem, CollectableItem.ItemType.Resources, stack: 12);
-        ItemSO key = Rooms.Item(Rooms.KeyItem, CollectableItem.ItemType.Item);
+        ItemSO pistol = Rooms.Item(Rooms.PistolItem, CollectableItem.ItemType.Item, weapon: true, description: "A small pistol. It holds six rounds.");
+        ItemSO ammo = Rooms.Item(Rooms.AmmoItem, CollectableItem.ItemType.Resources, stack: 12, description: "Rounds for the pistol.");
+        ItemSO key = Rooms.Item(Rooms.KeyItem, CollectableItem.ItemType.Item, description: "A small brass key.");
         db.collectableDefinition.itemsDB[Rooms.PistolItem] = pistol;
         db.collectableDefinition.itemsDB[Rooms.AmmoItem] = ammo;
         db.collectableDefinition.itemsDB[Rooms.KeyItem] = key;
         // Caroline's default costume: every new game's inventory holds it.
-        ItemSO costume = Rooms.Item("Costume_A", CollectableItem.ItemType.Item);
+        ItemSO costume = Rooms.Item("Costume_A", CollectableItem.ItemType.Item, description: "Caroline's everyday clothes.");
         costume.ItemData.isSkin = true;
         db.collectableDefinition.itemsDB["Costume_A"] = costume;
 
@@ -155,6 +158,8 @@ public static partial class GameData
             weaponType = WeaponType.OneHanded,
             weaponDamage = 40f,
             attackRange = 10f,
+            maxDamageDistance = 10f, // full damage over the whole range: three hits fell an enemy
+            critProbability = 0f,
             magazineMaxRounds = 6,
         }));
     }
@@ -254,6 +259,12 @@ public static partial class GameData
             new[] { "Menu_No", "No", "No" },
             new[] { "Menu_OverwriteWarning", "Overwrite this slot?", "¿Sobrescribir este espacio?" },
             new[] { "Menu_LoseDataWarning", "Unsaved progress will be lost.", "Se perderá el progreso no guardado." },
+            // The item grid names the selected item by its id, and nothing when none is selected.
+            new[] { Rooms.PistolItem, "Pistol", "Pistola" },
+            new[] { Rooms.AmmoItem, "Pistol ammo", "Munición de pistola" },
+            new[] { Rooms.KeyItem, "Office key", "Llave de la oficina" },
+            new[] { "Costume_A", "Clothes", "Ropa" },
+            new[] { "EmptyString", "", "" },
         };
         foreach (string[] pair in pairs)
         {

@@ -162,7 +162,7 @@ public class BaseMenuPanelController : MonoBehaviour
         OnEnter();
         UserInputManager.ListenToActions(OnUserAction, false);
 
-        GameplayMenuFakeCursor.SetNavOption(GetMainNavItem(), false);
+        GameplayMenuFakeCursor.SetNavOption(GetMainNavItem(), true);
     }
 
 

@@ -87,4 +87,47 @@ public static class BootUi
         row.BackgroundItemSelected.SetActive(false);
         return row;
     }
+
+    // The controllers panel: layout and rumble rows, and the gamepad picture whose button labels name
+    // the actions of the chosen layout (A: Confirm on the bottom button, B: swapped with Cancel).
+    public static ControllerMenuPanelController ControllerPanel(Transform r)
+    {
+        GameObject go = Go("PanelControllers", r, 800f, 0f, 700f, 720f);
+        ControllerMenuPanelController panel = go.AddComponent<ControllerMenuPanelController>();
+        panel.ButtonJoyStickMap = OptionRow("LayoutRow", go.transform, "Menu_ControllerLayout", 560f);
+        panel.ButtonRumble = OptionRow("ControllerRumbleRow", go.transform, "Menu_Rumble", 480f, "Menu_On");
+        panel.ControllerTypeSelection = Go("ControllerTypeSelection", go.transform, 0f, 300f);
+        panel.ControllerTypePanelKeyboard = Go("ControllerTypePanelKeyboard", go.transform, 0f, 200f);
+        panel.ControllerTypePanelJoystic = Go("ControllerTypePanelJoystic", go.transform, 0f, 200f);
+
+        JoysticPanelKeyController pad = Go("XboxOnePad", panel.ControllerTypePanelJoystic.transform).AddComponent<JoysticPanelKeyController>();
+        pad.joyType = ControllerMenuPanelController.JoystickType.XboxOne;
+        float y = 0f;
+        foreach (JoysticPanelKeyController.KeyObject key in pad.buttonObjects)
+        {
+            key.text = Text("Label" + key.button, pad.transform, "", 0f, y -= 20f);
+        }
+        pad.profiles.Add(Layout(ControllerMenuPanelController.ControlNames.Interact, ControllerMenuPanelController.ControlNames.Cancel));
+        pad.profiles.Add(Layout(ControllerMenuPanelController.ControlNames.Cancel, ControllerMenuPanelController.ControlNames.Interact));
+        panel.joyPanelController.Add(pad);
+        return panel;
+    }
+
+    static ControllerMenuPanelController.ControlData.ControlSetup Layout(ControllerMenuPanelController.ControlNames cross, ControllerMenuPanelController.ControlNames circle)
+    {
+        var setup = new ControllerMenuPanelController.ControlData.ControlSetup();
+        foreach (ControllerMenuPanelController.Assignment a in setup.Assignments)
+        {
+            a.names = new System.Collections.Generic.List<ControllerMenuPanelController.ControlNames>();
+            if (a.button == ControllerMenuPanelController.ControlButtons.CROSS)
+            {
+                a.names.Add(cross);
+            }
+            if (a.button == ControllerMenuPanelController.ControlButtons.CIRCLE)
+            {
+                a.names.Add(circle);
+            }
+        }
+        return setup;
+    }
 }

@@ -4,9 +4,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The first scene: the logos, and the objects that live on across scenes (Rewired's input manager with the
-// game's input manager, the loading curtain, the GOG Galaxy holder), plus the user data and language
-// managers LogosFade sets up.
+// The first scene: the logos, and the objects that live on across scenes (Rewired's input manager, the
+// loading curtain, the GOG Galaxy holder), plus the user data and language managers LogosFade sets up.
 public static class LogosScene
 {
     public static void Create()
@@ -41,9 +40,11 @@ public static class LogosScene
     }
 
     // Rewired's InputManager object, in each scene as its prefab is; RewiredInputManagerSingletonFix keeps the
-    // first one across scenes, and the game's UserInputManager on it with it. The first one also holds Rewired's data: the layout rule sets
-    // UserInputManager picks by index (0 "Default", 1 "joyb") and the element names the prompts list.
-    public static void RewiredInput()
+    // first one across scenes. The first one also holds Rewired's data: the layout rule sets UserInputManager
+    // picks by index (0 "Default", 1 "joyb") and the element names the prompts list. Each scene that takes
+    // input holds the game's UserInputManager (the main menu on this object, gameplay in its components
+    // scene); the logos take none, so no input manager outlives its scene.
+    public static GameObject RewiredInput()
     {
         if (RewiredInputManagerSingletonFix.GetInputManager() == null)
         {
@@ -73,12 +74,11 @@ public static class LogosScene
         GameObject go = Build.Go("Rewired Input Manager");
         go.AddComponent<InputManager>();
         go.AddComponent<RewiredInputManagerSingletonFix>();
-        UserInputManager input = go.AddComponent<UserInputManager>();
-        input.hintableMarks = Prompts();
+        return go;
     }
 
     // The button prompt art of each device and layout (blank sprites named after what they show).
-    static HintableMarks Prompts()
+    public static HintableMarks Prompts()
     {
         HintableMarks marks = Build.Asset<HintableMarks>("HintableMarks");
         marks.defaultJoy = new ControlSpriteConfig { A = PromptMap("Gamepad_A"), B = PromptMap("Gamepad_B") };

@@ -19,7 +19,7 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         Build.Go("EventSystem").AddComponent<EventSystem>();
-        LogosScene.RewiredInput();
+        LogosScene.RewiredInput().AddComponent<UserInputManager>().hintableMarks = LogosScene.Prompts();
 
         UserDataManager userData = Build.Add<UserDataManager>("UserDataManager");
         MultilanguageUIManager lang = Build.Add<MultilanguageUIManager>("MultilanguageUIManager");
@@ -134,7 +134,7 @@ public static class MenuScene
             new OptionMenuPanelData { menuButton = BootUi.Button("GeneralButton", r, "OptionsMenu_LeftMenu_General", 200f, 560f), panelController = GeneralPanel(r) },
             new OptionMenuPanelData { menuButton = BootUi.Button("GraphicsButton", r, "OptionsMenu_LeftMenu_Graphics", 200f, 480f), panelController = GraphicsPanel(r) },
             new OptionMenuPanelData { menuButton = BootUi.Button("SoundButton", r, "OptionsMenu_LeftMenu_Sound", 200f, 400f), panelController = SoundPanel(r) },
-            new OptionMenuPanelData { menuButton = BootUi.Button("ControllersButton", r, "OptionsMenu_LeftMenu_Controllers", 200f, 320f), panelController = ControllerPanel(r) },
+            new OptionMenuPanelData { menuButton = BootUi.Button("ControllersButton", r, "OptionsMenu_LeftMenu_Controllers", 200f, 320f), panelController = BootUi.ControllerPanel(r) },
         };
         options.backButton = BootUi.Button("OptionsBackButton", r, "Menu_Back", 200f, 160f);
         options.brightnessPanel = BrightnessPanel(r);
@@ -174,18 +174,6 @@ public static class MenuScene
         SoundsBaseMenuController panel = go.AddComponent<SoundsBaseMenuController>();
         panel.ButtonMusicVolume = BootUi.OptionRow("MusicVolumeRow", go.transform, "Menu_MusicVolume", 560f);
         panel.ButtonSFXVolume = BootUi.OptionRow("SFXVolumeRow", go.transform, "Menu_SFXVolume", 480f);
-        return panel;
-    }
-
-    static ControllerMenuPanelController ControllerPanel(Transform r)
-    {
-        GameObject go = BootUi.Go("PanelControllers", r, 800f, 0f, 700f, 720f);
-        ControllerMenuPanelController panel = go.AddComponent<ControllerMenuPanelController>();
-        panel.ButtonJoyStickMap = BootUi.OptionRow("LayoutRow", go.transform, "Menu_ControllerLayout", 560f);
-        panel.ButtonRumble = BootUi.OptionRow("ControllerRumbleRow", go.transform, "Menu_Rumble", 480f, "Menu_On");
-        panel.ControllerTypeSelection = BootUi.Go("ControllerTypeSelection", go.transform, 0f, 300f);
-        panel.ControllerTypePanelKeyboard = BootUi.Go("ControllerTypePanelKeyboard", go.transform, 0f, 200f);
-        panel.ControllerTypePanelJoystic = BootUi.Go("ControllerTypePanelJoystic", go.transform, 0f, 200f);
         return panel;
     }
 

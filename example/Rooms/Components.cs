@@ -50,6 +50,7 @@ public static partial class Rooms
         refs.multilanguageUIManager = Build.Add<MultilanguageUIManager>("MultilanguageUIManager", t);
         refs.rumbleManager = Build.Add<RumbleManager>("RumbleManager", t);
         refs.trophyManager = Build.Add<TrophyManager>("TrophyManager", t);
+        DebugTools.AddDebugMenu(sceneManager, db, t);
 
         // Finds the scene data through its parent GameplaySceneManager, so it sits right under it.
         refs.sfxManager = Sounds(t);
@@ -197,12 +198,13 @@ public static partial class Rooms
         cameras.strongShootLeftRawSignal = Build.Asset<SignalSourceAsset>("StrongShootLeft");
         cameras.strongShootRightShakeRawSignal = Build.Asset<SignalSourceAsset>("StrongShootRight");
 
-        // The photo camera: two cameras of its own, off until it is used.
+        // The photo camera: two cameras of its own, below every room camera until it is used
+        // (using a mode raises its camera's priority).
         Tormented.CameraCompanion.CompanionCamera companion = Build.Add<Tormented.CameraCompanion.CompanionCamera>("CompanionCamera", cameras.transform);
         companion.OrbitCamera = Build.Add<CinemachineVirtualCamera>("OrbitCamera", companion.transform);
         companion.FreeCamera = Build.Add<CinemachineVirtualCamera>("FreeCamera", companion.transform);
-        companion.OrbitCamera.enabled = false;
-        companion.FreeCamera.enabled = false;
+        companion.OrbitCamera.Priority = 0;
+        companion.FreeCamera.Priority = 0;
         companion.cameraManager = cameras;
         cameras.CompanionCamera = companion;
         return cameras;

@@ -19,16 +19,27 @@ public static partial class Rooms
         phantasm.grabCamera = Build.Add<CinemachineVirtualCamera>("GrabCamera", go.transform);
         phantasm.deathCamera = Build.Add<CinemachineVirtualCamera>("DeathCamera", go.transform);
 
-        // Its hitbox: a trigger that hurts the player while enabled.
-        GameObject attack = Build.Go("PhantasmAttack", go.transform);
+        // Its reach: a trigger in front that tells it the player is close enough to grab.
+        GameObject reach = Build.Go("GrabReach", go.transform);
+        reach.transform.localPosition = new Vector3(0f, 1f, 0.8f);
+        BoxCollider reachBox = reach.AddComponent<BoxCollider>();
+        reachBox.isTrigger = true;
+        reachBox.size = new Vector3(1f, 2f, 1.2f);
+        reachBox.enabled = false;
+        phantasm.enemyPlayerDetector = reach.AddComponent<EnemyPlayerDetector>();
+        phantasm.enemyPlayerDetector.colliderDetector = reachBox;
+
+        // Its bite: a grab attack that hurts the held player at the start of each bite.
+        GameObject attack = Build.Go("PhantasmBite", go.transform);
         attack.transform.localPosition = new Vector3(0f, 1f, 0.8f);
         BoxCollider hitbox = attack.AddComponent<BoxCollider>();
         hitbox.isTrigger = true;
-        hitbox.enabled = false;
-        PhantasmBoxAttack melee = attack.AddComponent<PhantasmBoxAttack>();
-        melee.colliderDetector = hitbox;
+        hitbox.size = new Vector3(1f, 2f, 1.2f);
+        BoxAttack melee = attack.AddComponent<BoxAttack>();
+        melee.isGrabAttack = true;
+        Build.Set(melee, "ownerGO", go);
         Build.Set(melee, "weaponTip", attack.transform);
-        Build.Set(melee, "m_damage", 30f);
+        Build.Set(melee, "m_damage", 10f);
         phantasm.meleeAttackBase = melee;
 
         // States as HazardPhantasm ("start", HitLight, HitStrong), its state behaviours (Grab,
@@ -83,6 +94,7 @@ public static partial class Rooms
 
         GameObject go = Build.Go("Tormented", manager.transform);
         go.layer = MonsterLayer;
+        go.tag = "Enemy"; // what the player's weapons hit
         go.transform.position = new Vector3(-3f, 0f, 5f);
         go.AddComponent<NavMeshAgent>();
         CapsuleCollider body = go.AddComponent<CapsuleCollider>();
@@ -116,12 +128,13 @@ public static partial class Rooms
         });
         brain.defaultHitAnimationClip = EnemyClip("Hit");
 
-        // The melee hitbox in front of it, off until an attack swings it.
+        // The melee hitbox in front of it, reaching a player at the attack distance (1.7), off
+        // until an attack swings it.
         GameObject attack = Build.Go("MeleeAttack", go.transform);
-        attack.transform.localPosition = new Vector3(0f, 1f, 0.8f);
+        attack.transform.localPosition = new Vector3(0f, 1f, 1.2f);
         BoxCollider hitbox = attack.AddComponent<BoxCollider>();
         hitbox.isTrigger = true;
-        hitbox.size = new Vector3(0.8f, 1f, 0.8f);
+        hitbox.size = new Vector3(0.8f, 1f, 1.2f);
         BoxAttack melee = attack.AddComponent<BoxAttack>();
         Build.Set(melee, "ownerGO", go);
         Build.Set(melee, "m_damage", 25f);
@@ -132,6 +145,8 @@ public static partial class Rooms
         Animator animator = model.AddComponent<Animator>();
         animator.runtimeAnimatorController = EnemyAnimator();
         brain.m_animatorSM = animator;
+        // The attack clip's events swing the hitbox on and off through this proxy.
+        model.AddComponent<EnableAttackBoxProxy>().m_attackBase = melee;
         return manager;
     }
 
@@ -186,8 +201,16 @@ public static partial class Rooms
         patrol.AddStateMachineBehaviour<EnemySM_Patrol>();
         AnimatorState chase = root.AddState("Chase", NewEnemyClip("Run", 0.8f, true));
         chase.AddStateMachineBehaviour<EnemySM_ChaseTarget>();
-        AnimatorClip(root, "Attack", 1.2f, out AnimatorState attack);
-        attack.AddStateMachineBehaviour<EnemySM_SimpleAttack>();
+        // The attack state is named as the melee attack type; its clip swings the hitbox in the
+        // middle. After the swing it chases again (no taunt).
+        AnimationClip swing = NewEnemyClip("MeleeAttack", 1.2f);
+        swing.events = new[]
+        {
+            new AnimationEvent { time = 0.4f, functionName = "TurnOnAttackCollision" },
+            new AnimationEvent { time = 0.9f, functionName = "TurnOffAttackCollision" },
+        };
+        AnimatorState attack = root.AddState("MeleeAttack", swing);
+        Build.Set(attack.AddStateMachineBehaviour<EnemySM_SimpleAttack>(), "m_tauntProbability", 0f);
         AnimatorClip(root, "Hit", 0.6f, out AnimatorState hit);
         hit.AddStateMachineBehaviour<EnemySM_Hit>();
         AnimatorClip(root, "Dead", 2f, out AnimatorState dead);
@@ -199,7 +222,6 @@ public static partial class Rooms
         Quick(patrol.AddTransition(idle)).AddCondition(AnimatorConditionMode.If, 0f, "Idle");
         Quick(chase.AddTransition(patrol)).AddCondition(AnimatorConditionMode.If, 0f, "Patrol");
         Quick(chase.AddTransition(attack)).AddCondition(AnimatorConditionMode.If, 0f, "MeleeAttack");
-        Quick(attack.AddTransition(chase)).AddCondition(AnimatorConditionMode.If, 0f, "Chase");
         AtEnd(attack.AddTransition(chase));
         Quick(hit.AddTransition(chase)).AddCondition(AnimatorConditionMode.If, 0f, "EndHit");
         AtEnd(hit.AddTransition(chase));

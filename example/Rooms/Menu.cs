@@ -173,10 +173,11 @@ public static partial class Rooms
         ItemMenuOptionBehaviour options = go.AddComponent<ItemMenuOptionBehaviour>();
         GameObject root = UiGo("Root", go.transform);
         Build.Set(options, "m_rootObject", root.GetComponent<RectTransform>());
-        Build.Set(options, "m_internalItems", UiGo("Buttons", root.transform).GetComponent<RectTransform>());
+        // The option buttons stack downwards, as the list's layout group lays them out.
+        GameObject buttons = UiGo("Buttons", root.transform);
+        buttons.AddComponent<VerticalStack>();
+        Build.Set(options, "m_internalItems", buttons.GetComponent<RectTransform>());
         Build.Set(options, "ButtonPrefab", OptionButtonPrefab());
-        options.ButtonGrab = OptionButton("Grab", root.transform, "", 0f, 0f);
-        options.ButtonExamine = OptionButton("Examine", root.transform, "", 0f, -70f);
         options.navItemReference = Ui<NavItemParent>("OptionsNav", go.transform);
         return options;
     }

@@ -81,13 +81,7 @@ public static partial class Rooms
         sound.ButtonMusicVolume = BootUi.OptionRow("MusicVolumeRow", soundGo.transform, "Menu_MusicVolume", 560f);
         sound.ButtonSFXVolume = BootUi.OptionRow("SFXVolumeRow", soundGo.transform, "Menu_SFXVolume", 480f);
 
-        GameObject controllersGo = BootUi.Go("PanelControllers", r, 800f, 0f, 700f, 720f);
-        ControllerMenuPanelController controllers = controllersGo.AddComponent<ControllerMenuPanelController>();
-        controllers.ButtonJoyStickMap = BootUi.OptionRow("LayoutRow", controllersGo.transform, "Menu_ControllerLayout", 560f);
-        controllers.ButtonRumble = BootUi.OptionRow("ControllerRumbleRow", controllersGo.transform, "Menu_Rumble", 480f, "Menu_On");
-        controllers.ControllerTypeSelection = BootUi.Go("ControllerTypeSelection", controllersGo.transform, 0f, 300f);
-        controllers.ControllerTypePanelKeyboard = BootUi.Go("ControllerTypePanelKeyboard", controllersGo.transform, 0f, 200f);
-        controllers.ControllerTypePanelJoystic = BootUi.Go("ControllerTypePanelJoystic", controllersGo.transform, 0f, 200f);
+        ControllerMenuPanelController controllers = BootUi.ControllerPanel(r);
 
         options.panelsData = new List<OptionMenuPanelData>
         {

@@ -53,8 +53,9 @@ public static partial class Rooms
         GameObject rig = Build.Go("Rig", go.transform);
         Build.Go("foot.L", rig.transform);
         Build.Go("foot.R", rig.transform);
-        Build.Go("hand.L", rig.transform);
-        Build.Go("hand.R", rig.transform);
+        // The hands hold the weapons at chest height, pointing ahead.
+        Build.Go("hand.L", rig.transform).transform.localPosition = new Vector3(-0.3f, 1.3f, 0.3f);
+        Build.Go("hand.R", rig.transform).transform.localPosition = new Vector3(0.3f, 1.3f, 0.3f);
         Build.Go("head", rig.transform).transform.localPosition = new Vector3(0f, 1.6f, 0f);
 
         // Skins: each one a mesh under the body.
@@ -81,6 +82,13 @@ public static partial class Rooms
         lantern.meshTargets = Build.Go("LanternMesh", go.transform);
         lantern.lightTargets = Build.Go("LanternLights", go.transform);
         lantern.lightTargets.AddComponent<Light>();
+        // Its light zone goes with her: lit, she is never in darkness.
+        GameObject lanternZone = Build.Go("LightZone", lantern.lightTargets.transform);
+        lanternZone.transform.localPosition = new Vector3(0f, 4f, 0f);
+        BoxCollider lanternBox = lanternZone.AddComponent<BoxCollider>();
+        lanternBox.isTrigger = true;
+        lanternBox.size = new Vector3(3f, 8f, 3f);
+        lanternZone.AddComponent<LightZoneColliderUpdater>();
         Build.Set(player, "lanternController", lantern);
 
         // Where the cameras look.
@@ -193,7 +201,8 @@ public static partial class Rooms
         AnimatorState reload = attack.AddState("Reload", NewPlayerClip("Reload", 1.2f));
         reload.AddStateMachineBehaviour<PlayerSM_Reload>();
         AnimatorState backdash = attack.AddState("Backdash", NewPlayerClip("Backdash", 0.6f));
-        backdash.AddStateMachineBehaviour<PlayerSM_Backdash>();
+        // The dash's speed curve: backwards at the impulse speed for the whole clip.
+        backdash.AddStateMachineBehaviour<PlayerSM_Backdash>().speedCurve = AnimationCurve.Constant(0f, 1f, -1f);
         Quick(aim.AddTransition(fire)).AddCondition(AnimatorConditionMode.If, 0f, "Shoot");
         Quick(aim.AddTransition(empty)).AddCondition(AnimatorConditionMode.If, 0f, "EmptyShoot");
         Quick(aim.AddTransition(reload)).AddCondition(AnimatorConditionMode.If, 0f, "Reload");

@@ -8,21 +8,28 @@ using FlowDirector.Nodes.Gameplay.Entrance;
 using FlowDirector.Nodes.Gameplay.Menu;
 using FlowDirector.Nodes.Gameplay.Save;
 using FlowDirector.Nodes.Gameplay.Scene;
+using FlowDirector.Nodes.Gameplay.SFX;
 using FlowDirector.Nodes.Variables;
 using UnityEngine;
 using XNode;
+using static SceneDataSO;
 
 // The flow director's database (rooms, puzzle graphs, puzzle data, flow graph connections) and
 // the scene side of it: each room's SceneFlowDirector with its actors.
 //
-// Hall: the desk puzzle. A trigger zone at the desk makes it available; Action starts it: the
-// inventory opens in puzzle mode and the padlock on the drawer takes clicks. When the padlock
-// reports the combination 1234, the puzzle sets its variable, opens the drawer, opens the hall's
-// door, saves the game and exits. Leaving the menu exits the puzzle; once solved, the trigger is
-// switched off whenever the room is entered.
+// Hall: the desk puzzle. The desk's trigger zone is built off: entering the room, the graph's
+// setup switches it on, or, once solved, leaves it off and shows the drawer open. In the zone,
+// Action starts the puzzle: the graph asks the desk camera actor for its camera, moves the view
+// there and, when the camera manager answers, opens the inventory in puzzle mode and sets the
+// padlock up. The fake cursor clicks the padlock's drums; the drawer, clicked with an empty hand,
+// says it is locked. When the padlock reports the combination 1234, the puzzle closes the menu,
+// sets its variable, opens the drawer, opens the hall's door, saves the game, switches the
+// trigger off, goes back to the room's camera and exits. Leaving the menu (Cancel) closes it,
+// goes back to the room's camera and exits.
 //
 // Office: a placed copy of the reusable "wall switch" flow graph: its trigger zone, when used,
-// turns the global lights on and exits.
+// turns the global lights on, plays the switch's click and exits when it ends. The office's
+// intro puzzle is in PuzzleIntro.cs.
 public static partial class Rooms
 {
     // Flow director ids.
@@ -33,12 +40,15 @@ public static partial class Rooms
     public const string HallTriggerActor = "ACT_HallDeskTrigger";
     public const string HallPadlockActor = "ACT_HallPadlock";
     public const string HallDrawerActor = "ACT_HallDrawer";
+    public const string HallDeskCameraActor = "ACT_HallDeskCamera";
+    public const string HallDrawerLocked = "HallDrawerLocked";
     public const string HallCombination = "1234";
     public const string SwitchFlowGraph = "FG_WallSwitch";
     public const string OfficeSwitchConnection = "FGC_OfficeWallSwitch";
     public const string OfficeSwitchActor = "FGA_OfficeWallSwitch";
     const string SwitchGraphActor = "FGLocal_Switch";
     const string OfficeSwitchLocal = "OfficeSwitchLocal";
+    public const string SwitchSound = "WallSwitchClick";
 
     static FlowDirectorInternalDB s_flowDB;
 
@@ -66,6 +76,7 @@ public static partial class Rooms
         fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = HallTriggerActor, name = "DeskTrigger", ref_uid_scene = FDHallScene }));
         fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = HallPadlockActor, name = "DrawerPadlock", ref_uid_scene = FDHallScene }));
         fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = HallDrawerActor, name = "Drawer", ref_uid_scene = FDHallScene }));
+        fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = HallDeskCameraActor, name = "DeskCamera", ref_uid_scene = FDHallScene }));
 
         fd.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
         {
@@ -91,9 +102,28 @@ public static partial class Rooms
         fd.table_FGConnectionByScene.Add(Serialized(new FlowDirectorUnityDB.TableData_FGConnectionByScene { uid = "FGS_OfficeWallSwitch", uid_connection = OfficeSwitchConnection, uid_scene = FDOfficeScene }));
         fd.table_FGActorData.Add(Serialized(new FlowDirectorUnityDB.TableData_FGActorData { uid = OfficeSwitchActor, name = "Switch", actorType = "TriggerFlow", ref_fgConnection = OfficeSwitchConnection }));
 
+        db.globalComments.commentaries["SC_" + HallId + "_" + HallDrawerLocked] = PuzzleText("SC_" + HallId + "_" + HallDrawerLocked, "The drawer is locked.", "El cajón está cerrado con llave.");
+        db.generalSoundEffects.effectDict[SwitchSound] = Serialized(new SoundEffect { sfxID = SwitchSound, sfxClip = Build.Clip(SwitchSound, 0.5f), category = SFXCategory.DEFAULT });
+        AddOfficeIntro(db, fd);
+
+        AddSavePoint(fd);
+
         s_flowDB = Build.Asset<FlowDirectorInternalDB>("FlowDirector_InternalConfigDB");
         s_flowDB.FlowDirectorDB = fd;
         s_flowDB.AllScenesData = db;
+    }
+
+    // A scene commentary the puzzle shows as a description text (its first line).
+    static SceneCommentary PuzzleText(string id, string english, string spanish)
+    {
+        SceneCommentary commentary = Serialized(new SceneCommentary { CommentaryID = id });
+        foreach (CommentaryPerLanguage perLanguage in commentary.CommentaryPerLanguageList)
+        {
+            string text = perLanguage.languageID == LanguagesEnum.ES ? spanish : english;
+            perLanguage.CommentaryList = new List<BaseSceneCommentary> { Serialized(new BaseSceneCommentary { Text = text, Character = CharacterEnum.Caroline }) };
+            perLanguage.CommentaryID = new List<string> { id };
+        }
+        return commentary;
     }
 
     static FlowDirectorInternalDB FlowDirectorDB()
@@ -132,43 +162,64 @@ public static partial class Rooms
         PuzzleVariableSelection drawerOpenData = AddNode<PuzzleVariableSelection>(graph);
         drawerOpenData.dataSelected = HallDrawerOpenData;
 
-        // Entering the room: once solved, the trigger stays off and the drawer open.
+        // Entering the room: the trigger switched on, or, once solved, left off with the drawer open.
         SceneSetupEvent setup = AddNode<SceneSetupEvent>(graph);
         PuzzleVariable drawerOpenRead = AddNode<PuzzleVariable>(graph);
         Connect(drawerOpenData, "DataSelected", drawerOpenRead, "puzzleData");
         BranchIf solvedBefore = AddNode<BranchIf>(graph);
         Connect(setup, "OnSceneSetupEvent", solvedBefore, "inputFlow");
         Connect(drawerOpenRead, "get", solvedBefore, "BoolSelector");
-        ActorFlowTrigger triggerOffOnSetup = AddNode<ActorFlowTrigger>(graph);
-        Connect(trigger, "ActorSelected", triggerOffOnSetup, "ActorSelected");
+        VariableSimpleBool on = AddNode<VariableSimpleBool>(graph);
+        on.Value = true;
         VariableSimpleBool off = AddNode<VariableSimpleBool>(graph);
         off.Value = false;
-        Connect(off, "get", triggerOffOnSetup, "ActorStateToSet");
-        Connect(solvedBefore, "TrueFlow", triggerOffOnSetup, "ActorSetStateEvent");
+        ActorFlowTrigger triggerOnOnSetup = AddNode<ActorFlowTrigger>(graph);
+        Connect(trigger, "ActorSelected", triggerOnOnSetup, "ActorSelected");
+        Connect(on, "get", triggerOnOnSetup, "ActorStateToSet");
+        Connect(solvedBefore, "FalseFlow", triggerOnOnSetup, "ActorSetStateEvent");
         ActorAnimator drawerOpenAtSetup = AddNode<ActorAnimator>(graph);
         drawerOpenAtSetup.AnimationName = "Open";
         drawerOpenAtSetup.ForceEndFrame = true;
         Connect(drawer, "ActorSelected", drawerOpenAtSetup, "ActorSelected");
         Connect(solvedBefore, "TrueFlow", drawerOpenAtSetup, "FlowChangeState");
 
-        // Starting the puzzle: the inventory opens in puzzle mode and the padlock takes clicks.
+        // Starting the puzzle: the view moves to the desk camera, then the inventory opens in
+        // puzzle mode and the padlock takes clicks.
         PuzzleActivateEvent activate = AddNode<PuzzleActivateEvent>(graph);
         Connect(trigger, "ActorSelected", activate, "triggerActor");
+        ActorSelection deskCamera = Actor(graph, HallDeskCameraActor);
+        ActorVirtualCamera toDeskCamera = AddNode<ActorVirtualCamera>(graph);
+        Connect(deskCamera, "ActorSelected", toDeskCamera, "CameraActor");
+        Connect(activate, "OnPuzzleActivate", toDeskCamera, "SetVirtualCamera");
         OpenMenu openMenu = AddNode<OpenMenu>(graph);
         openMenu.menuToOpen = GameplayMenuManager.GameplayMenuState.InteractuableZoom;
-        Connect(activate, "OnPuzzleActivate", openMenu, "OpenMenuEvent");
+        Connect(toDeskCamera, "OnVirtualCameraReady", openMenu, "OpenMenuEvent");
         ActorPadlock padlockNode = AddNode<ActorPadlock>(graph);
         padlockNode.padlockActive = true;
         Connect(padlock, "ActorSelected", padlockNode, "Padlock");
         VariableSimpleString start = AddNode<VariableSimpleString>(graph);
         start.Value = "0000";
         Connect(start, "get", padlockNode, "Combination");
-        Connect(activate, "OnPuzzleActivate", padlockNode, "SetPadlockCombination");
+        Connect(toDeskCamera, "OnVirtualCameraReady", padlockNode, "SetPadlockCombination");
 
-        // Leaving the menu leaves the puzzle.
+        // Leaving: back to the room's camera, then out of the puzzle. Leaving the menu (Cancel)
+        // closes it and leaves.
+        ActorVirtualCamera toRoomCamera = AddNode<ActorVirtualCamera>(graph);
+        PuzzleExitEvent exit = AddNode<PuzzleExitEvent>(graph);
+        Connect(toRoomCamera, "OnVirtualCameraReady", exit, "TriggerPuzzleExit");
+        OpenMenu closeMenu = AddNode<OpenMenu>(graph);
+        closeMenu.menuToOpen = GameplayMenuManager.GameplayMenuState.InteractuableZoom;
         MenuEvents menuEvents = AddNode<MenuEvents>(graph);
-        PuzzleExitEvent exitOnClose = AddNode<PuzzleExitEvent>(graph);
-        Connect(menuEvents, "OnUserTriggerExit", exitOnClose, "TriggerPuzzleExit");
+        Connect(menuEvents, "OnUserTriggerExit", closeMenu, "CloseMenuEvent");
+        Connect(menuEvents, "OnUserTriggerExit", toRoomCamera, "SetDefaultVirtualCamera");
+
+        // The drawer clicked with nothing on the cursor: once the game has dropped the pointer, the
+        // puzzle says it is locked.
+        CursorWithItemEvent drawerClicked = AddNode<CursorWithItemEvent>(graph);
+        Connect(drawer, "ActorSelected", drawerClicked, "Actor");
+        TriggerDescriptionText locked = AddNode<TriggerDescriptionText>(graph);
+        locked.commentaryID = HallDrawerLocked;
+        Connect(drawerClicked, "OnWrongItemEmptyHand", locked, "FlowChangeState");
 
         // The padlock reports each new combination; the right one solves the puzzle.
         DataComparer check = AddNode<DataComparer>(graph);
@@ -178,13 +229,9 @@ public static partial class Rooms
         Connect(solution, "get", check, "SecondData");
         Connect(padlockNode, "OnCombinationChanged", check, "TriggeringEvent");
 
-        OpenMenu closeMenu = AddNode<OpenMenu>(graph);
-        closeMenu.menuToOpen = GameplayMenuManager.GameplayMenuState.InteractuableZoom;
         Connect(check, "TrueFlow", closeMenu, "CloseMenuEvent");
         PuzzleVariable drawerOpenWrite = AddNode<PuzzleVariable>(graph);
         Connect(drawerOpenData, "DataSelected", drawerOpenWrite, "puzzleData");
-        VariableSimpleBool on = AddNode<VariableSimpleBool>(graph);
-        on.Value = true;
         Connect(on, "get", drawerOpenWrite, "setValue");
         Connect(check, "TrueFlow", drawerOpenWrite, "setEvent");
 
@@ -203,8 +250,7 @@ public static partial class Rooms
         Connect(off, "get", triggerOff, "ActorStateToSet");
         Connect(save, "OnSaveReady", triggerOff, "ActorSetStateEvent");
         Connect(save, "OnSaveFailed", triggerOff, "ActorSetStateEvent");
-        PuzzleExitEvent exitSolved = AddNode<PuzzleExitEvent>(graph);
-        Connect(triggerOff, "OnStateChange", exitSolved, "TriggerPuzzleExit");
+        Connect(triggerOff, "OnStateChange", toRoomCamera, "SetDefaultVirtualCamera");
         return graph;
     }
 
@@ -223,8 +269,11 @@ public static partial class Rooms
         SetGlobalLights lights = AddNode<SetGlobalLights>(graph);
         lights.setValue = true;
         Connect(activate, "OnPuzzleActivate", lights, "FlowInput");
+        PlaySFX click = AddNode<PlaySFX>(graph);
+        click.SFXId = SwitchSound;
+        Connect(activate, "OnPuzzleActivate", click, "InputEvent");
         PuzzleExitEvent exit = AddNode<PuzzleExitEvent>(graph);
-        Connect(activate, "OnPuzzleActivate", exit, "TriggerPuzzleExit");
+        Connect(click, "OnSFXFinished", exit, "TriggerPuzzleExit");
         return graph;
     }
 
@@ -265,8 +314,21 @@ public static partial class Rooms
         GameObject desk = Build.Go("Desk");
         desk.transform.position = new Vector3(-4f, 0f, 3f);
 
+        // Off until the graph's setup switches it on; its mark shows only while the player is in it.
         GameObject triggerGo = TriggerZone("DeskTrigger", desk.transform, new Vector3(-3f, 0f, 3f), out ActorEvent_TriggerFlow triggerFlow);
+        triggerGo.GetComponentInChildren<BoxCollider>().enabled = false;
+        triggerFlow.forceHintMarkOff = true;
         SceneFlowActor trigger = FlowActor(triggerGo, HallTriggerActor, triggerFlow);
+
+        // The desk camera: beside the desk, looking at the padlock from the side, so its drums
+        // stand right of the inventory on the screen. Not live until the puzzle moves to it.
+        GameObject cameraGo = Build.Go("DeskCamera", desk.transform);
+        cameraGo.transform.position = new Vector3(-2f, 1f, 1.8f);
+        cameraGo.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+        ActorEvent_VirtualCamera cameraEvent = cameraGo.AddComponent<ActorEvent_VirtualCamera>();
+        cameraEvent.virtualCamera = cameraGo.AddComponent<Cinemachine.CinemachineVirtualCamera>();
+        cameraEvent.virtualCamera.m_Priority = 0;
+        SceneFlowActor deskCamera = FlowActor(cameraGo, HallDeskCameraActor, cameraEvent);
 
         // The drawer's padlock: four drums the fake cursor clicks.
         GameObject padlockGo = Build.Go("DrawerPadlock", desk.transform);
@@ -293,11 +355,17 @@ public static partial class Rooms
         ActorEvent_Animator drawerEvent = drawerGo.AddComponent<ActorEvent_Animator>();
         drawerEvent.m_anim = drawerGo.AddComponent<Animator>();
         drawerEvent.m_anim.runtimeAnimatorController = DoorAnimator();
-        SceneFlowActor drawer = FlowActor(drawerGo, HallDrawerActor, drawerEvent);
+        // Below the padlock, the drawer's front takes the fake cursor's clicks too.
+        drawerGo.layer = PuzzleItemLayer;
+        drawerGo.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.6f);
+        ActorEvent_FakeCursorRaycastReceiver drawerClicks = drawerGo.AddComponent<ActorEvent_FakeCursorRaycastReceiver>();
+        SceneFlowActor drawer = FlowActor(drawerGo, HallDrawerActor, drawerEvent, drawerClicks);
 
         director.m_sceneActors.Add(HallTriggerActor, trigger);
         director.m_sceneActors.Add(HallPadlockActor, padlock);
         director.m_sceneActors.Add(HallDrawerActor, drawer);
+        director.m_sceneActors.Add(HallDeskCameraActor, deskCamera);
+        SavePointActor(director);
         return director;
     }
 

@@ -29,9 +29,42 @@ public static partial class Rooms
         RoomParts room = BuildRoom("Office", new Vector3(2f, 0f, -2f), new Vector3(0f, 0f, -6f));
         Door(room, OfficeDoor, new Vector3(0f, 0f, -6f));
         ItemPickup(KeyHintable, new Vector3(-4f, 0f, -3f));
-        CommentarySpot(OfficeCommentary, new Vector3(4f, 0f, -1f));
+        HintableBehaviour look = CommentarySpot(OfficeCommentary, new Vector3(4f, 0f, -1f));
         room.required.SingleSceneEnemyManager = OfficeEnemy();
+
+        // Its commentary zooms to a camera over the papers, and back to the room's cameras after.
+        CinemachineVirtualCamera zoom = Build.Add<CinemachineVirtualCamera>("CM OfficeLookZoom", look.transform.parent);
+        zoom.transform.position = new Vector3(4f, 1.6f, -2.5f);
+        zoom.Priority = 0;
+        look.gameObject.AddComponent<InteractiveZoomHintable>().m_virtualCamera = zoom;
+
+        // The near camera rides a dolly rail along the near wall, keeping its distance to the
+        // player as she crosses the room.
+        GameObject near = room.required.CameraGameplayRefs.MainVirtualCamera.transform.Find("CM Near").gameObject;
+        CinemachineSmoothPath rail = Build.Add<CinemachineSmoothPath>("DollyRail");
+        rail.m_Waypoints = new[]
+        {
+            new CinemachineSmoothPath.Waypoint { position = new Vector3(-5f, 5f, -16f) },
+            new CinemachineSmoothPath.Waypoint { position = new Vector3(5f, 5f, -16f) },
+        };
+        CinemachineDollyCart cart = near.AddComponent<CinemachineDollyCart>();
+        cart.m_Path = rail;
+        cart.m_Position = 5f;
+        CinemachineAutoDollyFollower follower = near.AddComponent<CinemachineAutoDollyFollower>();
+        follower.m_DollyCart = cart;
+        follower.m_DistanceToFollow = 14.5f;
         room.required.SceneFlowDirector = OfficeFlow();
+        MirrorActors(room.required.SceneFlowDirector);
+
+        // The near-left corner is dark until the global lights are on: the room's lamps light
+        // the rest (the far part and the door side), and the corner lamp, which follows the
+        // global lights (the wall switch turns them on), lights the corner.
+        SceneLights lights = room.required.SceneLights;
+        BoxCollider main = lights.lights.GetComponentInChildren<BoxCollider>();
+        main.center = new Vector3(0f, 0f, 2f);
+        main.size = new Vector3(12f, 8f, 12f);
+        Lamp("OfficeDoorLamp", lights.lights.transform, new Vector3(2f, 3f, -6f), new Vector3(8f, 8f, 4f));
+        lights.lightsArray[0].transform.position = new Vector3(-4f, 3f, -6f);
     }
 
     class RoomParts
@@ -132,11 +165,11 @@ public static partial class Rooms
     }
 
     // A spot Caroline comments on (its hintable id is the scene commentary's id).
-    static void CommentarySpot(string commentaryId, Vector3 position)
+    static HintableBehaviour CommentarySpot(string commentaryId, Vector3 position)
     {
         GameObject spot = Build.Go("Commentary_" + commentaryId);
         spot.transform.position = position;
-        Hintable(commentaryId, spot.transform, position, new Vector3(1.5f, 2.5f, 1.5f), false);
+        return Hintable(commentaryId, spot.transform, position, new Vector3(1.5f, 2.5f, 1.5f), false);
     }
 
     // A flight of stairs: a low trigger, tagged and layered "Stairs", that tells PlayerMovement

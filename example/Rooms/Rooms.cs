@@ -108,7 +108,7 @@ public static partial class Rooms
     }
 
     // An item definition as the item database holds it (Unity builds these without a constructor).
-    public static ItemSO Item(string id, CollectableItem.ItemType type, bool weapon = false, int stack = 0)
+    public static ItemSO Item(string id, CollectableItem.ItemType type, bool weapon = false, int stack = 0, string description = null)
     {
         ItemSO asset = Build.Asset<ItemSO>("Item_" + id);
         CollectableItem item = asset.ItemData;
@@ -133,7 +133,7 @@ public static partial class Rooms
         item.ItemDescription = new List<ItemDescription>();
         foreach (LanguagesEnum lang in System.Enum.GetValues(typeof(LanguagesEnum)))
         {
-            item.ItemDescription.Add(new ItemDescription(lang) { description = id });
+            item.ItemDescription.Add(new ItemDescription(lang) { description = description ?? id });
         }
         return asset;
     }
@@ -167,6 +167,7 @@ public static partial class Rooms
                 RaycastWeaponBehaviour fire = go.AddComponent<RaycastWeaponBehaviour>();
                 Build.Set(fire, "weaponTip", tip);
                 Build.Set(fire, "m_damage", 40f);
+                Build.Set(fire, "m_whatCanHit", System.Enum.Parse(typeof(FireWeaponBehaviour).GetNestedType("WhatCanHit", System.Reflection.BindingFlags.NonPublic), "Enemy"));
                 weapon.m_weaponBehaviour = fire;
             });
         }

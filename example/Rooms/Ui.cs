@@ -88,3 +88,22 @@ public static partial class Rooms
         return count;
     }
 }
+
+// The engine's vertical layout group: lays the active children of a list out downwards, one row
+// apart, as the list's UI layout would.
+public class VerticalStack : MonoBehaviour
+{
+    public float spacing = 70f;
+
+    void LateUpdate()
+    {
+        int row = 0;
+        foreach (Transform child in transform)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                child.localPosition = new Vector3(0f, -spacing * row++, 0f);
+            }
+        }
+    }
+}

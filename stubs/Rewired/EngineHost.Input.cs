@@ -6,23 +6,23 @@ namespace UnityEngine
 {
     public static partial class EngineHost
     {
-        // Presses a controller action (Rewired name: "Confirm", "Cancel", "Menu"...) for the coming frame:
-        // down and held that frame, up the next.
-        public static void PressAction(string action)
+        // Presses a controller action (Rewired name: "Confirm", "Cancel", "Menu"...) of a player (0: the
+        // controller's player, 1: the second player...) for the coming frame: down and held that frame, up the next.
+        public static void PressAction(string action, int player = 0)
         {
-            InputFeed.Hold(action, 1f, 1);
+            InputFeed.Hold(action, 1f, 1, player);
         }
 
-        // Holds a controller action down for the coming frames.
-        public static void HoldAction(string action, int frames)
+        // Holds a controller action of a player down for the coming frames.
+        public static void HoldAction(string action, int frames, int player = 0)
         {
-            InputFeed.Hold(action, 1f, frames);
+            InputFeed.Hold(action, 1f, frames, player);
         }
 
-        // Holds an axis action ("Horizontal Axis", "Vertical DPAD"...) at value (-1..1) for the coming frames.
-        public static void HoldAxis(string axis, float value, int frames)
+        // Holds an axis action ("Horizontal Axis", "Vertical DPAD"...) of a player at value (-1..1) for the coming frames.
+        public static void HoldAxis(string axis, float value, int frames, int player = 0)
         {
-            InputFeed.Hold(axis, value, frames);
+            InputFeed.Hold(axis, value, frames, player);
         }
 
         // Presses a key (or a mouse button, KeyCode.Mouse0...) for the coming frame.
@@ -77,10 +77,11 @@ namespace UnityEngine
             public ControllerType source;
         }
 
-        private static readonly Dictionary<string, HeldInput> s_holds = new Dictionary<string, HeldInput>();
+        // Actions are kept by player and name; the controllers, keys and mouse are player 0's.
+        private static readonly Dictionary<(int, string), HeldInput> s_holds = new Dictionary<(int, string), HeldInput>();
         private static readonly Dictionary<KeyCode, int> s_keyHolds = new Dictionary<KeyCode, int>();
-        private static Dictionary<string, float> s_actions = new Dictionary<string, float>();
-        private static Dictionary<string, float> s_previousActions = new Dictionary<string, float>();
+        private static Dictionary<(int, string), float> s_actions = new Dictionary<(int, string), float>();
+        private static Dictionary<(int, string), float> s_previousActions = new Dictionary<(int, string), float>();
         private static readonly Dictionary<string, ControllerType> s_sources = new Dictionary<string, ControllerType>();
         private static HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_previousKeys = new HashSet<KeyCode>();
@@ -111,9 +112,9 @@ namespace UnityEngine
             };
         }
 
-        internal static void Hold(string action, float value, int frames)
+        internal static void Hold(string action, float value, int frames, int player = 0)
         {
-            s_holds[action] = new HeldInput { value = value, frames = frames, source = device };
+            s_holds[(player, action)] = new HeldInput { value = value, frames = frames, source = device };
         }
 
         internal static void HoldKey(KeyCode key, int frames)
@@ -121,21 +122,21 @@ namespace UnityEngine
             s_keyHolds[key] = frames;
         }
 
-        internal static float Current(string action)
+        internal static float Current(string action, int player = 0)
         {
-            return s_actions.TryGetValue(action, out float v) ? v : 0f;
+            return s_actions.TryGetValue((player, action), out float v) ? v : 0f;
         }
 
-        internal static float Previous(string action)
+        internal static float Previous(string action, int player = 0)
         {
-            return s_previousActions.TryGetValue(action, out float v) ? v : 0f;
+            return s_previousActions.TryGetValue((player, action), out float v) ? v : 0f;
         }
 
         internal static bool AnyActionDown()
         {
-            foreach (KeyValuePair<string, float> a in s_actions)
+            foreach (KeyValuePair<(int, string), float> a in s_actions)
             {
-                if (a.Value > 0f && Previous(a.Key) <= 0f)
+                if (a.Key.Item1 == 0 && a.Value > 0f && Previous(a.Key.Item2) <= 0f)
                 {
                     return true;
                 }
@@ -179,14 +180,14 @@ namespace UnityEngine
         private static void NextFrame()
         {
             s_previousActions = s_actions;
-            s_actions = new Dictionary<string, float>();
-            foreach (KeyValuePair<string, HeldInput> h in new List<KeyValuePair<string, HeldInput>>(s_holds))
+            s_actions = new Dictionary<(int, string), float>();
+            foreach (KeyValuePair<(int, string), HeldInput> h in new List<KeyValuePair<(int, string), HeldInput>>(s_holds))
             {
                 s_actions[h.Key] = h.Value.value;
-                if (h.Value.value != 0f)
+                if (h.Value.value != 0f && h.Key.Item1 == 0)
                 {
-                    s_sources[h.Key] = h.Value.source;
-                    if (Previous(h.Key) == 0f)
+                    s_sources[h.Key.Item2] = h.Value.source;
+                    if (Previous(h.Key.Item2) == 0f)
                     {
                         lastActiveController = h.Value.source;
                     }

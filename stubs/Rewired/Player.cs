@@ -1,4 +1,4 @@
-// Stand-in for Rewired's Player: action values by name, as the host holds them for player 0 frame by frame (other players get none).
+// Stand-in for Rewired's Player: action values by name, as the host holds them for each player frame by frame (player 0 holds the controllers).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,11 +45,13 @@ namespace Rewired
             }
         }
 
+        private readonly int m_id;
         private readonly bool m_fed;
         private readonly ControllerHelper m_controllers;
 
         internal Player(int id)
         {
+            m_id = id;
             m_fed = id == 0;
             m_controllers = new ControllerHelper(this);
         }
@@ -99,12 +101,12 @@ namespace Rewired
 
         private float Now(string actionName)
         {
-            return m_fed ? InputFeed.Current(actionName) : 0f;
+            return InputFeed.Current(actionName, m_id);
         }
 
         private float Before(string actionName)
         {
-            return m_fed ? InputFeed.Previous(actionName) : 0f;
+            return InputFeed.Previous(actionName, m_id);
         }
     }
 }

@@ -1,0 +1,67 @@
+using TMPro;
+using UnityEngine;
+
+// The testers' tools (J14): the debug menu the gameplay managers carry (opened after the cheat key
+// sequence, its pages turned with the D-pad), and the load test's scenes: LoadTest_init holds the
+// LoadTestManager that cycles the test rooms through LoadTest_MidScene, LoadTest_Cancel ends it.
+public static class DebugTools
+{
+    public const string LoadTestInit = "LoadTest_init";
+    public const string LoadTestMid = "LoadTest_MidScene";
+    public const string LoadTestCancel = "LoadTest_Cancel";
+    public static readonly string[] LoadTestRooms =
+    {
+        "LoadTest_Bathroom_A", "LoadTest_Corridor_1C", "LoadTest_WaitingRoom",
+        "LoadTest_Bathroom_A_vacia", "LoadTest_Corridor_1C_vacia", "LoadTest_WaitingRoom_vacia",
+    };
+
+    public static void Register()
+    {
+        EngineHost.RegisterScene(LoadTestInit, LoadTestScene);
+        EngineHost.RegisterScene(LoadTestMid, () => Build.Add<TestingMidScene>("TestingMidScene"));
+        EngineHost.RegisterScene(LoadTestCancel, () => Build.Add<LoadCancelManager>("LoadCancelManager"));
+        foreach (string room in LoadTestRooms)
+        {
+            // A test room: what it holds is only there to be loaded; its SceneRequiredComponents tells
+            // the load test it is ready.
+            EngineHost.RegisterScene(room, () => Build.Add<SceneRequiredComponents>("SceneRequiredComponents"));
+        }
+    }
+
+    // The debug menu under the gameplay managers: a panel with its page title and three labels.
+    public static void AddDebugMenu(GameplaySceneManager sceneManager, SceneDataSO db, Transform parent)
+    {
+        ManagerRefs refs = sceneManager.managerRefs;
+        DebugMenu menu = Build.Add<DebugMenu>("DebugMenu", parent);
+        menu.AllScenesData = db;
+        menu.gameplaySceneManager = sceneManager;
+        menu.userDataManager = refs.userDataManager;
+        menu.gameplayMenuManager = refs.menuManager;
+        menu.movementManager = refs.characterManager;
+        Canvas canvas = BootUi.Canvas("DebugCanvas", menu.transform);
+        menu.panel = BootUi.Go("DebugPanel", canvas.transform, 640f, 360f, 800f, 400f);
+        menu.title = BootUi.Text("Title", menu.panel.transform, "", 0f, 160f);
+        menu.Label1 = BootUi.Text("Label1", menu.panel.transform, "", 0f, 80f);
+        menu.Label2 = BootUi.Text("Label2", menu.panel.transform, "", 0f, 0f);
+        menu.Label3 = BootUi.Text("Label3", menu.panel.transform, "", 0f, -160f);
+        menu.panel.SetActive(false);
+    }
+
+    // The load test's first scene: the timings it shows.
+    static void LoadTestScene()
+    {
+        LoadTestManager manager = Build.Add<LoadTestManager>("LoadTestManager");
+        Canvas canvas = BootUi.Canvas("LoadTestCanvas", manager.transform);
+        manager.loadSceneName = Label(canvas, "SceneName", 600f);
+        manager.unloadSceneTime = Label(canvas, "UnloadTime", 560f);
+        manager.loadSceneTime = Label(canvas, "LoadTime", 520f);
+        manager.totalSceneTime = Label(canvas, "TotalTime", 480f);
+        manager.loadSceneTimerText = Label(canvas, "Timer", 440f);
+        manager.stopLoadingButtonText = Label(canvas, "StopLoading", 400f);
+    }
+
+    static TextMeshProUGUI Label(Canvas canvas, string name, float y)
+    {
+        return BootUi.Text(name, canvas.transform, "", 200f, y);
+    }
+}

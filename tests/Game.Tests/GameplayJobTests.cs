@@ -1,0 +1,156 @@
+using System.Linq;
+using TS.Items;
+using UnityEngine;
+using Xunit;
+
+// The gameplay jobs (J17-J27) run in the example's rooms with its typed commands.
+public class GameplayJobTests : GameRun
+{
+    // From the hall's start: the ammo, then the pistol, each through its grab screen.
+    static readonly string[] PickUpAmmoAndPistol =
+    {
+        "wait 30", "hold Horizontal Axis 1 45", "press Confirm", "wait 60", "press Cancel", "wait 60",
+        "hold Vertical Axis 1 45", "press Confirm", "wait 60", "press Cancel", "wait 60",
+    };
+    // The inventory opened, the second item of the grid (the pistol) chosen, Equip, closed.
+    static readonly string[] EquipPistol =
+    {
+        "press Menu", "wait 60", "press Horizontal DPAD", "wait 10", "press Confirm", "wait 30",
+        "press Confirm", "wait 30", "press Cancel", "wait 60",
+    };
+    // From the pistol's spot through the hall's door into the office.
+    static readonly string[] PistolToOffice =
+    {
+        "hold Horizontal Axis -1 80", "hold Vertical Axis 1 50", "press Confirm", "until Office", "wait 3s",
+    };
+
+    static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    static string State => Find<GameplaySceneManager>().stateMachine.CurrentState.ToString();
+
+    static Transform Player => Find<PlayerController>().transform;
+
+    static UserDataManager Data => Find<GameplaySceneManager>().GetUserDataManager();
+
+    static EnemyBrain Enemy => Object.FindObjectsOfType<EnemyBrain>().First(e => !(e is HazardPhantasm));
+
+    // J17: a room started as pressing Play in it loads the managers' scene, runs the managers'
+    // setup and scene entry, places the player at its entrance and reaches free play.
+    [Fact]
+    public void EnteringARoomReachesFreePlayAtItsEntrance()
+    {
+        Assert.True(Start(Rooms.OfficeBuild));
+        Assert.Equal("FreePlay", State);
+        Assert.True(Vector3.Distance(new Vector3(2f, 0f, -2f), Player.position) < 0.01f);
+    }
+
+    // J18: the stick walks at half tilt, runs at full tilt, and the quick turn faces her about.
+    [Fact]
+    public void TheStickWalksAndRunsAndTheQuickTurnFacesHerAbout()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30", "hold Vertical Axis 0.5 60");
+        float walked = Player.position.z + 3f;
+        Type("hold Vertical Axis 1 60");
+        float ran = Player.position.z + 3f - walked;
+        Type("press Fast Turn", "wait 60");
+        Assert.True(walked > 1f && ran > 2f * walked, "walked " + walked + ", ran " + ran);
+        Assert.Equal(181f, Player.rotation.eulerAngles.y, 1);
+    }
+
+    // J19: the pistol equipped from the inventory, aimed (it locks onto the office's enemy) and
+    // shot three times fells the enemy; Reload fills the magazine from the ammo; Run while aiming
+    // dashes back.
+    [Fact]
+    public void TheEquippedPistolAimedAndShotKillsTheEnemyThenReloadsAndDashesBack()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type(PickUpAmmoAndPistol);
+        Type(EquipPistol);
+        Type(PistolToOffice);
+        Type("hold Vertical Axis 1 95", "keep Aim 1 600", "wait 30",
+            "press Shoot", "wait 60", "press Shoot", "wait 60", "press Shoot", "wait 60", "press Reload", "wait 90");
+        Assert.True(Enemy.IsDead());
+        Assert.Equal(6, ((CollectableItemSaveData)Data.GetSingleItem(Rooms.PistolItem)).WeaponAmmoRounds);
+        float z = Player.position.z;
+        Type("press Run", "wait 60");
+        Assert.True(Player.position.z < z - 1f);
+    }
+
+    // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes.
+    [Fact]
+    public void TheEnemyPatrolsThenChasesAndStrikesThePlayerItSees()
+    {
+        Assert.True(Start(Rooms.OfficeBuild));
+        Type("wait 3s");
+        Assert.True(Enemy.transform.position.x > -2.5f);
+        Type("hold Horizontal Axis -1 20", "hold Vertical Axis 1 90", "wait 2s");
+        Assert.True(Data.GetPlayerHealth() < 100f);
+    }
+
+    // J22: in the office's dark corner the player dies of the shadows after seven seconds.
+    [Fact]
+    public void StayingInTheDarkKillsThePlayer()
+    {
+        Assert.True(Start(Rooms.OfficeBuild));
+        Type("wait 30", "hold Horizontal Axis -1 100", "hold Vertical Axis -1 60", "wait 6s");
+        Assert.Equal("FreePlay", State);
+        Type("wait 2s");
+        Assert.Equal("LoseMenu", State);
+    }
+
+    // J23: near the hall's commentary spot its hint shows; Action opens Caroline's commentary.
+    [Fact]
+    public void ActionNearACommentarySpotShowsItsCommentary()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30", "hold Horizontal Axis -1 50", "hold Vertical Axis -1 20");
+        Assert.True(Object.FindObjectsOfType<HintableBehaviour>().Single(h => h.HintableIDName == Rooms.HallCommentary).Hint.activeSelf);
+        Type("press Confirm", "wait 60", "screen");
+        Assert.Equal("CommentaryZoom", State);
+        Assert.Contains("  A cold hall. The door on the far side leads to the office.", Log);
+    }
+
+    // J24: the ammo picked up through its grab screen is in the save data and gone from the hall.
+    [Fact]
+    public void APickedUpItemIsInTheSaveDataAndGoneFromTheRoom()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30", "hold Horizontal Axis 1 45", "press Confirm", "wait 60", "screen", "press Cancel", "wait 60");
+        Assert.Contains("  Rounds for the pistol.", Log);
+        Assert.Equal(6, ((CollectableItemSaveData)Data.GetSingleItem(Rooms.AmmoItem)).ItemAmmount);
+        Assert.Null(GameObject.Find("Pickup_" + Rooms.AmmoHintable));
+    }
+
+    // J25: the inventory's resources tab holds the ammo; Examine shows its description.
+    [Fact]
+    public void TheInventoryTabsHoldTheItemsAndExamineDescribesThem()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30", "hold Horizontal Axis 1 45", "press Confirm", "wait 60", "press Cancel", "wait 60", "press Menu", "wait 60",
+            "press SkipRight", "wait 30", "hold Vertical DPAD -1 2", "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 60", "screen");
+        Assert.Equal("OptionMenu", State);
+        Assert.Contains("  Rounds for the pistol.", Log);
+    }
+
+    // J26: Action at the hall's door takes the player into the office, at the paired door.
+    [Fact]
+    public void ADoorLeadsToTheOtherRoomAtItsPairedDoor()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30", "hold Vertical Axis 1 140", "press Confirm", "until Office", "wait 3s");
+        Assert.Equal("FreePlay", State);
+        Assert.True(Vector3.Distance(new Vector3(0f, 0f, -4f), Player.position) < 0.01f);
+    }
+
+    // J27: walking into the far half of the hall makes its fixed camera the clear shot's live one.
+    [Fact]
+    public void TheClearShotSwitchesToTheFixedCameraThatSeesThePlayer()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30");
+        Assert.Equal(new Vector3(0f, 5f, -16f), Camera.main.transform.position);
+        Type("hold Vertical Axis 1 80", "wait 30");
+        Assert.Equal(new Vector3(0f, 7f, -4f), Camera.main.transform.position);
+    }
+}
