@@ -9,12 +9,6 @@ using Xunit;
 // rest on.
 public class MediaJobTests : GameRun
 {
-    // A new run of the game: the music manager's clip cache, static, starts empty as at launch.
-    public MediaJobTests()
-    {
-        ((IDictionary)typeof(MusicLooper).GetField("AddressablesMusicClips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-    }
-
     static string GameplayState => Object.FindObjectOfType<GameplaySceneManager>().stateMachine.CurrentState.ToString();
 
     static MusicLooper Music => Object.FindObjectsOfType<MusicLooper>().Single();

@@ -17,16 +17,6 @@ public class MenuJobTests : GameRun
 
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
-    // The load test leaves its statics set, as in a game that is then quit: the next test starts afresh.
-    public override void Dispose()
-    {
-        SceneRequiredComponents.DontTryToLoadGameManagers = false;
-        LoadCancelManager.isCancelLoadingScenes = false;
-        DebugMenu.isVoid = DebugMenu.isNormal = false;
-        LoadTestManager.loadStatus = 0;
-        base.Dispose();
-    }
-
     static string State => Find<GameplaySceneManager>().stateMachine.CurrentState.ToString();
 
     // As quitting and starting the game again, to the main menu.

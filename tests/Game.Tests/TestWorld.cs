@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -18,12 +19,17 @@ public abstract class TestWorld : IDisposable
     }
 
     // As quitting and starting the game again: every object gone, and the game's static memory of
-    // the save data (PersistentData) and of its scene manager forgotten; the files stay.
+    // the save data (PersistentData), its music clips, its scene manager and the load test forgotten; the files stay.
     public static void Restart()
     {
         EngineHost.Reset();
         typeof(PersistentData).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        ((IDictionary)typeof(MusicLooper).GetField("AddressablesMusicClips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         SingletonGameplaySceneManager.Instance = null;
+        SceneRequiredComponents.DontTryToLoadGameManagers = false;
+        LoadCancelManager.isCancelLoadingScenes = false;
+        DebugMenu.isVoid = DebugMenu.isNormal = false;
+        LoadTestManager.loadStatus = 0;
     }
 
     public virtual void Dispose()
