@@ -1,6 +1,4 @@
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Playables;
 using Xunit;
