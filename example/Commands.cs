@@ -6,7 +6,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 // The typed commands: each presses the player's controls or lets time pass; `screen` prints what the screen shows.
-//   press <Action>                 press a controller action (Confirm, Cancel, Menu...) and run 1 frame
+//   press <Action> [<times>]       press a controller action (Confirm, Cancel, Menu...) and run 1 frame; given a
+//                                  count, press it so many times, a frame apart (mash a button)
 //   hold <Axis> <value> <frames>   hold an axis ("Vertical DPAD", "Horizontal Axis"...) at value for those frames
 //   keep <Axis> <value> <frames>   hold it so for the coming frames without running them: the next commands run
 //                                  while it is held (aim while shooting, run while moving)
@@ -96,8 +97,18 @@ public static class Commands
                 {
                     return Error("press <Action>");
                 }
-                EngineHost.PressAction(rest, s_player);
-                EngineHost.Step();
+                int times = 1;
+                if (words.Length > 2 && int.TryParse(words[words.Length - 1], out int count))
+                {
+                    times = count;
+                    rest = string.Join(" ", words, 1, words.Length - 2);
+                }
+                for (int i = 0; i < times; i++)
+                {
+                    EngineHost.Step(i == 0 ? 0 : 1);
+                    EngineHost.PressAction(rest, s_player);
+                    EngineHost.Step();
+                }
                 return true;
             case "hold":
             case "keep":

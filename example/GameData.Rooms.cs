@@ -31,6 +31,8 @@ public static partial class GameData
         AddRoomEmptyTables(db);
         Rooms.AddPuzzleDatabase(db);
         Rooms.AddPhantasmPuzzle();
+        Rooms.AddLanternPuzzle();
+        Rooms.AddWavesPuzzle();
     }
 
     static void AddRoomScenes(SceneDataSO db)
@@ -75,7 +77,8 @@ public static partial class GameData
         }
     }
 
-    // One door between the two rooms: the hall's door leads to the office's and back.
+    // The hall's door leads to the office's and back; the office's dark corner holds the electric
+    // door to the chapel, which opens only while the lights are on.
     static void AddRoomDoors(SceneDataSO db)
     {
         if (db.doorData == null)
@@ -94,7 +97,16 @@ public static partial class GameData
         db.doorData.doorsByScene.Add(new SceneTeleportDoor
         {
             SceneID = Rooms.OfficeId,
-            SceneDoors = new[] { Rooms.Serialized(new DoorConnector { DoorID = Rooms.OfficeDoor, SceneIdOnOpen = Rooms.HallId, DoorToTeleport = Rooms.HallDoor, SoundType = DoorSoundType.Default }) }
+            SceneDoors = new[]
+            {
+                Rooms.Serialized(new DoorConnector { DoorID = Rooms.OfficeDoor, SceneIdOnOpen = Rooms.HallId, DoorToTeleport = Rooms.HallDoor, SoundType = DoorSoundType.Default }),
+                Rooms.Serialized(new DoorConnector { DoorID = Rooms.OfficeChapelDoor, SceneIdOnOpen = Rooms.ChapelId, DoorToTeleport = Rooms.ChapelDoor, DoorType = DoorType.Electric, SoundType = DoorSoundType.Default }),
+            }
+        });
+        db.doorData.doorsByScene.Add(new SceneTeleportDoor
+        {
+            SceneID = Rooms.ChapelId,
+            SceneDoors = new[] { Rooms.Serialized(new DoorConnector { DoorID = Rooms.ChapelDoor, SceneIdOnOpen = Rooms.OfficeId, DoorToTeleport = Rooms.OfficeChapelDoor, DoorType = DoorType.Electric, SoundType = DoorSoundType.Default }) }
         });
     }
 
@@ -111,6 +123,11 @@ public static partial class GameData
         db.collectableDefinition.itemsDB[Rooms.PistolItem] = pistol;
         db.collectableDefinition.itemsDB[Rooms.AmmoItem] = ammo;
         db.collectableDefinition.itemsDB[Rooms.KeyItem] = key;
+        ItemSO firstAid = Rooms.Item(Rooms.FirstAidItem, CollectableItem.ItemType.Item, description: "A first-aid kit. It heals half of her wounds.");
+        firstAid.ItemData.IsHealth = true;
+        firstAid.ItemData.HealAmount = 50;
+        db.collectableDefinition.itemsDB[Rooms.FirstAidItem] = firstAid;
+        db.collectableDefinition.itemsDB[Rooms.MapItem] = Rooms.Item(Rooms.MapItem, CollectableItem.ItemType.Archives, description: "A map of the ward: the hall, the office and the chapel.");
         // Caroline's default costume: every new game's inventory holds it.
         ItemSO costume = Rooms.Item("Costume_A", CollectableItem.ItemType.Item, description: "Caroline's everyday clothes.");
         costume.ItemData.isSkin = true;
@@ -139,6 +156,8 @@ public static partial class GameData
             ItemsList = new List<InteractableGameplayItemInfo>
             {
                 Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.KeyHintable, ItemID = Rooms.KeyItem, Quantity = 1 }),
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.FirstAidHintable, ItemID = Rooms.FirstAidItem, Quantity = 1 }),
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.MapHintable, ItemID = Rooms.MapItem, Quantity = 1 }),
             }
         });
 
@@ -164,7 +183,7 @@ public static partial class GameData
         }));
     }
 
-    // The office holds one patrolling enemy.
+    // The office holds two patrolling enemies, one a wave.
     static void AddRoomEnemies(SceneDataSO db)
     {
         if (db.enemiesDefinition == null)
@@ -188,7 +207,11 @@ public static partial class GameData
         db.enemiesOnScene.enemiesByScene.Add(new EnemiesByScene
         {
             SceneID = Rooms.OfficeId,
-            enemiesList = new[] { Rooms.Serialized(new EnemyInfo { EnemyRefName = "Tormented", EnemyInstanceId = Rooms.EnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }) }
+            enemiesList = new[]
+            {
+                Rooms.Serialized(new EnemyInfo { EnemyRefName = "Tormented", EnemyInstanceId = Rooms.EnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }),
+                Rooms.Serialized(new EnemyInfo { EnemyRefName = "Tormented", EnemyInstanceId = Rooms.SecondEnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }),
+            }
         });
     }
 
@@ -264,6 +287,8 @@ public static partial class GameData
             new[] { Rooms.AmmoItem, "Pistol ammo", "Munición de pistola" },
             new[] { Rooms.KeyItem, "Office key", "Llave de la oficina" },
             new[] { "Costume_A", "Clothes", "Ropa" },
+            new[] { Rooms.FirstAidItem, "First-aid kit", "Botiquín" },
+            new[] { Rooms.MapItem, "Map", "Mapa" },
             new[] { "EmptyString", "", "" },
         };
         foreach (string[] pair in pairs)
@@ -297,7 +322,7 @@ public static partial class GameData
             "LanternSwitch", "DeadByShadows", "Door_Locked", "Door_Unlock", "PasoIzquierdo", "PasoDerecho",
             "WoodStep", "TileStep", "ConcreteStep", "DefaultStep", "bathroom-a-padlock-spin",
             "nailer_hit", "shotgun_hit", "crowbar_hit", "electricstun_hit", "PistolShot", "PistolReload", "PistolEmpty",
-            "MenuEntry", "MenuExit", "MenuHighlight", "MenuClick", "Seagul", "heart_high", "heart_low", "Item_Grab",
+            "MenuEntry", "MenuExit", "MenuHighlight", "MenuClick", "Seagul", "heart_high", "heart_low", "Item_Grab", Rooms.RadioSound,
         };
         foreach (string id in sounds)
         {
@@ -348,14 +373,20 @@ public static partial class GameData
         db.gameCharacters.characters.Add(new Character { character = CharacterEnum.Caroline, expressions = expressions });
     }
 
-    // Tables a gameplay run looks in even when the rooms have nothing there (videos, cinematics,
-    // actionables, interactive zooms, item observation texts), and the phantasm's settings.
+    // Tables a gameplay run looks in even when the rooms have nothing there (cinematics,
+    // interactive zooms, item observation texts), the office's television video and its radio
+    // (an actionable), and the phantasm's settings.
     static void AddRoomEmptyTables(SceneDataSO db)
     {
         if (db.cinematicVideos == null)
         {
             db.cinematicVideos = Build.Asset<CinematicVideosSO>("CinematicVideos");
         }
+        db.cinematicVideos.videosByScene.Add(new SceneVideos
+        {
+            SceneID = Rooms.OfficeId,
+            VideoList = new[] { new SceneVideo { VideoID = Rooms.TvHintable, VideoUrl = EngineHost.CreateVideoClip("Video_OfficeTV", 2.0), isSkippable = true } },
+        });
         if (db.cinematicDefinition == null)
         {
             db.cinematicDefinition = Build.Asset<CinematicsBySceneSO>("CinematicsByScene");
@@ -364,6 +395,15 @@ public static partial class GameData
         {
             db.actionablesByScene = Build.Asset<ActionablesBySceneSO>("ActionablesByScene");
         }
+        if (db.actionablesByScene.actionables == null)
+        {
+            db.actionablesByScene.actionables = new List<SceneActionables>();
+        }
+        db.actionablesByScene.actionables.Add(Rooms.Serialized(new SceneActionables
+        {
+            SceneID = Rooms.OfficeId,
+            ActionableList = new List<SceneActionable> { Rooms.Serialized(new SceneActionable { ActionableID = Rooms.RadioHintable }) },
+        }));
         if (db.interactiveZoom == null)
         {
             db.interactiveZoom = Build.Asset<InteractiveZoomSO>("InteractiveZoom");
@@ -375,8 +415,8 @@ public static partial class GameData
         if (db.phantasmSettings == null)
         {
             db.phantasmSettings = Build.Asset<PhantasmSettingsSO>("PhantasmSettings");
-            db.phantasmSettings.scenesToStart = 3;
-            db.phantasmSettings.scenesToMaxProbability = 4;
+            db.phantasmSettings.scenesToStart = 0;
+            db.phantasmSettings.scenesToMaxProbability = 1;
             db.phantasmSettings.startProbability = 0.2f;
         }
     }
@@ -425,14 +465,15 @@ public static partial class GameData
         });
     }
 
-    // The roaming phantasm asks for each room's probability; here it never appears.
+    // The roaming phantasm asks for each room's probability: once awake (the office's mirror), it
+    // haunts the hall, appearing at its other door on every entry; never the office by itself.
     static void AddRoomPhantasm(SceneDataSO db)
     {
         if (db.phantasmData == null)
         {
             db.phantasmData = new List<ScenePhantasmData>();
         }
-        db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.HallId, probability = 0f }));
+        db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.HallId, probability = 1f }));
         db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.OfficeId, probability = 0f }));
     }
 }

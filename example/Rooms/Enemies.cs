@@ -2,11 +2,13 @@ using Cinemachine;
 using UnityEngine;
 using UnityEngine.AI;
 
-// The enemies: the roaming phantasm the enemies manager holds, and the office's patrolling one.
+// The enemies: the roaming phantasm the enemies manager holds, and the office's patrolling ones.
 public static partial class Rooms
 {
-    // The phantasm: an enemy brain that keeps itself across loads and stays off until a room's
-    // phantasm probability lets it appear at a door.
+    // The phantasm: an enemy brain that keeps itself across loads and stays off until the flow
+    // calls it (the office's mirror) or, once awake, a room's phantasm probability lets it appear
+    // at a door. It walks to the player, grabs her within reach and bites her until she breaks
+    // free; then it waits a while and comes again.
     static HazardPhantasm BuildPhantasm()
     {
         GameObject go = Build.Go("HazardPhantasm");
@@ -15,12 +17,17 @@ public static partial class Rooms
         go.AddComponent<CapsuleCollider>().isTrigger = true;
         HazardPhantasm phantasm = go.AddComponent<HazardPhantasm>();
         phantasm.enemyUID = "HazardPhantasm";
+        phantasm.walkSpeed = 2f;
+        // The held player stands right in front of it, inside its bite.
         phantasm.playerGrabPosition = Build.Go("GrabPosition", go.transform).transform;
+        phantasm.playerGrabPosition.localPosition = new Vector3(0f, 0f, 0.8f);
+        phantasm.playerGrabPosition.localRotation = Quaternion.Euler(0f, 180f, 0f);
         phantasm.grabCamera = Build.Add<CinemachineVirtualCamera>("GrabCamera", go.transform);
         phantasm.deathCamera = Build.Add<CinemachineVirtualCamera>("DeathCamera", go.transform);
 
         // Its reach: a trigger in front that tells it the player is close enough to grab.
         GameObject reach = Build.Go("GrabReach", go.transform);
+        reach.layer = MonsterLayer;
         reach.transform.localPosition = new Vector3(0f, 1f, 0.8f);
         BoxCollider reachBox = reach.AddComponent<BoxCollider>();
         reachBox.isTrigger = true;
@@ -31,6 +38,7 @@ public static partial class Rooms
 
         // Its bite: a grab attack that hurts the held player at the start of each bite.
         GameObject attack = Build.Go("PhantasmBite", go.transform);
+        attack.layer = MonsterLayer;
         attack.transform.localPosition = new Vector3(0f, 1f, 0.8f);
         BoxCollider hitbox = attack.AddComponent<BoxCollider>();
         hitbox.isTrigger = true;
@@ -39,7 +47,7 @@ public static partial class Rooms
         melee.isGrabAttack = true;
         Build.Set(melee, "ownerGO", go);
         Build.Set(melee, "weaponTip", attack.transform);
-        Build.Set(melee, "m_damage", 10f);
+        Build.Set(melee, "m_damage", 25f);
         phantasm.meleeAttackBase = melee;
 
         // States as HazardPhantasm ("start", HitLight, HitStrong), its state behaviours (Grab,
@@ -60,7 +68,8 @@ public static partial class Rooms
         AnimatorState bite = root.AddState("Bite", new AnimationClip { name = "Phantasm_Bite", length = 3f });
         bite.AddStateMachineBehaviour<PhantasmSM_Bite>();
         AnimatorState wait = root.AddState("Wait", new AnimationClip { name = "Phantasm_Wait", length = 2f, isLooping = true });
-        wait.AddStateMachineBehaviour<PhantasmSM_Wait>();
+        // After letting the player go it waits five seconds before coming again.
+        Build.Set(wait.AddStateMachineBehaviour<PhantasmSM_Wait>(), "m_waitTime", 5f);
         AnimatorState killed = root.AddState("PlayerKilled", new AnimationClip { name = "Phantasm_Kill", length = 3f });
         killed.AddStateMachineBehaviour<PhantasmSM_PlayerKilled>();
         AnimatorState hitLight = root.AddState("HitLight", new AnimationClip { name = "Phantasm_HitLight", length = 0.6f });
@@ -85,17 +94,29 @@ public static partial class Rooms
         return phantasm;
     }
 
-    // The office's enemy: it idles, then patrols between two points at the far end of the room,
-    // chases and attacks the player it sees, takes hits and dies. Its see and hear triggers stay
-    // low and far from the room's other triggers.
+    // The office's enemies, in the wave groups the enemies' wave manager switches (a new game
+    // has wave 0 on): wave 0 holds the first enemy, which idles, then patrols between two points
+    // at the far end of the room, chases and attacks the player it sees, takes hits and dies;
+    // wave 1 (Waves.cs: it comes when an enemy falls) holds the second, patrolling along the far
+    // wall; waves 2 and 3 are empty. Their see and hear triggers stay low and far from the
+    // room's other triggers.
     static SingleSceneEnemyManager OfficeEnemy()
     {
         SingleSceneEnemyManager manager = Build.Add<SingleSceneEnemyManager>("SingleSceneEnemyManager");
+        Transform waves = Build.Go(EnemyWaveManager.k_SceneWaveRootFolder, manager.transform).transform;
+        Tormented(EnemyInstance, Build.Go("Wave0", waves).transform, new Vector3(-3f, 0f, 5f), new Vector3(3f, 0f, 5f));
+        Tormented(SecondEnemyInstance, Build.Go("Wave1", waves).transform, new Vector3(3f, 0f, 7f), new Vector3(-3f, 0f, 7f));
+        Build.Go("Wave2", waves);
+        Build.Go("Wave3", waves);
+        return manager;
+    }
 
-        GameObject go = Build.Go("Tormented", manager.transform);
+    static void Tormented(string uid, Transform wave, Vector3 from, Vector3 to)
+    {
+        GameObject go = Build.Go("Tormented", wave);
         go.layer = MonsterLayer;
         go.tag = "Enemy"; // what the player's weapons hit
-        go.transform.position = new Vector3(-3f, 0f, 5f);
+        go.transform.position = from;
         go.AddComponent<NavMeshAgent>();
         CapsuleCollider body = go.AddComponent<CapsuleCollider>();
         body.center = new Vector3(0f, 0.9f, 0f);
@@ -116,21 +137,23 @@ public static partial class Rooms
         detect.HearColliders.Add(Detector("Hear", go.transform, new Vector3(0f, 1f, 0f), new Vector3(4f, 2f, 4f)));
 
         EnemyBrain brain = go.AddComponent<EnemyBrain>();
-        brain.enemyUID = EnemyInstance;
+        brain.enemyUID = uid;
         brain.walkSpeed = 1f;
         brain.runSpeed = 2.2f;
         brain.typeOfPatrol = EnemyBrain.TypeOfPatrol.BackAndForth;
         brain.triggersToReset = new string[0];
         Build.Set(brain, "patrolPoints", new System.Collections.Generic.List<PatrolPoint>
         {
-            PatrolPoint("PatrolA", manager.transform, new Vector3(-3f, 0f, 5f)),
-            PatrolPoint("PatrolB", manager.transform, new Vector3(3f, 0f, 5f)),
+            PatrolPoint("PatrolA", wave, from),
+            PatrolPoint("PatrolB", wave, to),
         });
         brain.defaultHitAnimationClip = EnemyClip("Hit");
+        brain.enemyReactions = Reactions();
 
         // The melee hitbox in front of it, reaching a player at the attack distance (1.7), off
         // until an attack swings it.
         GameObject attack = Build.Go("MeleeAttack", go.transform);
+        attack.layer = MonsterLayer;
         attack.transform.localPosition = new Vector3(0f, 1f, 1.2f);
         BoxCollider hitbox = attack.AddComponent<BoxCollider>();
         hitbox.isTrigger = true;
@@ -147,12 +170,33 @@ public static partial class Rooms
         brain.m_animatorSM = animator;
         // The attack clip's events swing the hitbox on and off through this proxy.
         model.AddComponent<EnableAttackBoxProxy>().m_attackBase = melee;
-        return manager;
+    }
+
+    // Its hit clips for the pistol's shots, from the front and from behind.
+    static EnemyReactionsToDamageSO s_reactions;
+
+    static EnemyReactionsToDamageSO Reactions()
+    {
+        if (s_reactions == null)
+        {
+            s_reactions = Build.Asset<EnemyReactionsToDamageSO>("TormentedReactions");
+            s_reactions.Reactions = new[]
+            {
+                new ReactionData
+                {
+                    weapon = WeaponType.OneHanded,
+                    hitAnimationFront = new AnimationClip { name = "Tormented_HitFront", length = 0.6f },
+                    hitAnimationBack = new AnimationClip { name = "Tormented_HitBack", length = 0.6f },
+                },
+            };
+        }
+        return s_reactions;
     }
 
     static ColliderDetector Detector(string name, Transform parent, Vector3 center, Vector3 size)
     {
         GameObject go = Build.Go(name, parent);
+        go.layer = MonsterLayer;
         go.transform.localPosition = center;
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;

@@ -82,13 +82,8 @@ public static partial class Rooms
         lantern.meshTargets = Build.Go("LanternMesh", go.transform);
         lantern.lightTargets = Build.Go("LanternLights", go.transform);
         lantern.lightTargets.AddComponent<Light>();
-        // Its light zone goes with her: lit, she is never in darkness.
-        GameObject lanternZone = Build.Go("LightZone", lantern.lightTargets.transform);
-        lanternZone.transform.localPosition = new Vector3(0f, 4f, 0f);
-        BoxCollider lanternBox = lanternZone.AddComponent<BoxCollider>();
-        lanternBox.isTrigger = true;
-        lanternBox.size = new Vector3(3f, 8f, 3f);
-        lanternZone.AddComponent<LightZoneColliderUpdater>();
+        lantern.meshTargets.SetActive(false); // off until she has the lantern
+        lantern.lightTargets.SetActive(false);
         Build.Set(player, "lanternController", lantern);
 
         // Where the cameras look.

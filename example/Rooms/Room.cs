@@ -9,26 +9,41 @@ using UnityEngine.Rendering.PostProcessing;
 public static partial class Rooms
 {
     // The hall: the player's start, the door to the office at the far end, a pistol and its
-    // ammo to pick up, a commentary spot and the desk puzzle.
+    // ammo to pick up, a commentary spot, the stairs, the lantern (Lantern.cs) and the desk
+    // puzzle.
     public static void BuildHall()
     {
-        RoomParts room = BuildRoom("Hall", new Vector3(0f, 0f, -3f), new Vector3(0f, 0f, 6f));
+        RoomParts room = BuildRoom("Hall", new Vector3(0f, 0f, -3f));
         Door(room, HallDoor, new Vector3(0f, 0f, 6f));
         ItemPickup(PistolHintable, new Vector3(3f, 0f, 0f));
         ItemPickup(AmmoHintable, new Vector3(3f, 0f, -2f));
         CommentarySpot(HallCommentary, new Vector3(-3f, 0f, -4f));
         Stairs(new Vector3(5f, 0f, -6f), 4);
         room.required.SceneFlowDirector = HallFlow();
+        LanternActor(room.required.SceneFlowDirector);
     }
 
-    // The office: the door back to the hall, a key to pick up, a commentary spot, the patrolling
-    // enemy and a placed copy of the wall switch flow graph. The enemy patrols the far half; the
-    // spots the player uses stay in the near half, out of its see and hear triggers.
+    // The office: the door back to the hall, the chapel's electric door in the dark corner, a key,
+    // a first-aid kit and the map to pick up, a commentary spot that zooms in, a radio to switch
+    // on, a television that plays a video, the patrolling enemies (Enemies.cs, Waves.cs), the
+    // mirror (Phantasm.cs) and a placed copy of the wall switch flow graph. The enemies patrol the
+    // far half; the spots the player uses stay in the near half, out of their see and hear
+    // triggers. Its near camera rides a dolly rail.
     public static void BuildOffice()
     {
-        RoomParts room = BuildRoom("Office", new Vector3(2f, 0f, -2f), new Vector3(0f, 0f, -6f));
+        RoomParts room = BuildRoom("Office", new Vector3(2f, 0f, -2f));
         Door(room, OfficeDoor, new Vector3(0f, 0f, -6f));
+        Door(room, OfficeChapelDoor, new Vector3(-4f, 0f, -6f));
         ItemPickup(KeyHintable, new Vector3(-4f, 0f, -3f));
+        ItemPickup(FirstAidHintable, new Vector3(-4.5f, 0f, 2f));
+        ItemPickup(MapHintable, new Vector3(5f, 0f, 1.5f));
+        GameObject radio = Build.Go("Radio");
+        radio.transform.position = new Vector3(-2f, 0f, 2f);
+        HintableBehaviour radioSpot = Hintable(RadioHintable, radio.transform, radio.transform.position, new Vector3(1.5f, 2.5f, 1.5f), false);
+        Build.Set(radioSpot.gameObject.AddComponent<ActionableSound>(), "sfxID", RadioSound);
+        GameObject tv = Build.Go("Television");
+        tv.transform.position = new Vector3(2.5f, 0f, 3f);
+        Hintable(TvHintable, tv.transform, tv.transform.position, new Vector3(1.5f, 2.5f, 1.5f), false);
         HintableBehaviour look = CommentarySpot(OfficeCommentary, new Vector3(4f, 0f, -1f));
         room.required.SingleSceneEnemyManager = OfficeEnemy();
 
@@ -72,12 +87,11 @@ public static partial class Rooms
         public SceneRequiredComponents required;
         public PlayerController player;
         public SceneEntrancePoints entrances;
-        public Transform doorPoint;
     }
 
     // The shell every room shares. The player starts at "init" (a new game) or at the door she
     // came through.
-    static RoomParts BuildRoom(string name, Vector3 start, Vector3 door)
+    static RoomParts BuildRoom(string name, Vector3 start)
     {
         RoomParts room = new RoomParts();
         room.required = Build.Add<SceneRequiredComponents>("SceneRequiredComponents");
@@ -91,9 +105,6 @@ public static partial class Rooms
         room.entrances = Build.Add<SceneEntrancePoints>("SceneEntrancePoints");
         Transform init = Build.Go("Entrance_init", room.entrances.transform).transform;
         init.position = start;
-        room.doorPoint = Build.Go("Entrance_door", room.entrances.transform).transform;
-        room.doorPoint.position = door + new Vector3(0f, 0f, door.z > 0 ? -2f : 2f);
-        room.doorPoint.rotation = Quaternion.Euler(0f, door.z > 0 ? 180f : 0f, 0f);
         room.entrances.sceneEntranceList = new List<SceneEntrancePoints.EntrancePointData>
         {
             new SceneEntrancePoints.EntrancePointData { Name = "init", TransformData = init },
@@ -138,7 +149,10 @@ public static partial class Rooms
         GameObject leaf = Build.Go("Leaf", door.transform);
         automatic.m_anim = leaf.AddComponent<Animator>();
         automatic.m_anim.runtimeAnimatorController = DoorAnimator();
-        room.entrances.sceneEntranceList.Add(new SceneEntrancePoints.EntrancePointData { Name = doorId, TransformData = room.doorPoint });
+        Transform point = Build.Go("Entrance_" + doorId, room.entrances.transform).transform;
+        point.position = position + new Vector3(0f, 0f, position.z > 0 ? -2f : 2f);
+        point.rotation = Quaternion.Euler(0f, position.z > 0 ? 180f : 0f, 0f);
+        room.entrances.sceneEntranceList.Add(new SceneEntrancePoints.EntrancePointData { Name = doorId, TransformData = point });
     }
 
     static AnimatorControllerAsset s_doorAnimator;

@@ -14,9 +14,12 @@ public static partial class Rooms
     public const string OfficeId = "Room_Office";
     public const string ComponentsScene = "GameplaySceneComponents";
 
-    // The one door pair.
+    // The door pairs: hall and office; office and chapel (electric: it opens once the lights are
+    // on).
     public const string HallDoor = "Hall_OfficeDoor";
     public const string OfficeDoor = "Office_HallDoor";
+    public const string OfficeChapelDoor = "Office_ChapelDoor";
+    public const string ChapelDoor = "Chapel_OfficeDoor";
 
     // Items, their hintables and the weapon.
     public const string PistolItem = "Pistol";
@@ -25,14 +28,27 @@ public static partial class Rooms
     public const string PistolHintable = "Hall_Pistol";
     public const string AmmoHintable = "Hall_Ammo";
     public const string KeyHintable = "Office_Key";
+    public const string FirstAidItem = "FirstAid";
+    public const string FirstAidHintable = "Office_FirstAid";
+    public const string MapItem = "Archive_Map"; // the map button opens the item of this id
+    public const string MapHintable = "Office_Map";
+
+    // The office's radio: an actionable (its hintable id is its id in actionablesByScene) that
+    // plays its sound.
+    public const string RadioHintable = "Office_Radio";
+    public const string RadioSound = "Radio";
+
+    // The office's television: Action at it plays its video (its hintable id is the video's id).
+    public const string TvHintable = "Office_TV";
 
     // Commentaries (scene ones, keyed "SC_<sceneID>_<id>").
     public const string HallCommentary = "HallLook";
     public const string OfficeCommentary = "OfficeLook";
 
-    // The office's enemy.
+    // The office's enemies: the first, and the second wave's.
     public const string EnemyType = "Tormented";
     public const string EnemyInstance = "Office_Tormented_01";
+    public const string SecondEnemyInstance = "Office_Tormented_02";
 
     // Layers the code asks for by name.
     public const int PlayerLayer = 8;
@@ -48,6 +64,9 @@ public static partial class Rooms
         EngineHost.SetLayerName(StairsLayer, "Stairs");
         EngineHost.SetLayerName(MonsterLayer, "Monster");
         EngineHost.SetLayerName(PuzzleItemLayer, "HintablePuzzle3DItem");
+        // The project's collision matrix: the monsters pass through the default layer's
+        // triggers (hints, flow zones, lights), which only the player meets.
+        EngineHost.IgnoreLayerCollision(0, MonsterLayer);
     }
 
     // A plain data object as Unity's serializer leaves it in an asset: no serialized string, list,

@@ -1,4 +1,4 @@
-// Stand-in for Unity's NavMeshAgent: walks its object straight toward the destination at its speed each frame (the whole world counts as nav mesh).
+// Stand-in for Unity's NavMeshAgent: walks its object straight toward the destination at its speed each frame (the whole world counts as nav mesh, level at the agent's height).
 using System;
 using System.Collections.Generic;
 
@@ -62,7 +62,10 @@ namespace UnityEngine.AI
         public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
 
         // Straight-line distance left to the destination; 0 without one.
-        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
+        public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, Goal) : 0f;
+
+        // The destination brought to the agent's height: it walks on its level, as on a nav mesh.
+        private Vector3 Goal => new Vector3(m_Destination.x, transform.position.y, m_Destination.z);
 
         public Vector3 velocity
         {
@@ -104,7 +107,7 @@ namespace UnityEngine.AI
                 return;
             }
             Transform t = transform;
-            Vector3 toGoal = m_Destination - t.position;
+            Vector3 toGoal = Goal - t.position;
             float distance = toGoal.magnitude;
             float move = Math.Min(m_Speed * dt, distance - m_StoppingDistance);
             if (move <= 0f)

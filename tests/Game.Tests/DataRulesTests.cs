@@ -229,10 +229,11 @@ public class DataRulesTests : TestWorld
         var data = gsm.managerRefs.userDataManager;
         data.UpdatePlayedTime(3725f);
         gsm.SaveCurrDataOnSlot("A", null);
+        string stampA = data.GetActualGameplayData().timestamp;
         data.UpdatePlayedTime(10f);
         gsm.SaveCurrDataOnSlot("C", null);
         string fileA = SaveFile("savefileA");
-        File.WriteAllText(fileA, File.ReadAllText(fileA).Replace(data.GetActualGameplayData().timestamp, "01/02/2020 10:00:00"));
+        File.WriteAllText(fileA, File.ReadAllText(fileA).Replace(stampA, "01/02/2020 10:00:00"));
 
         Restart();
         data = Boot();

@@ -24,6 +24,9 @@ public class GameplayJobTests : GameRun
         "hold Horizontal Axis -1 80", "hold Vertical Axis 1 50", "press Confirm", "until Office", "wait 3s",
     };
 
+    // From the office's start to its mirror.
+    static readonly string[] ToMirror = { "wait 30", "hold Horizontal Axis -1 100", "hold Vertical Axis 1 30" };
+
     static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
     static string State => Find<GameplaySceneManager>().stateMachine.CurrentState.ToString();
@@ -59,8 +62,8 @@ public class GameplayJobTests : GameRun
     }
 
     // J19: the pistol equipped from the inventory, aimed (it locks onto the office's enemy) and
-    // shot three times fells the enemy; Reload fills the magazine from the ammo; Run while aiming
-    // dashes back.
+    // shot three times fells the enemy, each shot shaking the camera; Reload fills the magazine
+    // from the ammo; Run while aiming dashes back.
     [Fact]
     public void TheEquippedPistolAimedAndShotKillsTheEnemyThenReloadsAndDashesBack()
     {
@@ -70,7 +73,8 @@ public class GameplayJobTests : GameRun
         Type(PistolToOffice);
         Type("hold Vertical Axis 1 95", "keep Aim 1 600", "wait 30",
             "press Shoot", "wait 60", "press Shoot", "wait 60", "press Shoot", "wait 60", "press Reload", "wait 90");
-        Assert.True(Enemy.IsDead());
+        Assert.Equal(1, Data.GetEnemiesKilled());
+        Assert.NotNull(Find<Cinemachine.CinemachineBrain>().ActiveVirtualCamera.VirtualCameraGameObject.GetComponent<Cinemachine.CinemachineImpulseListener>());
         Assert.Equal(6, ((CollectableItemSaveData)Data.GetSingleItem(Rooms.PistolItem)).WeaponAmmoRounds);
         float z = Player.position.z;
         Type("press Run", "wait 60");
@@ -86,6 +90,21 @@ public class GameplayJobTests : GameRun
         Assert.True(Enemy.transform.position.x > -2.5f);
         Type("hold Horizontal Axis -1 20", "hold Vertical Axis 1 90", "wait 2s");
         Assert.True(Data.GetPlayerHealth() < 100f);
+    }
+
+    // J21: the phantasm the office's mirror wakes comes from the door, grabs and bites the player;
+    // Action pressed again and again breaks her free.
+    [Fact]
+    public void ThePhantasmGrabsAndBitesThePlayerUntilSheBreaksFree()
+    {
+        Assert.True(Start(Rooms.OfficeBuild));
+        Type(ToMirror);
+        Type("press Confirm", "wait 4s");
+        Animator animator = Find<PlayerController>().GetAnimator();
+        Assert.True(animator.GetBool("Grabbed"));
+        Assert.Equal(75f, Data.GetPlayerHealth());
+        Type("press Confirm 20", "wait 10");
+        Assert.False(animator.GetBool("Grabbed"));
     }
 
     // J22: in the office's dark corner the player dies of the shadows after seven seconds.

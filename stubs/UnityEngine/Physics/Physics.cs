@@ -13,6 +13,8 @@ namespace UnityEngine
 
         private static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
         private static Dictionary<(int, int, bool), Contact> s_Contacts = new Dictionary<(int, int, bool), Contact>();
+        // Layer pairs that pass through each other (the project's layer collision matrix), as the host sets them.
+        internal static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
 
         static Physics()
         {
@@ -21,6 +23,7 @@ namespace UnityEngine
             {
                 s_Gravity = new Vector3(0f, -9.81f, 0f);
                 s_Contacts = new Dictionary<(int, int, bool), Contact>();
+                s_IgnoredLayers.Clear();
                 Collider.s_Active.Clear();
                 Rigidbody.s_Active.Clear();
             };
@@ -171,7 +174,7 @@ namespace UnityEngine
                     Collider b = colliders[j];
                     Rigidbody bodyA = bodies[a];
                     Rigidbody bodyB = bodies[b];
-                    if (bodyA != null && bodyA == bodyB)
+                    if ((bodyA != null && bodyA == bodyB) || !LayersTouch(a, b))
                     {
                         continue;
                     }
@@ -238,7 +241,7 @@ namespace UnityEngine
                         }
                         foreach (Collider other in colliders)
                         {
-                            if (other.isTrigger || bodies[other] == body)
+                            if (other.isTrigger || bodies[other] == body || !LayersTouch(own, other))
                             {
                                 continue;
                             }
@@ -268,6 +271,13 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        private static bool LayersTouch(Collider a, Collider b)
+        {
+            int layerA = a.gameObject.layer;
+            int layerB = b.gameObject.layer;
+            return !s_IgnoredLayers.Contains((Math.Min(layerA, layerB), Math.Max(layerA, layerB)));
         }
 
         private static bool Touch(Bounds a, Bounds b, float offset)
