@@ -121,7 +121,7 @@ public static class MenuScene
 
     // The options: a list of panel buttons on the left and Back; the panels open on the right. The
     // brightness panel is the options' first-run screen.
-    static OptionsMenuController Options(Transform ui)
+    public static OptionsMenuController Options(Transform ui)
     {
         GameObject go = BootUi.Go("OptionsScreen", ui);
         OptionsMenuController options = go.AddComponent<OptionsMenuController>();
@@ -190,7 +190,7 @@ public static class MenuScene
     }
 
     // The three slots (A, B, C), Back, and the warnings' popups.
-    static SaveScreenController SaveScreen(Transform ui)
+    public static SaveScreenController SaveScreen(Transform ui)
     {
         GameObject go = BootUi.Go("SaveScreen", ui);
         SaveScreenController screen = go.AddComponent<SaveScreenController>();
