@@ -34,11 +34,11 @@ public static partial class GameData
         settings.mainMenuSceneName = BootScenes.MainMenu;
         settings.buildSettingByType = new List<BuildSettings>
         {
-            new BuildSettings { buildType = GameSettingsSO.BuildTypes.Full, buildPackageName = "TormentedSouls" },
+            new BuildSettings { buildType = GameSettingsSO.BuildTypes.Full, buildPackageName = "Game" },
         };
         settings.buildSettings = new GameBuildSettings
         {
-            buildName = "Tormented Souls",
+            buildName = "Game",
             buildVersion = "1.0",
             buildVersionPCGog = "1.0.0",
             utilityScenesBuildName = new[] { BootScenes.Logos, BootScenes.GameDB, BootScenes.MainMenu, BootScenes.MidLoad },

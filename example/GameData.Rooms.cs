@@ -194,7 +194,7 @@ public static partial class GameData
         {
             db.enemiesDefinition.enemies = new List<Enemies>();
         }
-        db.enemiesDefinition.enemies.Add(Rooms.Serialized(new Enemies { refNameEnemy = "Tormented", enemyId = Rooms.EnemyType, StartState = EnemyController.EnemyStates.Idle, IntialHealth = 100 }));
+        db.enemiesDefinition.enemies.Add(Rooms.Serialized(new Enemies { refNameEnemy = "Monster", enemyId = Rooms.EnemyType, StartState = EnemyController.EnemyStates.Idle, IntialHealth = 100 }));
 
         if (db.enemiesOnScene == null)
         {
@@ -209,8 +209,8 @@ public static partial class GameData
             SceneID = Rooms.OfficeId,
             enemiesList = new[]
             {
-                Rooms.Serialized(new EnemyInfo { EnemyRefName = "Tormented", EnemyInstanceId = Rooms.EnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }),
-                Rooms.Serialized(new EnemyInfo { EnemyRefName = "Tormented", EnemyInstanceId = Rooms.SecondEnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }),
+                Rooms.Serialized(new EnemyInfo { EnemyRefName = "Monster", EnemyInstanceId = Rooms.EnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }),
+                Rooms.Serialized(new EnemyInfo { EnemyRefName = "Monster", EnemyInstanceId = Rooms.SecondEnemyInstance, EnemyId = Rooms.EnemyType, IntialHealthPercentage = 100 }),
             }
         });
     }

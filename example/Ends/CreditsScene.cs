@@ -7,7 +7,7 @@ public static class CreditsScene
 {
     static readonly string[] s_lines =
     {
-        "Tormented Souls",
+        "The End",
         "Thank you for playing",
     };
 

@@ -104,16 +104,16 @@ public static partial class Rooms
     {
         SingleSceneEnemyManager manager = Build.Add<SingleSceneEnemyManager>("SingleSceneEnemyManager");
         Transform waves = Build.Go(EnemyWaveManager.k_SceneWaveRootFolder, manager.transform).transform;
-        Tormented(EnemyInstance, Build.Go("Wave0", waves).transform, new Vector3(-3f, 0f, 5f), new Vector3(3f, 0f, 5f));
-        Tormented(SecondEnemyInstance, Build.Go("Wave1", waves).transform, new Vector3(3f, 0f, 7f), new Vector3(-3f, 0f, 7f));
+        Monster(EnemyInstance, Build.Go("Wave0", waves).transform, new Vector3(-3f, 0f, 5f), new Vector3(3f, 0f, 5f));
+        Monster(SecondEnemyInstance, Build.Go("Wave1", waves).transform, new Vector3(3f, 0f, 7f), new Vector3(-3f, 0f, 7f));
         Build.Go("Wave2", waves);
         Build.Go("Wave3", waves);
         return manager;
     }
 
-    static void Tormented(string uid, Transform wave, Vector3 from, Vector3 to)
+    static void Monster(string uid, Transform wave, Vector3 from, Vector3 to)
     {
-        GameObject go = Build.Go("Tormented", wave);
+        GameObject go = Build.Go("Monster", wave);
         go.layer = MonsterLayer;
         go.tag = "Enemy"; // what the player's weapons hit
         go.transform.position = from;
@@ -179,14 +179,14 @@ public static partial class Rooms
     {
         if (s_reactions == null)
         {
-            s_reactions = Build.Asset<EnemyReactionsToDamageSO>("TormentedReactions");
+            s_reactions = Build.Asset<EnemyReactionsToDamageSO>("MonsterReactions");
             s_reactions.Reactions = new[]
             {
                 new ReactionData
                 {
                     weapon = WeaponType.OneHanded,
-                    hitAnimationFront = new AnimationClip { name = "Tormented_HitFront", length = 0.6f },
-                    hitAnimationBack = new AnimationClip { name = "Tormented_HitBack", length = 0.6f },
+                    hitAnimationFront = new AnimationClip { name = "Monster_HitFront", length = 0.6f },
+                    hitAnimationBack = new AnimationClip { name = "Monster_HitBack", length = 0.6f },
                 },
             };
         }
@@ -229,7 +229,7 @@ public static partial class Rooms
             return s_enemyAnimator;
         }
         s_enemyClips.Clear();
-        AnimatorControllerAsset c = new AnimatorControllerAsset("Tormented");
+        AnimatorControllerAsset c = new AnimatorControllerAsset("Monster");
         foreach (string f in new[] { "Speed", "AttackIndex", "LightHitIndex", "MultiplierCancel" })
         {
             c.AddParameter(f, AnimatorControllerParameterType.Float);
@@ -278,7 +278,7 @@ public static partial class Rooms
 
     static AnimationClip NewEnemyClip(string name, float length, bool loop = false)
     {
-        AnimationClip clip = new AnimationClip { name = "Tormented_" + name, length = length, isLooping = loop };
+        AnimationClip clip = new AnimationClip { name = "Monster_" + name, length = length, isLooping = loop };
         s_enemyClips[name] = clip;
         return clip;
     }

@@ -46,9 +46,9 @@ public static partial class Rooms
     public const string OfficeCommentary = "OfficeLook";
 
     // The office's enemies: the first, and the second wave's.
-    public const string EnemyType = "Tormented";
-    public const string EnemyInstance = "Office_Tormented_01";
-    public const string SecondEnemyInstance = "Office_Tormented_02";
+    public const string EnemyType = "Monster";
+    public const string EnemyInstance = "Office_Monster_01";
+    public const string SecondEnemyInstance = "Office_Monster_02";
 
     // Layers the code asks for by name.
     public const int PlayerLayer = 8;
