@@ -13,12 +13,6 @@ namespace UnityEngine
             InputFeed.Hold(action, 1f, 1, player);
         }
 
-        // Holds a controller action of a player down for the coming frames.
-        public static void HoldAction(string action, int frames, int player = 0)
-        {
-            InputFeed.Hold(action, 1f, frames, player);
-        }
-
         // Holds an axis action ("Horizontal Axis", "Vertical DPAD"...) of a player at value (-1..1) for the coming frames.
         public static void HoldAxis(string axis, float value, int frames, int player = 0)
         {

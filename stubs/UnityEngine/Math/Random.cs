@@ -56,20 +56,5 @@ namespace UnityEngine
                 return new Vector2((float)Math.Cos(angle) * radius, (float)Math.Sin(angle) * radius);
             }
         }
-
-        // A point uniformly spread over the surface of the sphere of radius 1.
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = value * 2f - 1f;
-                float angle = value * 2f * Mathf.PI;
-                float ring = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
-                return new Vector3((float)Math.Cos(angle) * ring, (float)Math.Sin(angle) * ring, z);
-            }
-        }
-
-        // A point uniformly spread inside the ball of radius 1.
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Cbrt(value);
     }
 }
