@@ -136,11 +136,13 @@ public class BaseMenuPanelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Places the panel at initPos with no tween; m_isSelected and the input listener are left as
-    /// they are.
+    /// Places the panel at initPos with no tween; like CloseWithAnimation it stops listening and is
+    /// deselected.
     /// </summary>
     public void ForcedClose()
     {
+        UserInputManager.ListenToActions(OnUserAction, true);
+        m_isSelected = false;
         isAnimating = false;
         SetInitialPos();
         gameObject.SetActive(false);

@@ -258,19 +258,19 @@ public class GraphicsBaseMenuController : BaseMenuPanelController
 
     /// <summary>
     /// Motion blur and grain ignore the size of pos: any non-zero value toggles once. The returned
-    /// bool picks the label index, true giving 0 and false giving 1.
+    /// bool picks the label index, the effect's state: true giving On and false giving Off.
     /// </summary>
     private void OnMotionBlurPress(int pos)
     {
         if (pos == 0) return;
-        var val = QualitySettingsManager.instance.IterateMotionBlur() ? 0 : 1;
+        var val = QualitySettingsManager.instance.IterateMotionBlur() ? 1 : 0;
         var txt = mBlurTextID[val];
         ButtonMotionBlur.SetMultilangID(txt);
     }
     
     private void OnMotionBlurForceUpdate()
     {
-        var val = QualitySettingsManager.instance.GetMotionBlur() ? 0 : 1;
+        var val = QualitySettingsManager.instance.GetMotionBlur() ? 1 : 0;
         var txt = mBlurTextID[val];
         ButtonMotionBlur.SetMultilangID(txt);
     }
@@ -278,14 +278,14 @@ public class GraphicsBaseMenuController : BaseMenuPanelController
     private void OnGrainPress(int pos)
     {
         if (pos == 0) return;
-        var val = QualitySettingsManager.instance.IterateGrain() ? 0 : 1;
+        var val = QualitySettingsManager.instance.IterateGrain() ? 1 : 0;
         var txt = grainTextID[val];
         ButtonGrain.SetMultilangID(txt);
     }
 
     private void OnGrainForceUpdate()
     {
-        var val = QualitySettingsManager.instance.GetGrain() ? 0 : 1;
+        var val = QualitySettingsManager.instance.GetGrain() ? 1 : 0;
         var txt = grainTextID[val];
         ButtonGrain.SetMultilangID(txt);        
     }

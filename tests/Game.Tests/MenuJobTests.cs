@@ -93,10 +93,15 @@ public class MenuJobTests : GameRun
         Assert.True(Start());
         Type(Left, "wait 10", Down, "wait 10", "press Confirm", "wait 30");
         Type(Down, "wait 2", Down, "wait 10", "press Confirm", "wait 30");
-        Type(Down, "wait 2", Down, "wait 10", "press Confirm", "wait 30");
+        Type(Down, "wait 10", "press Confirm", "wait 30", "screen", "press Cancel", "wait 20");
+        Assert.Equal("  Off", Log[Log.IndexOf("  Motion blur") + 1]);
+        Assert.Equal("  On", Log[Log.IndexOf("  Film grain") + 1]);
+        Type(Down, "wait 10", "press Confirm", "wait 30");
         Type(Left, "wait 10", "screen", "press Cancel", "wait 20", "press Cancel", "wait 30");
         Assert.Contains("  90%", Log);
         Assert.True(File.Exists(Path.Combine(DataPath, "Saves", "usersettings")));
+        Type("press Confirm", "until Hall");
+        Assert.Equal("Hall", ActiveScene);
 
         Reboot();
         Type("screen");
