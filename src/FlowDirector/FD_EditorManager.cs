@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEditor;
 using FlowDirector.FDQuery.Base;
 
 namespace FlowDirector
@@ -31,6 +32,8 @@ namespace FlowDirector
 
         public FD_EditorManager(bool realInit)
         {
+            m_flowDirectorInternalDB = AssetDatabase.LoadAssetAtPath<FlowDirectorInternalDB>(m_internalDBlocation + "/" + m_internalDBName);
+            updatabledataHub = new FD_UpdateDataHub();
         }
 
 
