@@ -417,7 +417,6 @@ public class GameplayInitState : FSMBehaviour
         EasyFeedback.FeedbackForm.SetVersion(m_gameplayManagerRefs.gameplaySceneManager.GetCurrentBuildVersion());
         if (m_startVideo != null)
         {
-            m_gameplayManagerRefs.musicManager.InitMusicManager();
             m_gameplayManagerRefs.cutSceneManager.SetVideo(m_startVideo);
 
             GetOwner().SendEvent(GameplaySceneManager.GameplayEvents.LoadSceneReadyCutScene.ToString());

@@ -247,7 +247,7 @@ public class GameplayMenuGeneralView : MenuView, ICursorHandler
                 // The cursor is placed only after the short scroll finishes, so it lands on the
                 // button's scrolled position. An exception there is swallowed so that it does not
                 // break the tween callback.
-                LeanTween.value(gameObject, TweenScrollHeight, itemGridScroll.verticalNormalizedPosition, normalizedScroll, 0.05f).setOnComplete(() =>
+                LeanTween.value(gameObject, TweenScrollHeight, itemGridScroll.verticalNormalizedPosition, normalizedScroll, 0.05f).setOnComplete(delegate
                         {
                             try
                             {

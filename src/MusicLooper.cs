@@ -209,7 +209,7 @@ public class MusicLooper : TormentedManager
                     Debug.Log("Old Music is Ending?" + looper.EndMusic.ToString());
                     if (clip.adressableClipName == normalclip.adressableClipName && !looper.EndMusic)
                     {
-                        looper.musicData = musicData;
+                        looper.musicData.battleclip = musicData.battleclip;
                         looper.battleClip = null;
                         looper.ChangeToNormalMusic();
                         looper.gameplayManager = this.gameplayManager;

@@ -29,8 +29,6 @@ public class LTDescr
     private Action<Vector3> m_onUpdateVector3;
     private Action<Color> m_onUpdateColor;
     private Action m_onComplete;
-    private Action<object> m_onCompleteObject;
-    private object m_onCompleteParam;
 
     // the GameObject the tween belongs to (null for a delayed call made without one)
     internal readonly GameObject gameObject;
@@ -149,19 +147,6 @@ public class LTDescr
         return this;
     }
 
-    public LTDescr setOnComplete(Action<object> onComplete)
-    {
-        m_onCompleteObject = onComplete;
-        return this;
-    }
-
-    public LTDescr setOnComplete(Action<object> onComplete, object onCompleteParam)
-    {
-        m_onCompleteObject = onComplete;
-        m_onCompleteParam = onCompleteParam;
-        return this;
-    }
-
     public LTDescr pause()
     {
         m_paused = true;
@@ -195,7 +180,6 @@ public class LTDescr
     internal void CallOnComplete()
     {
         m_onComplete?.Invoke();
-        m_onCompleteObject?.Invoke(m_onCompleteParam);
     }
 
     // Advances the tween by dt seconds; returns once it has finished or been dropped.

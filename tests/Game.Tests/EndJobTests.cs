@@ -3,25 +3,25 @@ using UnityEngine;
 using Xunit;
 using static TrophiesSO.TrophyDefinition;
 
-// The end of a run, from the chapel: death in darkness and the lose menu (J11), the ending, credits
+// The end of a run: death in darkness and the lose menu (J11), from the chapel the ending, credits
 // and results (J12), the trophies (J13); then the rules they rest on.
 public class EndJobTests : GameRun
 {
     static string GameplayState => Object.FindObjectOfType<GameplaySceneManager>().stateMachine.CurrentState.ToString();
 
-    // J11: a few steps back into the darkness the player dies; the shadows scene leads to the lose
-    // menu, and its Continue (the mouse rests on it) brings the chapel back from the soft save made
-    // at the death: free play, with the entry video already seen.
+    // J11: in the office's dark corner the player dies; the shadows scene leads to the lose menu, and
+    // its Continue (the mouse rests on it) brings the office back from the soft save made at the death:
+    // free play, with the intro puzzle already seen.
     [Fact]
     public void DeathInDarknessGoesThroughTheShadowsToTheLoseMenuAndContinuesFromTheSoftSave()
     {
-        Assert.True(Start(Rooms.ChapelBuild));
-        Type("wait 3s", "hold Vertical Axis -1 60", "until MenuLose", "wait 2s", "screen", "key Mouse0", "until Chapel", "wait 3s");
+        Assert.True(Start(Rooms.OfficeBuild));
+        Type("wait 30", "hold Horizontal Axis -1 100", "hold Vertical Axis -1 60", "until MenuLose", "wait 2s", "screen", "key Mouse0", "until Office", "wait 3s");
         Assert.Contains("[scene] ShadowsScene (Single)", Log);
         Assert.Contains("  Continue", Log);
-        Assert.Equal(Rooms.ChapelBuild, ActiveScene);
+        Assert.Equal(Rooms.OfficeBuild, ActiveScene);
         Assert.Equal("FreePlay", GameplayState);
-        Assert.True(UserDataManager.Instance.GetCutSceneVideo(Rooms.ChapelId, Rooms.ChapelVideo));
+        Assert.True(UserDataManager.Instance.GetActualGameplayData().puzzleDataDict[Rooms.OfficeIntroSeenData].Get<bool>());
     }
 
     // J12: Action at the altar sets the good ending and goes to the credits (its music), a Confirm

@@ -100,19 +100,21 @@ public class MediaJobTests : GameRun
         Assert.Equal(0f, sources[0].volume);
     }
 
-    // Rooms with the same music: the music manager that plays it goes on across the door, with
-    // the new room's data, and the new room's own manager removes itself.
+    // Rooms with the same music: the music manager that plays it goes on across the door, and the
+    // new room's own manager removes itself; a fight there plays the new room's battle clip.
     [Fact]
     public void TheSameMusicCarriesOnAcrossADoor()
     {
         SceneDataSO.SceneMusic office = GameData.Get().GetSceneMusic(Rooms.OfficeId);
         office.normalclip = GameData.Get().GetSceneMusic(Rooms.HallId).normalclip;
+        office.battleclip = Rooms.Music("Music_OfficeBattle", 30f, 2f, 28f);
         Assert.True(Start(Rooms.HallBuild));
         MusicLooper hallMusic = Music;
         Type("hold Vertical Axis 1 150", "press Confirm", "until Office", "wait 3s");
         Assert.Same(hallMusic, Music);
-        Assert.Same(office, Music.musicData);
         Assert.True(Music.audioSources[0].time > 5f);
+        Type("hold Vertical Axis 1 200", "wait 1s");
+        Assert.Equal("Music_OfficeBattle", Music.audioSources[2].clip.name);
     }
 
     // A single press during a cinematic only shows the skip hint, which goes after 2 s and takes

@@ -429,8 +429,7 @@ namespace FlowDirector.Nodes.Basic
     }
 
     /// <summary>
-    /// On each inputFlow, fires once per connection on outputEvents, each time at a connection
-    /// picked at random.
+    /// On each inputFlow, fires once on outputEvents, at a connection picked at random.
     /// </summary>
     [NodeTint("#ff9ee2")]
     public class RandomOutput : FD_BaseNode

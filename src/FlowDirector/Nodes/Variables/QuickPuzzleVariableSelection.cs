@@ -58,7 +58,7 @@ namespace FlowDirector.Nodes.Variables{
     {
       UpdatePuzzleDataUsedByNode(  null);
 
-      NodePort portToLook = GetPort("Get");
+      NodePort portToLook = GetPort("DataSelected");
 
       UpdatePuzzleDataUsedByNode(  null,uid);
     }
