@@ -35,7 +35,8 @@ public sealed class AnalogGlitchRenderer : PostProcessEffectRenderer<AnalogGlitc
         RuntimeUtilities.BlitFullscreenTriangle(context.command, context.source, context.destination, sheet, 0);
     }
 
-    private static class ShaderPropertyID {
+    private static class ShaderPropertyID
+    {
         internal static readonly int ScanLineJitter = Shader.PropertyToID("_ScanLineJitter");
         internal static readonly int VerticalJump = Shader.PropertyToID("_VerticalJump");
         internal static readonly int HorizontalShake = Shader.PropertyToID("_HorizontalShake");

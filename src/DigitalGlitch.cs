@@ -20,7 +20,8 @@ public sealed class DigitalGlitchRenderer : PostProcessEffectRenderer<DigitalGli
         RuntimeUtilities.BlitFullscreenTriangle(context.command, context.source, context.destination, sheet, 0);
     }
 
-    private static class ShaderPropertyID {
+    private static class ShaderPropertyID
+    {
         internal static readonly int Intensity = Shader.PropertyToID("_Intensity");
     }
 }

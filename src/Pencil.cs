@@ -24,20 +24,20 @@ public sealed class Pencil : PostProcessEffectSettings
 
 public sealed class PencilRenderer : PostProcessEffectRenderer<Pencil>
 {
-	static class ShaderPropertyID
-	{
+    static class ShaderPropertyID
+    {
         internal static readonly int GradThreshold = Shader.PropertyToID ("_GradThreshold");
         internal static readonly int ColorThreshold = Shader.PropertyToID ("_ColorThreshold");
         internal static readonly int Sensivity = Shader.PropertyToID ("_Sensivity");
-	}
+    }
 
-	public override void Render (PostProcessRenderContext context)
-	{
-		var sheet = context.propertySheets.Get (Shader.Find ("Hidden/PostProcessing/Pencil"));
+    public override void Render (PostProcessRenderContext context)
+    {
+        var sheet = context.propertySheets.Get (Shader.Find ("Hidden/PostProcessing/Pencil"));
         sheet.properties.SetFloat (ShaderPropertyID.GradThreshold, settings.gradThreshold);
         sheet.properties.SetFloat (ShaderPropertyID.ColorThreshold, settings.colorThreshold);
         sheet.properties.SetFloat (ShaderPropertyID.Sensivity, settings.sensivity);
 
-		RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, 0);
-	}
+        RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, 0);
+    }
 }

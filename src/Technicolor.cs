@@ -28,22 +28,22 @@ public sealed class Technicolor : PostProcessEffectSettings
 
 public sealed class TechnicolorRenderer : PostProcessEffectRenderer<Technicolor>
 {
-	static class ShaderPropertyID
-	{
+    static class ShaderPropertyID
+    {
         internal static readonly int ColorStrength = Shader.PropertyToID ("_ColorStrength");
         internal static readonly int Brightness = Shader.PropertyToID ("_Brightness");
         internal static readonly int Saturation = Shader.PropertyToID ("_Saturation");
         internal static readonly int Strength = Shader.PropertyToID ("_Strength");
-	}
+    }
 
-	public override void Render (PostProcessRenderContext context)
-	{
-		var sheet = context.propertySheets.Get (Shader.Find ("Hidden/PostProcessing/Technicolor"));
+    public override void Render (PostProcessRenderContext context)
+    {
+        var sheet = context.propertySheets.Get (Shader.Find ("Hidden/PostProcessing/Technicolor"));
         sheet.properties.SetColor (ShaderPropertyID.ColorStrength, settings.colorStrength);
         sheet.properties.SetFloat (ShaderPropertyID.Brightness, settings.brightness);
         sheet.properties.SetFloat (ShaderPropertyID.Saturation, settings.saturation);
         sheet.properties.SetFloat (ShaderPropertyID.Strength, settings.strength);
 
-		RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, 0);
-	}
+        RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, 0);
+    }
 }

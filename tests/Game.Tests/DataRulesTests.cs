@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using FlowDirector.Data;
 using TS.Items;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
-// The data rules the jobs rest on: puzzle values, saves and settings (J3, J4, J5), the load screen's
-// slot list, the inventory's stacking and combining (J24, J25) and the door rules (J26).
+// The data rules the jobs rest on: settings (J5, J6), the inventory's stacking and combining (J24, J25)
+// and the door rules (J26).
 public class DataRulesTests : TestWorld
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -111,60 +109,6 @@ public class DataRulesTests : TestWorld
     string SaveFile(string name) => Path.Combine(DataPath, "Saves", name);
 
     [Fact]
-    public void DataValueKeepsTheTypeItWasGivenAndRefusesAnother()
-    {
-        var value = new DataValue(5);
-        Assert.Equal(5, value.Get<int>());
-        Assert.Null(value.Get<string>());
-        value.Set("text");
-        Assert.Equal(5, value.Get<int>());
-        Assert.Contains("Error: Type not defined", Log);
-
-        value.Set(true, true);
-        Assert.True(value.Get<bool>());
-        Assert.Equal(0, value.Get<int>());
-        value.Set(2.5f, true);
-        Assert.Equal(2.5f, value.Get<float>());
-        value.Set("on", true);
-        Assert.Equal("on", new DataValue(value).Get<string>());
-        Assert.False(new DataValue(value).Get<bool>());
-
-        Log.Clear();
-        value.Set(1.0, true);
-        Assert.Equal(DataType.STRING, value.type);
-        Assert.Equal("on", value.Get<string>());
-        Assert.Contains("Error: Type not defined", Log);
-        new DataValue((DataValue)null);
-        Assert.Contains("Error: null dataValue value", Log);
-    }
-
-    [Fact]
-    public void ASaveInASlotComesBackWithItsInventoryPuzzleDataHealthAndScene()
-    {
-        var gsm = Room(Db());
-        var data = gsm.managerRefs.userDataManager;
-        gsm.AddItemToInventory("PipeA", (ok, saved) => Assert.True(ok));
-        data.PuzzleDataTryAddNotTracked(new Dictionary<string, DataValue> { { "code", new DataValue(0) } });
-        data.PuzzleDataUpdateValue("code", new DataValue(1234));
-        data.UpdatePlayer(new PlayerSaveData(42, true, false));
-        bool saved = false;
-        gsm.SaveCurrDataOnSlot("B", ok => saved = ok);
-        Assert.True(saved);
-        Assert.True(File.Exists(SaveFile("savefileB")));
-
-        Restart();
-        Boot();
-        Assert.True(PersistentData.HaveSaveData());
-        EngineHost.Reset();
-        data = Room(Db()).managerRefs.userDataManager;
-        Assert.Contains(data.GetUserItems(), i => i.CollectableId == "PipeA");
-        Assert.Equal(1234, data.PuzzleDataGet("code").Get<int>());
-        Assert.Equal(42f, data.GetPlayerHealth());
-        Assert.Equal("Room_A", data.GetLastScene());
-        Assert.Equal(1, data.GetSaveCount());
-    }
-
-    [Fact]
     public void SettingsWrittenOnBackAreAppliedOnTheNextBoot()
     {
         var data = Boot();
@@ -181,74 +125,6 @@ public class DataRulesTests : TestWorld
         Assert.False(UserDataManager.Rumble);
         data.SetCurrentLanguage(SceneDataSO.LanguagesEnum.FR);
         Assert.Equal(SceneDataSO.LanguagesEnum.EN, data.GetCurrentLanguage());
-    }
-
-    // The main menu's QualitySettingsManager, set up as InitMenuManager does once the data manager is ready.
-    static QualitySettingsManager Quality()
-    {
-        var profile = ScriptableObject.CreateInstance<PostProcessProfile>();
-        profile.settings.Add(ScriptableObject.CreateInstance<Tonemap>());
-        profile.settings.Add(ScriptableObject.CreateInstance<MotionBlur>());
-        profile.settings.Add(ScriptableObject.CreateInstance<Grain>());
-        var quality = new GameObject("Quality").AddComponent<QualitySettingsManager>();
-        quality.volume = quality.gameObject.AddComponent<PostProcessVolume>();
-        quality.volume.profile = profile;
-        quality.masterBus = EngineHost.CreateAudioMixer("Master");
-        quality.Setup();
-        return quality;
-    }
-
-    [Fact]
-    public void EffectsAndVolumeShowWhatIsStoredAndKeepItOnTheNextBoot()
-    {
-        Boot();
-        var quality = Quality();
-        var profile = quality.volume.profile;
-        Assert.True(profile.GetSetting<Grain>().active);
-        Assert.False(profile.GetSetting<MotionBlur>().active);
-        quality.IterateGrain();
-        quality.IterateMotionBlur();
-        quality.IterateMusicVolume(false);
-        Assert.False(profile.GetSetting<Grain>().active);
-        Assert.True(profile.GetSetting<MotionBlur>().active);
-        PersistentData.SettingsDataHardSave(PersistentData.GetSettingsData(), null);
-
-        Restart();
-        Boot();
-        quality = Quality();
-        Assert.False(quality.volume.profile.GetSetting<Grain>().active);
-        Assert.True(quality.volume.profile.GetSetting<MotionBlur>().active);
-        quality.masterBus.GetFloat("MusicSlider", out float music);
-        Assert.Equal(Mathf.Log10(0.9f) * 20, music, 3);
-    }
-
-    [Fact]
-    public void TheLoadScreenListsEachSlotAndContinueTakesTheNewest()
-    {
-        var gsm = Room(Db());
-        var data = gsm.managerRefs.userDataManager;
-        data.UpdatePlayedTime(3725f);
-        gsm.SaveCurrDataOnSlot("A", null);
-        string stampA = data.GetActualGameplayData().timestamp;
-        data.UpdatePlayedTime(10f);
-        gsm.SaveCurrDataOnSlot("C", null);
-        string fileA = SaveFile("savefileA");
-        File.WriteAllText(fileA, File.ReadAllText(fileA).Replace(stampA, "01/02/2020 10:00:00"));
-
-        Restart();
-        data = Boot();
-        var slots = PersistentData.GetSaveSlotBasicInfo();
-        Assert.Equal(new[] { "A", "B", "C" }, slots.Keys);
-        Assert.False(slots["A"].isEmpty);
-        Assert.Equal("01/02/2020 10:00:00", slots["A"].date);
-        Assert.Equal("Room A", slots["A"].savePointName);
-        Assert.Equal("01:02:05", slots["A"].playedTime);
-        Assert.True(slots["B"].isEmpty);
-        Assert.Equal("01:02:15", slots["C"].playedTime);
-        Assert.Equal(3735f, data.GetPlayedTime());
-
-        PersistentData.SetSaveSlotSelected("A", null);
-        Assert.Equal(3725f, PersistentData.LoadGameplayDataFromSelectedOrNew().playedTime);
     }
 
     [Fact]

@@ -61,9 +61,9 @@ public class GameplayJobTests : GameRun
         Assert.Equal(181f, Player.rotation.eulerAngles.y, 1);
     }
 
-    // J19: the pistol equipped from the inventory, aimed (it locks onto the office's enemy) and
-    // shot three times fells the enemy, each shot shaking the camera; Reload fills the magazine
-    // from the ammo; Run while aiming dashes back.
+    // J19, J20: the pistol equipped from the inventory, aimed (it locks onto the office's enemy) and
+    // shot three times fells the enemy, each shot shaking the camera, and its graph brings the next
+    // wave's enemy; Reload fills the magazine from the ammo; Run while aiming dashes back.
     [Fact]
     public void TheEquippedPistolAimedAndShotKillsTheEnemyThenReloadsAndDashesBack()
     {
@@ -74,6 +74,9 @@ public class GameplayJobTests : GameRun
         Type("hold Vertical Axis 1 95", "keep Aim 1 600", "wait 30",
             "press Shoot", "wait 60", "press Shoot", "wait 60", "press Shoot", "wait 60", "press Reload", "wait 90");
         Assert.Equal(1, Data.GetEnemiesKilled());
+        EnemyBrain enemy = Object.FindObjectsOfType<EnemyBrain>().Single(e => !(e is HazardPhantasm));
+        Assert.Equal(Rooms.SecondEnemyInstance, enemy.enemyUID);
+        Assert.False(enemy.transform.parent.parent.Find("Wave0").gameObject.activeSelf);
         Assert.NotNull(Find<Cinemachine.CinemachineBrain>().ActiveVirtualCamera.VirtualCameraGameObject.GetComponent<Cinemachine.CinemachineImpulseListener>());
         Assert.Equal(6, ((CollectableItemSaveData)Data.GetSingleItem(Rooms.PistolItem)).WeaponAmmoRounds);
         float z = Player.position.z;

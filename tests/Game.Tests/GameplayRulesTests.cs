@@ -37,21 +37,6 @@ public class GameplayRulesTests : GameRun
         Assert.True(phantasm.transform.position.z < 1f && Player.position.z > 3f);
     }
 
-    // J20: when the office's enemy falls, its graph sets the next wave on: the first wave's
-    // group hides and the second enemy comes.
-    [Fact]
-    public void AFallenEnemyBringsTheNextWave()
-    {
-        Assert.True(Start(Rooms.HallBuild));
-        Type("wait 30", "hold Horizontal Axis 1 55", "hold Vertical Axis 1 45", "press Confirm", "wait 60", "press Cancel", "wait 60",
-            "press Menu", "wait 60", "press Horizontal DPAD", "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 30", "press Cancel", "wait 60",
-            "hold Horizontal Axis -1 80", "hold Vertical Axis 1 50", "press Confirm", "until Office", "wait 3s",
-            "hold Vertical Axis 1 95", "keep Aim 1 400", "wait 30", "press Shoot", "wait 60", "press Shoot", "wait 60", "press Shoot", "wait 60");
-        EnemyBrain enemy = Object.FindObjectsOfType<EnemyBrain>().Single(e => !(e is HazardPhantasm));
-        Assert.Equal(Rooms.SecondEnemyInstance, enemy.enemyUID);
-        Assert.False(enemy.transform.parent.parent.Find("Wave0").gameObject.activeSelf);
-    }
-
     // J21: a grab the player does not break bites her to death: after the death's delay, the
     // lose menu.
     [Fact]

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
 // The start, menu and save jobs (J2-J7, J9, J14, J15) run from the start with the example's typed commands.
@@ -85,18 +86,24 @@ public class MenuJobTests : GameRun
         Assert.Equal("  Empty slot", Log[slot2 - 1]);
     }
 
-    // J5: the first-run brightness screen takes the D-pad and Continue; the sound panel's music row
-    // takes the D-pad; Back writes the settings and the next boot applies them without the first-run screen.
+    // J5, J36: the first-run brightness screen takes the D-pad and Continue; the graphics panel shows each
+    // effect's state and its row flips it; the sound panel's music row takes the D-pad; Back writes the
+    // settings, the menu answers on, and the next boot applies them to the volume profile and the mixer
+    // without the first-run screen.
     [Fact]
     public void OptionsAreWrittenOnBackAndAppliedOnTheNextBoot()
     {
         Assert.True(Start());
         Type(Left, "wait 10", Down, "wait 10", "press Confirm", "wait 30");
         Type(Down, "wait 2", Down, "wait 10", "press Confirm", "wait 30");
-        Type(Down, "wait 10", "press Confirm", "wait 30", "screen", "press Cancel", "wait 20");
+        Type(Down, "wait 10", "press Confirm", "wait 30", "screen");
         Assert.Equal("  Off", Log[Log.IndexOf("  Motion blur") + 1]);
         Assert.Equal("  On", Log[Log.IndexOf("  Film grain") + 1]);
-        Type(Down, "wait 10", "press Confirm", "wait 30");
+        for (int row = 0; row < 6; row++)
+        {
+            Type(Down, "wait 10");
+        }
+        Type(Right, "wait 10", "press Cancel", "wait 20", Down, "wait 10", "press Confirm", "wait 30");
         Type(Left, "wait 10", "screen", "press Cancel", "wait 20", "press Cancel", "wait 30");
         Assert.Contains("  90%", Log);
         Assert.True(File.Exists(Path.Combine(DataPath, "Saves", "usersettings")));
@@ -109,6 +116,7 @@ public class MenuJobTests : GameRun
         Assert.DoesNotContain("  Adjust the brightness until the symbol is barely visible", Log);
         var quality = Find<QualitySettingsManager>();
         Assert.Equal(1.0833f, quality.volume.profile.GetSetting<Tonemap>().gamma.value, 3);
+        Assert.False(quality.volume.profile.GetSetting<Grain>().active);
         quality.masterBus.GetFloat("MusicSlider", out float music);
         Assert.Equal(Mathf.Log10(0.9f) * 20, music, 3);
     }

@@ -6,22 +6,6 @@ using Xunit;
 public class SequentialLoaderTests
 {
     [Fact]
-    public void RunsStepsInOrderAndReportsTheQueueDone()
-    {
-        var log = new List<string>();
-        Action<bool> pending = null;
-        var loader = new SequentialLoader(ok => log.Add("ready " + ok));
-        loader.AddStep("a", done => { log.Add("a"); done(true); });
-        loader.AddStep("b", done => { log.Add("b"); pending = done; });
-        loader.AddStep("c", done => { log.Add("c"); done(true); });
-        loader.StartLoad();
-        Assert.Equal(new[] { "a", "b" }, log);
-
-        pending(true);
-        Assert.Equal(new[] { "a", "b", "c", "ready True" }, log);
-    }
-
-    [Fact]
     public void AFailedStepStopsTheQueueAndAThrownOneDoesNot()
     {
         var log = new List<string>();

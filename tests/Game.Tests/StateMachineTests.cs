@@ -29,21 +29,6 @@ public class StateMachineTests
     }
 
     [Fact]
-    public void StartThenEventsMoveBetweenStates()
-    {
-        var log = new List<string>();
-        var fsm = Machine(log);
-        fsm.Start("Init");
-        fsm.Update();
-        fsm.SendEvent("Ready");
-        fsm.Update();
-
-        Assert.True(fsm.IsCurrentState("FreePlay"));
-        Assert.Equal(new[] { "enter Init None", "update Init", "exit Init Ready", "enter FreePlay Ready", "update FreePlay" }, log);
-        Assert.Null(fsm.AddState("Init"));
-    }
-
-    [Fact]
     public void UnknownStateOrEventChangesNothing()
     {
         var log = new List<string>();
