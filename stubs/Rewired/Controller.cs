@@ -46,11 +46,6 @@ namespace Rewired
             m_remaining[motorIndex] = duration;
         }
 
-        internal float GetLevel(int motorIndex)
-        {
-            return motorIndex >= 0 && motorIndex < m_levels.Length ? m_levels[motorIndex] : 0f;
-        }
-
         internal void Advance(float dt)
         {
             for (int i = 0; i < m_levels.Length; i++)

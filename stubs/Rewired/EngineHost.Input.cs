@@ -25,11 +25,6 @@ namespace UnityEngine
             InputFeed.HoldKey(key, 1);
         }
 
-        public static void HoldKey(KeyCode key, int frames)
-        {
-            InputFeed.HoldKey(key, frames);
-        }
-
         // Moves the mouse; the new position is current from the coming frame.
         public static void SetMousePosition(Vector3 position)
         {
@@ -55,11 +50,6 @@ namespace UnityEngine
             return ReInput.AddRuleSet(layout);
         }
 
-        // The gamepad motor's current level (0..1), as the game's rumble left it.
-        public static float GetJoystickVibration(int motor)
-        {
-            return ReInput.joystick.GetLevel(motor);
-        }
     }
 
     internal static class InputFeed

@@ -37,13 +37,6 @@ namespace UnityEngine.AI
             set { m_Acceleration = value; }
         }
 
-        // The agent stops this far from the destination.
-        public float stoppingDistance
-        {
-            get { return m_StoppingDistance; }
-            set { m_StoppingDistance = value; }
-        }
-
         // On: the object turns (about the vertical) to face where it walks.
         public bool updateRotation
         {

@@ -43,14 +43,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] => Find(States(), name);
 
-        // How the host gives the component more clips than the default one, as in Unity.
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            m_Clips.Add(clip);
-            m_ClipNames.Add(newName);
-            m_States = null;
-        }
-
         public bool Play()
         {
             return m_Clip != null && Play(m_Clip.name);

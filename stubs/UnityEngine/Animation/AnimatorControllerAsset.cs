@@ -65,7 +65,6 @@ namespace UnityEngine
     public class AnimatorState
     {
         public string name;
-        public string tag = "";
         // The clip the state plays; its length (through an override controller) is the state's length; none lasts 1 s.
         public AnimationClip motion;
         public float speed = 1f;
@@ -81,11 +80,6 @@ namespace UnityEngine
         public AnimatorStateTransition AddTransition(AnimatorStateMachine destination)
         {
             return Add(new AnimatorStateTransition { destinationStateMachine = destination });
-        }
-
-        public AnimatorStateTransition AddExitTransition()
-        {
-            return Add(new AnimatorStateTransition { isExit = true });
         }
 
         public T AddStateMachineBehaviour<T>() where T : StateMachineBehaviour

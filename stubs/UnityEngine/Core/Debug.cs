@@ -37,11 +37,6 @@ namespace UnityEngine
             EngineHost.Log("Error: " + Text(message));
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             EngineHost.Log("Error: " + exception);

@@ -24,8 +24,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root => RootTransform();
-
         public int childCount => m_Children.Count;
 
         public Vector3 localPosition

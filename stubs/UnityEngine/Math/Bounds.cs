@@ -21,12 +21,6 @@ namespace UnityEngine
             set { m_Center = value; }
         }
 
-        public Vector3 size
-        {
-            get { return m_Extents * 2f; }
-            set { m_Extents = value * 0.5f; }
-        }
-
         public Vector3 extents
         {
             get { return m_Extents; }
@@ -37,14 +31,5 @@ namespace UnityEngine
 
         public Vector3 max => m_Center + m_Extents;
 
-        // Points on the faces count as inside.
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
     }
 }

@@ -26,29 +26,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        [SerializeField] private Vector3 m_Center;
-        [SerializeField] private float m_Radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        internal override Bounds LocalBounds()
-        {
-            return new Bounds(m_Center, new Vector3(2f * m_Radius, 2f * m_Radius, 2f * m_Radius));
-        }
-    }
-
     public class CapsuleCollider : Collider
     {
         [SerializeField] private Vector3 m_Center;
@@ -74,13 +51,6 @@ namespace UnityEngine
             set { m_Height = value; }
         }
 
-        // The axis the capsule runs along: 0 X, 1 Y, 2 Z.
-        public int direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value; }
-        }
-
         internal override Bounds LocalBounds()
         {
             float width = 2f * m_Radius;
@@ -95,13 +65,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         [SerializeField] private Mesh m_Mesh;
-
-        // Its box is the mesh's; without a mesh it is the object's own MeshFilter mesh, else a point.
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set { m_Mesh = value; }
-        }
 
         internal override Bounds LocalBounds()
         {

@@ -410,8 +410,6 @@ namespace UnityEngine
             m_Normal = normal;
         }
 
-        public Vector3 point => m_Point;
-
         // Points from the other collider toward the one receiving the message.
         public Vector3 normal => m_Normal;
     }

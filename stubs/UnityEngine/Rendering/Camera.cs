@@ -51,12 +51,6 @@ namespace UnityEngine
             set { m_Orthographic = value; }
         }
 
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
-        }
-
         public RenderTexture targetTexture
         {
             get { return m_TargetTexture; }
