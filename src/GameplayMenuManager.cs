@@ -1228,6 +1228,9 @@ public class GameplayMenuManager : TormentedManager
             return optionsMenuStateReference;
         if (optionsMenu == GameplayMenuState.Commentary)
             return commentaryStateReference;
+        // The puzzle zoom shows the normal inventory state.
+        if (optionsMenu == GameplayMenuState.InteractuableZoom)
+            return normalStateReference;
 
         return null;
     }

@@ -215,6 +215,13 @@ public class GameplaySceneManager : MonoBehaviour, IGameplaySceneManager
             commentaryState.AddTransition(GameplayEvents.CloseCommentaryZoom.ToString(), GameplayState.FreePlay.ToString());
             commentaryState.AddTransition(GameplayEvents.Reset.ToString(), GameplayState.ResetState.ToString());
             
+            FSMState interactiveZoomState = stateMachine.AddState(GameplayState.InteractiveZoom.ToString());
+
+            interactiveZoomState.AddBehaviour(new GameplayState_InteractiveZoom(sharedMenuRefs, interactiveZoomState));
+
+            interactiveZoomState.AddTransition(GameplayEvents.CloseInteractiveZoom.ToString(), GameplayState.FreePlay.ToString());
+            interactiveZoomState.AddTransition(GameplayEvents.Reset.ToString(), GameplayState.ResetState.ToString());
+            
             FSMState closeGoToMainMenu = stateMachine.AddState(GameplayState.CloseGoToMainMenu.ToString());
 
             closeGoToMainMenu.AddBehaviour(new GameplayState_CloseGoToMainMenu(sharedMenuRefs, closeGoToMainMenu));
