@@ -29,6 +29,7 @@ public static partial class GameData
         AddRoomSounds(db);
         AddRoomCharacters(db);
         AddRoomEmptyTables(db);
+        AddRoomZooms(db);
         Rooms.AddPuzzleDatabase(db);
         Rooms.AddPhantasmPuzzle();
         Rooms.AddLanternPuzzle();

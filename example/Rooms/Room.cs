@@ -19,6 +19,7 @@ public static partial class Rooms
         ItemPickup(AmmoHintable, new Vector3(3f, 0f, -2f));
         CommentarySpot(HallCommentary, new Vector3(-3f, 0f, -4f));
         Stairs(new Vector3(5f, 0f, -6f), 4);
+        Cabinet(new Vector3(-5.5f, 0f, -0.5f));
         room.required.SceneFlowDirector = HallFlow();
         LanternActor(room.required.SceneFlowDirector);
     }

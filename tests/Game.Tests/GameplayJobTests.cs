@@ -130,6 +130,26 @@ public class GameplayJobTests : GameRun
         Assert.Contains("  A cold hall. The door on the far side leads to the office.", Log);
     }
 
+    // J23: Action at the hall's cabinet zooms onto it and enables its puzzle; Cancel leaves it
+    // unsolved. Its latch clicked with an empty hand solves it: the latch's commentary shows, the
+    // puzzle is recorded as used, its hint is off and play is back in free play.
+    [Fact]
+    public void ActionAtAnInteractiveZoomRunsItsPuzzleUntilSolvedOrCancelled()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type("wait 30", "hold Vertical Axis 1 35", "hold Horizontal Axis -1 80", "press Confirm", "wait 60");
+        Assert.Equal("InteractiveZoom", State);
+        Type("press Cancel", "wait 60");
+        Assert.Equal("FreePlay", State);
+        Assert.False(Data.IsInteractableRegistered(Rooms.HallId, Rooms.CabinetHintable));
+
+        Type("press Confirm", "wait 60", "press Confirm", "wait 75", "screen");
+        Assert.Contains("  The latch gives. The cabinet is open.", Log);
+        Assert.Equal("FreePlay", State);
+        Assert.True(Data.IsInteractableRegistered(Rooms.HallId, Rooms.CabinetHintable));
+        Assert.False(Find<HintableManager>().IsShowingHintable);
+    }
+
     // J24: the ammo picked up through its grab screen is in the save data and gone from the hall.
     [Fact]
     public void APickedUpItemIsInTheSaveDataAndGoneFromTheRoom()
