@@ -55,6 +55,8 @@ public class GameplayState_InteractiveZoom : GameplayState_MenuBase
     {
         m_cameraManager.SetCameraProfile(GameplayCameraManager.CameraEffects.InteractiveZoom, false);
         m_gameplayMenuManager.OpenMenuRefactor(GameplayMenuManager.GameplayMenuState.InteractuableZoom, true);
+        // An item grabbed in the zoom's inventory is the one the puzzle's interactables are used with.
+        m_zoomView.OnGrabUsableItemEvent = m_puzzle.GameplayOnGrabUsingItem;
 
         m_puzzle.EnablePuzzle(new HintablePuzzleGamePlayCallbacks
         {

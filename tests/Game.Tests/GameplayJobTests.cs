@@ -133,16 +133,20 @@ public class GameplayJobTests : GameRun
         Assert.Contains("  A cold hall. The door on the far side leads to the office.", Log);
     }
 
-    // J23: Action at the hall's cabinet zooms onto it and enables its puzzle; Cancel leaves it
-    // unsolved. Its latch clicked with an empty hand solves it: the latch's commentary shows, the
+    // J23: Action at the hall's cabinet zooms onto it and enables its puzzle; the ammo used on its
+    // latch is the wrong item, and Cancel leaves it unsolved. Its latch clicked with an empty hand solves it: the latch's commentary shows, the
     // puzzle is recorded as used, its hint is off and play is back in free play.
     [Fact]
     public void ActionAtAnInteractiveZoomRunsItsPuzzleUntilSolvedOrCancelled()
     {
         Assert.True(Start(Rooms.HallBuild));
-        Type("wait 30", "hold Vertical Axis 1 35", "hold Horizontal Axis -1 80", "press Confirm", "wait 60");
+        Type("wait 30", "hold Horizontal Axis 1 45", "press Confirm", "wait 60", "press Cancel", "wait 60");
+        Type("hold Vertical Axis 1 14", "hold Horizontal Axis -1 145", "press Confirm", "wait 60");
         Assert.Equal("InteractiveZoom", State);
-        Type("press Cancel", "wait 60");
+        Type("press SkipRight", "wait 30", "hold Vertical DPAD -1 2", "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 30",
+            "hold Horizontal Axis -1 24", "hold Vertical Axis 1 6", "press Confirm", "wait 60", "screen");
+        Assert.Contains("  That doesn't work here.", Log);
+        Type("press Cancel", "wait 60", "press Cancel", "wait 60");
         Assert.Equal("FreePlay", State);
         Assert.False(Data.IsInteractableRegistered(Rooms.HallId, Rooms.CabinetHintable));
 
