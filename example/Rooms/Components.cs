@@ -68,11 +68,13 @@ public static partial class Rooms
         // The roaming phantasm lives outside the managers (it keeps itself across loads).
         enemies.hazardPhantasm = BuildPhantasm();
 
-        // Holder of the GOG Galaxy connection the trophy manager adds itself to, and the loading
-        // curtain the room loads go through. The start's scenes hold the first of each; when
-        // the game starts in a room these are the ones (a second copy removes itself).
+        // Holder of the GOG Galaxy connection the trophy manager adds itself to, the loading
+        // curtain the room loads go through, and Rewired's input object (its layout rule sets
+        // and element maps). The start's scenes hold the first of each; when the game starts in
+        // a room these are the ones (a second copy removes itself).
         Build.Add<GogGalaxyManager>("GogGalaxyManager");
         Curtain();
+        LogosScene.RewiredInput();
     }
 
     static LoadingCurtainsManager Curtain()

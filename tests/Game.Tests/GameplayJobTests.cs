@@ -38,13 +38,15 @@ public class GameplayJobTests : GameRun
     static EnemyBrain Enemy => Object.FindObjectsOfType<EnemyBrain>().First(e => !(e is HazardPhantasm));
 
     // J17: a room started as pressing Play in it loads the managers' scene, runs the managers'
-    // setup and scene entry, places the player at its entrance and reaches free play.
+    // setup and scene entry, places the player at its entrance and reaches free play, with the
+    // boot's button layouts (the prompts name the pad's buttons).
     [Fact]
     public void EnteringARoomReachesFreePlayAtItsEntrance()
     {
         Assert.True(Start(Rooms.OfficeBuild));
         Assert.Equal("FreePlay", State);
         Assert.True(Vector3.Distance(new Vector3(2f, 0f, -2f), Player.position) < 0.01f);
+        Assert.Equal(new[] { "A" }, UserInputManager.GetButtonNamesForAction("Confirm"));
     }
 
     // J18: the stick walks at half tilt, runs at full tilt, and the quick turn faces her about.
