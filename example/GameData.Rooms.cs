@@ -47,6 +47,10 @@ public static partial class GameData
         }
         db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = Rooms.HallId, SceneBuildName = Rooms.HallBuild, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_Hall") }));
         db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = Rooms.OfficeId, SceneBuildName = Rooms.OfficeBuild, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_Office") }));
+        foreach (string room in DebugTools.NormalTestRooms)
+        {
+            db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = "Test_" + room, SceneBuildName = room, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_" + room) }));
+        }
 
         // The camera manager sets the profile of the room's scene type.
         if (db.sceneSettingsByType == null)
@@ -475,5 +479,9 @@ public static partial class GameData
         }
         db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.HallId, probability = 1f }));
         db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.OfficeId, probability = 0f }));
+        foreach (string room in DebugTools.NormalTestRooms)
+        {
+            db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = "Test_" + room, probability = 0f }));
+        }
     }
 }

@@ -3,10 +3,12 @@ using UnityEngine;
 
 // The testers' tools (J14): the debug menu the gameplay managers carry (opened after the cheat key
 // sequence, its pages turned with the D-pad), and the load test's scenes: LoadTest_init holds the
-// LoadTestManager that cycles the test rooms through LoadTest_MidScene, LoadTest_Cancel ends it.
+// LoadTestManager that cycles the test rooms through LoadTest_MidScene, LoadTest_Cancel ends it;
+// LoadTest_init_Normal holds the LoadTestManagerNormal that teleports the game through its rooms.
 public static class DebugTools
 {
     public const string LoadTestInit = "LoadTest_init";
+    public const string LoadTestInitNormal = "LoadTest_init_Normal";
     public const string LoadTestMid = "LoadTest_MidScene";
     public const string LoadTestCancel = "LoadTest_Cancel";
     public static readonly string[] LoadTestRooms =
@@ -14,10 +16,14 @@ public static class DebugTools
         "LoadTest_Bathroom_A", "LoadTest_Corridor_1C", "LoadTest_WaitingRoom",
         "LoadTest_Bathroom_A_vacia", "LoadTest_Corridor_1C_vacia", "LoadTest_WaitingRoom_vacia",
     };
+    // The normal test's rooms, by build name; the data asset holds them as "Test_<name>" (after the
+    // game's rooms in the debug menu's sorted list).
+    public static readonly string[] NormalTestRooms = { "Bathroom_A", "Corridor_1C", "WaitingRoom" };
 
     public static void Register()
     {
         EngineHost.RegisterScene(LoadTestInit, LoadTestScene);
+        EngineHost.RegisterScene(LoadTestInitNormal, NormalTestScene);
         EngineHost.RegisterScene(LoadTestMid, () => Build.Add<TestingMidScene>("TestingMidScene"));
         EngineHost.RegisterScene(LoadTestCancel, () => Build.Add<LoadCancelManager>("LoadCancelManager"));
         foreach (string room in LoadTestRooms)
@@ -25,6 +31,11 @@ public static class DebugTools
             // A test room: what it holds is only there to be loaded; its SceneRequiredComponents tells
             // the load test it is ready.
             EngineHost.RegisterScene(room, () => Build.Add<SceneRequiredComponents>("SceneRequiredComponents"));
+        }
+        foreach (string room in NormalTestRooms)
+        {
+            // A gameplay room the game enters: the shell every room shares.
+            EngineHost.RegisterScene(room, () => Rooms.BuildShell(room));
         }
     }
 
@@ -51,6 +62,19 @@ public static class DebugTools
     static void LoadTestScene()
     {
         LoadTestManager manager = Build.Add<LoadTestManager>("LoadTestManager");
+        Canvas canvas = BootUi.Canvas("LoadTestCanvas", manager.transform);
+        manager.loadSceneName = Label(canvas, "SceneName", 600f);
+        manager.unloadSceneTime = Label(canvas, "UnloadTime", 560f);
+        manager.loadSceneTime = Label(canvas, "LoadTime", 520f);
+        manager.totalSceneTime = Label(canvas, "TotalTime", 480f);
+        manager.loadSceneTimerText = Label(canvas, "Timer", 440f);
+        manager.stopLoadingButtonText = Label(canvas, "StopLoading", 400f);
+    }
+
+    // The normal test's first scene: the same timings.
+    static void NormalTestScene()
+    {
+        LoadTestManagerNormal manager = Build.Add<LoadTestManagerNormal>("LoadTestManagerNormal");
         Canvas canvas = BootUi.Canvas("LoadTestCanvas", manager.transform);
         manager.loadSceneName = Label(canvas, "SceneName", 600f);
         manager.unloadSceneTime = Label(canvas, "UnloadTime", 560f);

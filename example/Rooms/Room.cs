@@ -82,6 +82,12 @@ public static partial class Rooms
         lights.lightsArray[0].transform.position = new Vector3(-4f, 3f, -6f);
     }
 
+    // A room with nothing but the shell (the debug menu's normal load test goes through these).
+    public static void BuildShell(string name)
+    {
+        BuildRoom(name, new Vector3(0f, 0f, -3f));
+    }
+
     class RoomParts
     {
         public SceneRequiredComponents required;

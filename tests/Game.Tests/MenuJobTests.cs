@@ -183,16 +183,18 @@ public class MenuJobTests : GameRun
 
     // J14: the cheat key sequence unlocks the debug menu; the D-pad turns its pages: the items page adds
     // the shown item, the scene page teleports to the shown room through the hop, and the load test
-    // page starts the load test, which cycles its test rooms through LoadTest_MidScene.
+    // page starts the load test, which cycles its test rooms through LoadTest_MidScene, or the normal test,
+    // which takes the game through its rooms.
     [Fact]
     public void TheCheatOpensTheDebugMenuWhosePagesAddTeleportAndRunTheLoadTest()
     {
+        string[] cheat = { "key Z", "key E", "key F", "key C", "key K", "key L", "key Z", "key E", "key F", "key C", "key K", "key L" };
         Assert.True(Start());
         Type(NewGame);
         Type("device Keyboard", "press OpenDebugMenuA", "device Joystick");
         var menu = Find<DebugMenu>();
         Assert.False(DebugMenu.GetStatus());
-        Type("key Z", "key E", "key F", "key C", "key K", "key L", "key Z", "key E", "key F", "key C", "key K", "key L");
+        Type(cheat);
         Type("device Keyboard", "press OpenDebugMenuA", "device Joystick", Right, "wait 2", Down, "wait 2", "press LanternSwitch");
         Assert.True(menu.panel.activeSelf);
         Assert.Equal("Items", menu.title.text);
@@ -208,5 +210,12 @@ public class MenuJobTests : GameRun
         Assert.Equal(new[] { "[scene] LoadTest_init (Single)", "[scene] LoadTest_MidScene (Additive)", "[scene] LoadTest_Bathroom_A (Additive)",
             "[scene] LoadTest_MidScene (Additive)", "[scene] LoadTest_Corridor_1C (Additive)", "[scene] LoadTest_MidScene (Additive)", "[scene] LoadTest_WaitingRoom (Additive)" },
             Log.Where(l => l.StartsWith("[scene]")).Take(7));
+
+        Reboot();
+        Type(NewGame);
+        Type(cheat);
+        Type("device Keyboard", "press OpenDebugMenuA", "device Joystick", Left, "wait 2", "press SkipRight", "wait 10s");
+        Assert.Equal(new[] { "[scene] LoadTest_init_Normal (Single)", "[scene] LoadMidScene (Additive)", "[scene] Bathroom_A (Additive)",
+            "[scene] LoadMidScene (Additive)", "[scene] Corridor_1C (Additive)" }, Log.Where(l => l.StartsWith("[scene]")).Skip(5).Take(5));
     }
 }
