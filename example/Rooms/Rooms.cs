@@ -28,7 +28,7 @@ public static partial class Rooms
     public const string PistolHintable = "Hall_Pistol";
     public const string AmmoHintable = "Hall_Ammo";
     public const string KeyHintable = "Office_Key";
-    public const string FirstAidItem = "FirstAid";
+    public const string FirstAidItem = "Health100"; // the medicine id the results and trophies count
     public const string FirstAidHintable = "Office_FirstAid";
     public const string MapItem = "Archive_Map"; // the map button opens the item of this id
     public const string MapHintable = "Office_Map";

@@ -91,7 +91,8 @@ public class GameplayRulesTests : GameRun
         Assert.True(Find<GameplaySceneManager>().GetUserDataManager().IsInteractableRegistered(Rooms.OfficeId, Rooms.RadioHintable));
     }
 
-    // J25: Heal with the first-aid kit (after a bite) restores its amount and uses the kit up.
+    // J25: Heal with the first-aid kit (after a bite) restores its amount and uses the kit up; the
+    // kit counts as found medicine in the results and as used medicine (no Untouchable trophy).
     [Fact]
     public void HealingWithAFirstAidKitRestoresHealthAndUsesItUp()
     {
@@ -102,6 +103,8 @@ public class GameplayRulesTests : GameRun
         UserDataManager data = Find<GameplaySceneManager>().GetUserDataManager();
         Assert.Equal(100f, data.GetPlayerHealth());
         Assert.Null(data.ItemInventoryGetByName(Rooms.FirstAidItem));
+        Assert.Equal(1, data.GetMedicalKitsFounded());
+        Assert.True(data.GetMedicineUsed());
     }
 
     // J25: the map button opens the map only once it is in the inventory.
