@@ -77,11 +77,20 @@ public static partial class Rooms
         weapons.RightHandWeaponPoint = WeaponPoint("RightWeaponPoint", go.transform);
         player.weaponBehaviour = weapons;
 
-        // The lantern: its mesh and its lights.
+        // The lantern: its mesh and its lights. The lit light's zone, around the light detector
+        // (below), keeps her out of the darkness; it has a body of its own, since colliders of
+        // one body never meet.
         LanternSwitcher lantern = go.AddComponent<LanternSwitcher>();
         lantern.meshTargets = Build.Go("LanternMesh", go.transform);
         lantern.lightTargets = Build.Go("LanternLights", go.transform);
         lantern.lightTargets.AddComponent<Light>();
+        GameObject lanternZone = Build.Go("LightZone", lantern.lightTargets.transform);
+        lanternZone.transform.localPosition = new Vector3(0f, 5f, 0f);
+        BoxCollider lanternBox = lanternZone.AddComponent<BoxCollider>();
+        lanternBox.isTrigger = true;
+        lanternBox.size = Vector3.one;
+        lanternZone.AddComponent<LightZoneColliderUpdater>();
+        lanternZone.AddComponent<Rigidbody>().isKinematic = true;
         lantern.meshTargets.SetActive(false); // off until she has the lantern
         lantern.lightTargets.SetActive(false);
         Build.Set(player, "lanternController", lantern);

@@ -66,7 +66,7 @@ public class GameplayRulesTests : GameRun
     }
 
     // J22: the lantern the hall's shelf gives (the flow's lantern packets) is lit, and she keeps
-    // it lit in the next room.
+    // it lit in the next room, where it lights the dark corner for her.
     [Fact]
     public void TheLanternFromTheShelfStaysLitInTheNextRoom()
     {
@@ -75,6 +75,8 @@ public class GameplayRulesTests : GameRun
             "hold Horizontal Axis -1 75", "press Confirm", "until Office", "wait 3s");
         LanternSwitcher lantern = Find<LanternSwitcher>();
         Assert.True(lantern.meshTargets.activeSelf && lantern.lightTargets.activeSelf);
+        Type("hold Horizontal Axis -1 100", "hold Vertical Axis -1 45", "wait 8s");
+        Assert.Equal("FreePlay", State);
     }
 
     // J23: Action at the office's television (a video) plays its video, then free play resumes;
