@@ -132,6 +132,15 @@ public static partial class GameData
         firstAid.ItemData.HealAmount = 50;
         db.collectableDefinition.itemsDB[Rooms.FirstAidItem] = firstAid;
         db.collectableDefinition.itemsDB[Rooms.MapItem] = Rooms.Item(Rooms.MapItem, CollectableItem.ItemType.Archives, description: "A map of the ward: the hall, the office and the chapel.");
+        // Each half of the drawer's key names the other and the key they make.
+        ItemSO handle = Rooms.Item(Rooms.KeyHandleItem, CollectableItem.ItemType.Item, description: "The handle of a broken key.");
+        ItemSO blade = Rooms.Item(Rooms.KeyBladeItem, CollectableItem.ItemType.Item, description: "The blade of a broken key.");
+        handle.ItemData.InteractuableToMixID = Rooms.KeyBladeItem;
+        blade.ItemData.InteractuableToMixID = Rooms.KeyHandleItem;
+        handle.ItemData.InteractuableOnMixID = blade.ItemData.InteractuableOnMixID = Rooms.DrawerKeyItem;
+        db.collectableDefinition.itemsDB[Rooms.KeyHandleItem] = handle;
+        db.collectableDefinition.itemsDB[Rooms.KeyBladeItem] = blade;
+        db.collectableDefinition.itemsDB[Rooms.DrawerKeyItem] = Rooms.Item(Rooms.DrawerKeyItem, CollectableItem.ItemType.Item, description: "A small key, whole again.");
         // Caroline's default costume: every new game's inventory holds it.
         ItemSO costume = Rooms.Item("Costume_A", CollectableItem.ItemType.Item, description: "Caroline's everyday clothes.");
         costume.ItemData.isSkin = true;
@@ -152,6 +161,8 @@ public static partial class GameData
             {
                 Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.PistolHintable, ItemID = Rooms.PistolItem, Quantity = 1 }),
                 Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.AmmoHintable, ItemID = Rooms.AmmoItem, Quantity = 6 }),
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.KeyHandleHintable, ItemID = Rooms.KeyHandleItem, Quantity = 1 }),
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.KeyBladeHintable, ItemID = Rooms.KeyBladeItem, Quantity = 1 }),
             }
         });
         db.itemsByScene.itemsByScene.Add(new InteractableGameplayItemsByScene
@@ -238,12 +249,14 @@ public static partial class GameData
             "Papers everywhere. Someone left in a hurry.",
             "Papeles por todas partes. Alguien se fue con prisa.");
 
-        // General commentaries the gameplay shows: acting in darkness, and doors that do not open.
+        // General commentaries the gameplay shows: acting in darkness, doors that do not open, and
+        // items that do not combine.
         for (int i = 1; i <= 4; i++)
         {
             db.globalComments.commentaries["InShadows" + i] = Commentary("InShadows" + i, "It is too dark to do anything here.", "Está demasiado oscuro para hacer nada aquí.");
         }
         db.globalComments.commentaries["Door_Locked"] = Commentary("Door_Locked", "It's locked.", "Está cerrada.");
+        db.globalComments.commentaries["Menu_CantCombine"] = Commentary("Menu_CantCombine", "These don't go together.", "Esto no se puede combinar.");
         db.globalComments.commentaries["Door_ClosedOtherSide"] = Commentary("Door_ClosedOtherSide", "It's locked from the other side.", "Está cerrada por el otro lado.");
         db.globalComments.commentaries["Door_UnlockedThisSide"] = Commentary("Door_UnlockedThisSide", "I unlocked it.", "La he abierto.");
         db.globalComments.commentaries["Door_NoLight"] = Commentary("Door_NoLight", "There is no power.", "No hay corriente.");
@@ -293,6 +306,9 @@ public static partial class GameData
             new[] { "Costume_A", "Clothes", "Ropa" },
             new[] { Rooms.FirstAidItem, "First-aid kit", "Botiquín" },
             new[] { Rooms.MapItem, "Map", "Mapa" },
+            new[] { Rooms.KeyHandleItem, "Key handle", "Mango de llave" },
+            new[] { Rooms.KeyBladeItem, "Key blade", "Paletón de llave" },
+            new[] { Rooms.DrawerKeyItem, "Drawer key", "Llave del cajón" },
             new[] { "EmptyString", "", "" },
         };
         foreach (string[] pair in pairs)

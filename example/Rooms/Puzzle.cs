@@ -22,10 +22,11 @@ using static SceneDataSO;
 // Action starts the puzzle: the graph asks the desk camera actor for its camera, moves the view
 // there and, when the camera manager answers, opens the inventory in puzzle mode and sets the
 // padlock up. The fake cursor clicks the padlock's drums; the drawer, clicked with an empty hand,
-// says it is locked. When the padlock reports the combination 1234, the puzzle closes the menu,
-// sets its variable, opens the drawer, opens the hall's door, saves the game, switches the
-// trigger off, goes back to the room's camera and exits. Leaving the menu (Cancel) closes it,
-// goes back to the room's camera and exits.
+// says it is locked, and with another item than its key, that it does not fit. When the padlock
+// reports the combination 1234, or the drawer is clicked with its key (used up), the puzzle
+// closes the menu, sets its variable, opens the drawer, opens the hall's door, saves the game,
+// switches the trigger off, goes back to the room's camera and exits. Leaving the menu (Cancel)
+// closes it, goes back to the room's camera and exits.
 //
 // Office: a placed copy of the reusable "wall switch" flow graph: its trigger zone, when used,
 // turns the global lights on, plays the switch's click and exits when it ends. The office's
@@ -42,6 +43,7 @@ public static partial class Rooms
     public const string HallDrawerActor = "ACT_HallDrawer";
     public const string HallDeskCameraActor = "ACT_HallDeskCamera";
     public const string HallDrawerLocked = "HallDrawerLocked";
+    public const string HallDrawerWrongItem = "HallDrawerWrongItem";
     public const string HallCombination = "1234";
     public const string SwitchFlowGraph = "FG_WallSwitch";
     public const string OfficeSwitchConnection = "FGC_OfficeWallSwitch";
@@ -103,6 +105,7 @@ public static partial class Rooms
         fd.table_FGActorData.Add(Serialized(new FlowDirectorUnityDB.TableData_FGActorData { uid = OfficeSwitchActor, name = "Switch", actorType = "TriggerFlow", ref_fgConnection = OfficeSwitchConnection }));
 
         db.globalComments.commentaries["SC_" + HallId + "_" + HallDrawerLocked] = PuzzleText("SC_" + HallId + "_" + HallDrawerLocked, "The drawer is locked.", "El cajón está cerrado con llave.");
+        db.globalComments.commentaries["SC_" + HallId + "_" + HallDrawerWrongItem] = PuzzleText("SC_" + HallId + "_" + HallDrawerWrongItem, "That doesn't fit the lock.", "Eso no encaja en la cerradura.");
         db.generalSoundEffects.effectDict[SwitchSound] = Serialized(new SoundEffect { sfxID = SwitchSound, sfxClip = Build.Clip(SwitchSound, 0.5f), category = SFXCategory.DEFAULT });
         AddOfficeIntro(db, fd);
 
@@ -213,13 +216,19 @@ public static partial class Rooms
         Connect(menuEvents, "OnUserTriggerExit", closeMenu, "CloseMenuEvent");
         Connect(menuEvents, "OnUserTriggerExit", toRoomCamera, "SetDefaultVirtualCamera");
 
-        // The drawer clicked with nothing on the cursor: once the game has dropped the pointer, the
-        // puzzle says it is locked.
+        // The drawer clicked with nothing on the cursor says it is locked; with another item than
+        // its key, that it does not fit; with its key (once the game has dropped the pointer and
+        // taken the key), it opens as the combination opens it (below).
         CursorWithItemEvent drawerClicked = AddNode<CursorWithItemEvent>(graph);
+        drawerClicked.checkCorrectItem = true;
+        drawerClicked.CorrectItem = DrawerKeyItem;
         Connect(drawer, "ActorSelected", drawerClicked, "Actor");
         TriggerDescriptionText locked = AddNode<TriggerDescriptionText>(graph);
         locked.commentaryID = HallDrawerLocked;
         Connect(drawerClicked, "OnWrongItemEmptyHand", locked, "FlowChangeState");
+        TriggerDescriptionText noFit = AddNode<TriggerDescriptionText>(graph);
+        noFit.commentaryID = HallDrawerWrongItem;
+        Connect(drawerClicked, "OnWrongItem", noFit, "FlowChangeState");
 
         // The padlock reports each new combination; the right one solves the puzzle.
         DataComparer check = AddNode<DataComparer>(graph);
@@ -230,10 +239,12 @@ public static partial class Rooms
         Connect(padlockNode, "OnCombinationChanged", check, "TriggeringEvent");
 
         Connect(check, "TrueFlow", closeMenu, "CloseMenuEvent");
+        Connect(drawerClicked, "OnCorrectItem", closeMenu, "CloseMenuEvent");
         PuzzleVariable drawerOpenWrite = AddNode<PuzzleVariable>(graph);
         Connect(drawerOpenData, "DataSelected", drawerOpenWrite, "puzzleData");
         Connect(on, "get", drawerOpenWrite, "setValue");
         Connect(check, "TrueFlow", drawerOpenWrite, "setEvent");
+        Connect(drawerClicked, "OnCorrectItem", drawerOpenWrite, "setEvent");
 
         ActorAnimator openDrawer = AddNode<ActorAnimator>(graph);
         openDrawer.AnimationName = "Open";

@@ -9,14 +9,16 @@ using UnityEngine.Rendering.PostProcessing;
 public static partial class Rooms
 {
     // The hall: the player's start, the door to the office at the far end, a pistol and its
-    // ammo to pick up, a commentary spot, the stairs, the lantern (Lantern.cs) and the desk
-    // puzzle.
+    // ammo and the two halves of the drawer's key to pick up, a commentary spot, the stairs, the
+    // lantern (Lantern.cs) and the desk puzzle.
     public static void BuildHall()
     {
         RoomParts room = BuildRoom("Hall", new Vector3(0f, 0f, -3f));
         Door(room, HallDoor, new Vector3(0f, 0f, 6f));
         ItemPickup(PistolHintable, new Vector3(3f, 0f, 0f));
         ItemPickup(AmmoHintable, new Vector3(3f, 0f, -2f));
+        ItemPickup(KeyHandleHintable, new Vector3(-4.5f, 0f, -2f));
+        ItemPickup(KeyBladeHintable, new Vector3(-4.5f, 0f, 1f));
         CommentarySpot(HallCommentary, new Vector3(-3f, 0f, -4f));
         Stairs(new Vector3(5f, 0f, -6f), 4);
         room.required.SceneFlowDirector = HallFlow();

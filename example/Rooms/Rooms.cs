@@ -32,6 +32,12 @@ public static partial class Rooms
     public const string FirstAidHintable = "Office_FirstAid";
     public const string MapItem = "Archive_Map"; // the map button opens the item of this id
     public const string MapHintable = "Office_Map";
+    // The two halves of the drawer's key, in the hall, combine into the key.
+    public const string KeyHandleItem = "KeyHandle";
+    public const string KeyBladeItem = "KeyBlade";
+    public const string DrawerKeyItem = "DrawerKey";
+    public const string KeyHandleHintable = "Hall_KeyHandle";
+    public const string KeyBladeHintable = "Hall_KeyBlade";
 
     // The office's radio: an actionable (its hintable id is its id in actionablesByScene) that
     // plays its sound.

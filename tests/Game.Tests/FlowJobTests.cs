@@ -69,8 +69,7 @@ public class FlowJobTests : GameRun
     }
 
     // J31: the graph asks the camera actor for its camera and moves the view there; clicked by the fake cursor
-    // with nothing on it, the drawer actor drives the graph, which has the game drop the pointer and, on its
-    // answer, shows that the drawer is locked.
+    // with nothing on it, the drawer actor drives the graph, which shows that the drawer is locked.
     [Fact]
     public void TheDeskGraphMovesToTheActorsCameraAndAnswersTheDrawerClickedEmptyHanded()
     {

@@ -143,7 +143,9 @@ public class GameplayJobTests : GameRun
         Assert.Null(GameObject.Find("Pickup_" + Rooms.AmmoHintable));
     }
 
-    // J25: the inventory's resources tab holds the ammo; Examine shows its description.
+    // J25: the inventory's resources tab holds the ammo; Examine shows its description. The key's
+    // two halves (items tab) combine into the drawer's key, the clothes and a half do not; in the
+    // desk puzzle the ammo used on the drawer does not fit, the key opens it.
     [Fact]
     public void TheInventoryTabsHoldTheItemsAndExamineDescribesThem()
     {
@@ -152,6 +154,26 @@ public class GameplayJobTests : GameRun
             "press SkipRight", "wait 30", "hold Vertical DPAD -1 2", "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 60", "screen");
         Assert.Equal("OptionMenu", State);
         Assert.Contains("  Rounds for the pistol.", Log);
+
+        const string Down = "hold Vertical DPAD -1 2";
+        Type("press Cancel", "wait 60", "press Cancel", "wait 60", "hold Horizontal Axis -1 130", "press Confirm", "wait 60", "press Cancel", "wait 60",
+            "hold Vertical Axis 1 30", "hold Horizontal Axis 1 25", "press Confirm", "wait 60", "press Cancel", "wait 60",
+            "press Menu", "wait 60", "press Horizontal DPAD", "wait 10", "press Confirm", "wait 30", Down, "wait 10", "press Confirm", "wait 30",
+            "hold Horizontal DPAD -1 2", "wait 10", "press Confirm", "wait 10", "screen");
+        Assert.Contains(Log, l => l.StartsWith("  These don"));
+        Type("press Horizontal DPAD", "wait 10", "press Confirm", "wait 30", Down, "wait 10", "press Confirm", "wait 30",
+            "hold Horizontal DPAD 1 2", "wait 10", "press Confirm", "wait 60", "screen");
+        Assert.Contains("  A small key, whole again.", Log);
+        Assert.Null(Data.ItemInventoryGetByName(Rooms.KeyHandleItem));
+
+        Type("press Cancel", "wait 60", "press Cancel", "wait 60", "hold Horizontal Axis 1 30", "hold Vertical Axis 1 30", "wait 30", "press Confirm", "wait 60",
+            "press SkipRight", "wait 30", Down, "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 30",
+            "hold Horizontal Axis -1 20", "hold Vertical Axis -1 5", "press Confirm", "wait 10", "screen");
+        Assert.Contains(Log, l => l.StartsWith("  That does"));
+        Type("press Cancel", "wait 30", "press SkipLeft", "wait 30", Down, "wait 10", "press Horizontal DPAD", "wait 10", "press Confirm", "wait 30",
+            "press Confirm", "wait 30", "hold Horizontal Axis -1 37", "hold Vertical Axis -1 5", "press Confirm", "wait 3s");
+        Assert.True(GameObject.Find("Drawer").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        Assert.Null(Data.ItemInventoryGetByName(Rooms.DrawerKeyItem));
     }
 
     // J26: Action at the hall's door takes the player into the office, at the paired door.
