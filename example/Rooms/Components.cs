@@ -193,8 +193,10 @@ public static partial class Rooms
             new GameplayCameraManager.PostProcessType { cameraEffectId = GameplayCameraManager.CameraEffects.InteractiveZoom, cameraProfile = Profile("InteractiveZoomProfile") },
             new GameplayCameraManager.PostProcessType { cameraEffectId = GameplayCameraManager.CameraEffects.CommentaryZoom, cameraProfile = Profile("CommentaryZoomProfile") },
         });
+        // The impulse source's own signal is the hit shake (the shots set theirs before shaking).
         cameras.impulseSource = cameras.gameObject.AddComponent<CinemachineImpulseSource>();
         cameras.hitShakeRawSignal = Build.Asset<SignalSourceAsset>("HitShake");
+        cameras.impulseSource.m_ImpulseDefinition.m_RawSignal = cameras.hitShakeRawSignal;
         cameras.lightShootLeftRawSignal = Build.Asset<SignalSourceAsset>("LightShootLeft");
         cameras.lightShootRightShakeRawSignal = Build.Asset<SignalSourceAsset>("LightShootRight");
         cameras.strongShootLeftRawSignal = Build.Asset<SignalSourceAsset>("StrongShootLeft");

@@ -83,15 +83,23 @@ public class GameplayJobTests : GameRun
         Assert.True(Player.position.z < z - 1f);
     }
 
-    // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes.
+    // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes;
+    // J27: the hit shakes the camera.
     [Fact]
     public void TheEnemyPatrolsThenChasesAndStrikesThePlayerItSees()
     {
         Assert.True(Start(Rooms.OfficeBuild));
         Type("wait 3s");
         Assert.True(Enemy.transform.position.x > -2.5f);
-        Type("hold Horizontal Axis -1 20", "hold Vertical Axis 1 90", "wait 2s");
+        Type("hold Horizontal Axis -1 20", "hold Vertical Axis 1 90");
+        float shake = 0f;
+        for (int frame = 0; frame < 120; frame++)
+        {
+            EngineHost.Step();
+            shake = Mathf.Max(shake, Vector3.Distance(Camera.main.transform.position, Find<Cinemachine.CinemachineBrain>().ActiveVirtualCamera.State.RawPosition));
+        }
         Assert.True(Data.GetPlayerHealth() < 100f);
+        Assert.True(shake > 0.1f, "shake " + shake);
     }
 
     // J21: the phantasm the office's mirror wakes comes from the door, grabs and bites the player;
