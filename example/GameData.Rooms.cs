@@ -393,9 +393,9 @@ public static partial class GameData
         db.gameCharacters.characters.Add(new Character { character = CharacterEnum.Caroline, expressions = expressions });
     }
 
-    // Tables a gameplay run looks in even when the rooms have nothing there (cinematics,
-    // interactive zooms, item observation texts), the office's television video and its radio
-    // (an actionable), and the phantasm's settings.
+    // Tables a gameplay run looks in even when the rooms have nothing there (interactive zooms,
+    // item observation texts), the hall's corner cinematic, the office's television video and
+    // its radio (an actionable), and the phantasm's settings.
     static void AddRoomEmptyTables(SceneDataSO db)
     {
         if (db.cinematicVideos == null)
@@ -411,6 +411,11 @@ public static partial class GameData
         {
             db.cinematicDefinition = Build.Asset<CinematicsBySceneSO>("CinematicsByScene");
         }
+        db.cinematicDefinition.cinematics.Add(new CinematicsByScene
+        {
+            SceneID = Rooms.HallId,
+            CinematicsList = new[] { Rooms.Serialized(new CinematicGlobalnfo { CinematicInSceneID = Rooms.HallCinematic }) },
+        });
         if (db.actionablesByScene == null)
         {
             db.actionablesByScene = Build.Asset<ActionablesBySceneSO>("ActionablesByScene");

@@ -10,7 +10,7 @@ public static partial class Rooms
 {
     // The hall: the player's start, the door to the office at the far end, a pistol and its
     // ammo and the two halves of the drawer's key to pick up, a commentary spot, the stairs, the
-    // lantern (Lantern.cs) and the desk puzzle.
+    // lantern (Lantern.cs), the desk puzzle and, in the far left corner, a cinematic spot.
     public static void BuildHall()
     {
         RoomParts room = BuildRoom("Hall", new Vector3(0f, 0f, -3f));
@@ -23,6 +23,17 @@ public static partial class Rooms
         Stairs(new Vector3(5f, 0f, -6f), 4);
         room.required.SceneFlowDirector = HallFlow();
         LanternActor(room.required.SceneFlowDirector);
+
+        // Walking into the corner plays its cinematic (3 s, black bars, no curtain); she is
+        // left standing just out of it.
+        SceneCinematicData cinematic = Build.Add<SceneCinematicData>("Cinematic_" + HallCinematic);
+        cinematic.CinematicIDName = HallCinematic;
+        cinematic.Director = cinematic.gameObject.AddComponent<UnityEngine.Playables.PlayableDirector>();
+        cinematic.Director.playableAsset = EngineHost.CreatePlayableAsset("Timeline_HallCorner", 3.0);
+        cinematic.EndPoint = Build.Go("CinematicEnd", cinematic.transform).transform;
+        cinematic.EndPoint.position = new Vector3(-3f, 0f, 6.5f);
+        room.required.SceneCinematicRefs.sceneCinematics = new[] { cinematic };
+        Hintable(HallCinematic, cinematic.transform, new Vector3(-5f, 0f, 6.5f), new Vector3(1.5f, 2.5f, 1.5f), false);
     }
 
     // The office: the door back to the hall, the chapel's electric door in the dark corner, a key,

@@ -47,6 +47,9 @@ public static partial class Rooms
     // The office's television: Action at it plays its video (its hintable id is the video's id).
     public const string TvHintable = "Office_TV";
 
+    // The hall's far corner: its hintable's id is its cinematic's id, played on walking in.
+    public const string HallCinematic = "CIN_HallCorner";
+
     // Commentaries (scene ones, keyed "SC_<sceneID>_<id>").
     public const string HallCommentary = "HallLook";
     public const string OfficeCommentary = "OfficeLook";

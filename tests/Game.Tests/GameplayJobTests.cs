@@ -129,6 +129,7 @@ public class GameplayJobTests : GameRun
     }
 
     // J23: near the hall's commentary spot its hint shows; Action opens Caroline's commentary.
+    // Walking into the hall's cinematic spot plays its cinematic, then free play goes on.
     [Fact]
     public void ActionNearACommentarySpotShowsItsCommentary()
     {
@@ -138,6 +139,11 @@ public class GameplayJobTests : GameRun
         Type("press Confirm", "wait 60", "screen");
         Assert.Equal("CommentaryZoom", State);
         Assert.Contains("  A cold hall. The door on the far side leads to the office.", Log);
+
+        Type("press Confirm", "wait 60", "hold Horizontal Axis 1 20", "hold Vertical Axis 1 170");
+        Assert.Equal("Cinematic", State);
+        Type("wait 4s");
+        Assert.Equal("FreePlay", State);
     }
 
     // J24: the ammo picked up through its grab screen is in the save data and gone from the hall.
