@@ -205,8 +205,8 @@ public static partial class Rooms
         AnimatorState reload = attack.AddState("Reload", NewPlayerClip("Reload", 1.2f));
         reload.AddStateMachineBehaviour<PlayerSM_Reload>();
         AnimatorState backdash = attack.AddState("Backdash", NewPlayerClip("Backdash", 0.6f));
-        // The dash's speed curve: backwards at the impulse speed for the whole clip.
-        backdash.AddStateMachineBehaviour<PlayerSM_Backdash>().speedCurve = AnimationCurve.Constant(0f, 1f, -1f);
+        // The dash's speed curve: backwards at the impulse speed, then easing to rest by the clip's end.
+        backdash.AddStateMachineBehaviour<PlayerSM_Backdash>().speedCurve = new AnimationCurve(new Keyframe(0f, -1f), new Keyframe(0.5f, -1f), new Keyframe(1f, 0f));
         Quick(aim.AddTransition(fire)).AddCondition(AnimatorConditionMode.If, 0f, "Shoot");
         Quick(aim.AddTransition(empty)).AddCondition(AnimatorConditionMode.If, 0f, "EmptyShoot");
         Quick(aim.AddTransition(reload)).AddCondition(AnimatorConditionMode.If, 0f, "Reload");

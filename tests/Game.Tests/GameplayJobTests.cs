@@ -65,7 +65,7 @@ public class GameplayJobTests : GameRun
 
     // J19: the pistol equipped from the inventory, aimed (it locks onto the office's enemy) and
     // shot three times fells the enemy, each shot shaking the camera; Reload fills the magazine
-    // from the ammo; Run while aiming dashes back.
+    // from the ammo; Run while aiming dashes back, and she stops there.
     [Fact]
     public void TheEquippedPistolAimedAndShotKillsTheEnemyThenReloadsAndDashesBack()
     {
@@ -80,7 +80,9 @@ public class GameplayJobTests : GameRun
         Assert.Equal(6, ((CollectableItemSaveData)Data.GetSingleItem(Rooms.PistolItem)).WeaponAmmoRounds);
         float z = Player.position.z;
         Type("press Run", "wait 60");
-        Assert.True(Player.position.z < z - 1f);
+        Vector3 dashed = Player.position;
+        Type("wait 60");
+        Assert.True(dashed.z < z - 0.5f && Vector3.Distance(dashed, Player.position) < 0.01f, "from " + z + " to " + dashed + ", then " + Player.position);
     }
 
     // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes;
