@@ -1,7 +1,7 @@
 using Cinemachine;
 using UnityEngine;
 
-// The hall's cabinet, by the left wall: an interactive zoom (its hintable id is its puzzle's id in
+// The hall's cabinet, in the near left corner: an interactive zoom (its hintable id is its puzzle's id in
 // the data asset's interactive zooms). Action there zooms to a camera facing the cabinet, opens
 // the inventory in puzzle mode and enables the cabinet's puzzle: its latch, clicked with an empty
 // hand, opens it.

@@ -68,11 +68,13 @@ public static partial class Rooms
         // The roaming phantasm lives outside the managers (it keeps itself across loads).
         enemies.hazardPhantasm = BuildPhantasm();
 
-        // Holder of the GOG Galaxy connection the trophy manager adds itself to, and the loading
-        // curtain the room loads go through. The start's scenes hold the first of each; when
-        // the game starts in a room these are the ones (a second copy removes itself).
+        // Holder of the GOG Galaxy connection the trophy manager adds itself to, the loading
+        // curtain the room loads go through, and Rewired's input object (its layout rule sets
+        // and element maps). The start's scenes hold the first of each; when the game starts in
+        // a room these are the ones (a second copy removes itself).
         Build.Add<GogGalaxyManager>("GogGalaxyManager");
         Curtain();
+        LogosScene.RewiredInput();
     }
 
     static LoadingCurtainsManager Curtain()
@@ -191,8 +193,10 @@ public static partial class Rooms
             new GameplayCameraManager.PostProcessType { cameraEffectId = GameplayCameraManager.CameraEffects.InteractiveZoom, cameraProfile = Profile("InteractiveZoomProfile") },
             new GameplayCameraManager.PostProcessType { cameraEffectId = GameplayCameraManager.CameraEffects.CommentaryZoom, cameraProfile = Profile("CommentaryZoomProfile") },
         });
+        // The impulse source's own signal is the hit shake (the shots set theirs before shaking).
         cameras.impulseSource = cameras.gameObject.AddComponent<CinemachineImpulseSource>();
         cameras.hitShakeRawSignal = Build.Asset<SignalSourceAsset>("HitShake");
+        cameras.impulseSource.m_ImpulseDefinition.m_RawSignal = cameras.hitShakeRawSignal;
         cameras.lightShootLeftRawSignal = Build.Asset<SignalSourceAsset>("LightShootLeft");
         cameras.lightShootRightShakeRawSignal = Build.Asset<SignalSourceAsset>("LightShootRight");
         cameras.strongShootLeftRawSignal = Build.Asset<SignalSourceAsset>("StrongShootLeft");

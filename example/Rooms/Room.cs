@@ -9,19 +9,33 @@ using UnityEngine.Rendering.PostProcessing;
 public static partial class Rooms
 {
     // The hall: the player's start, the door to the office at the far end, a pistol and its
-    // ammo to pick up, a commentary spot, the stairs, the lantern (Lantern.cs) and the desk
-    // puzzle.
+    // ammo and the two halves of the drawer's key to pick up, a commentary spot, the stairs, the
+    // lantern (Lantern.cs), the desk puzzle, in the far left corner a cinematic spot and in the near
+    // left corner a cabinet (Cabinet.cs).
     public static void BuildHall()
     {
         RoomParts room = BuildRoom("Hall", new Vector3(0f, 0f, -3f));
         Door(room, HallDoor, new Vector3(0f, 0f, 6f));
         ItemPickup(PistolHintable, new Vector3(3f, 0f, 0f));
         ItemPickup(AmmoHintable, new Vector3(3f, 0f, -2f));
+        ItemPickup(KeyHandleHintable, new Vector3(-4.5f, 0f, -2f));
+        ItemPickup(KeyBladeHintable, new Vector3(-4.5f, 0f, 1f));
         CommentarySpot(HallCommentary, new Vector3(-3f, 0f, -4f));
         Stairs(new Vector3(5f, 0f, -6f), 4);
-        Cabinet(new Vector3(-5.5f, 0f, -0.5f));
+        Cabinet(new Vector3(-5.5f, 0f, -5.5f));
         room.required.SceneFlowDirector = HallFlow();
         LanternActor(room.required.SceneFlowDirector);
+
+        // Walking into the corner plays its cinematic (3 s, black bars, no curtain); she is
+        // left standing just out of it.
+        SceneCinematicData cinematic = Build.Add<SceneCinematicData>("Cinematic_" + HallCinematic);
+        cinematic.CinematicIDName = HallCinematic;
+        cinematic.Director = cinematic.gameObject.AddComponent<UnityEngine.Playables.PlayableDirector>();
+        cinematic.Director.playableAsset = EngineHost.CreatePlayableAsset("Timeline_HallCorner", 3.0);
+        cinematic.EndPoint = Build.Go("CinematicEnd", cinematic.transform).transform;
+        cinematic.EndPoint.position = new Vector3(-3f, 0f, 6.5f);
+        room.required.SceneCinematicRefs.sceneCinematics = new[] { cinematic };
+        Hintable(HallCinematic, cinematic.transform, new Vector3(-5f, 0f, 6.5f), new Vector3(1.5f, 2.5f, 1.5f), false);
     }
 
     // The office: the door back to the hall, the chapel's electric door in the dark corner, a key,
@@ -81,6 +95,12 @@ public static partial class Rooms
         main.size = new Vector3(12f, 8f, 12f);
         Lamp("OfficeDoorLamp", lights.lights.transform, new Vector3(2f, 3f, -6f), new Vector3(8f, 8f, 4f));
         lights.lightsArray[0].transform.position = new Vector3(-4f, 3f, -6f);
+    }
+
+    // A room with nothing but the shell (the debug menu's normal load test goes through these).
+    public static void BuildShell(string name)
+    {
+        BuildRoom(name, new Vector3(0f, 0f, -3f));
     }
 
     class RoomParts

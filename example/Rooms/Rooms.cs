@@ -28,10 +28,16 @@ public static partial class Rooms
     public const string PistolHintable = "Hall_Pistol";
     public const string AmmoHintable = "Hall_Ammo";
     public const string KeyHintable = "Office_Key";
-    public const string FirstAidItem = "FirstAid";
+    public const string FirstAidItem = "Health100"; // the medicine id the results and trophies count
     public const string FirstAidHintable = "Office_FirstAid";
     public const string MapItem = "Archive_Map"; // the map button opens the item of this id
     public const string MapHintable = "Office_Map";
+    // The two halves of the drawer's key, in the hall, combine into the key.
+    public const string KeyHandleItem = "KeyHandle";
+    public const string KeyBladeItem = "KeyBlade";
+    public const string DrawerKeyItem = "DrawerKey";
+    public const string KeyHandleHintable = "Hall_KeyHandle";
+    public const string KeyBladeHintable = "Hall_KeyBlade";
 
     // The office's radio: an actionable (its hintable id is its id in actionablesByScene) that
     // plays its sound.
@@ -40,6 +46,9 @@ public static partial class Rooms
 
     // The office's television: Action at it plays its video (its hintable id is the video's id).
     public const string TvHintable = "Office_TV";
+
+    // The hall's far corner: its hintable's id is its cinematic's id, played on walking in.
+    public const string HallCinematic = "CIN_HallCorner";
 
     // Commentaries (scene ones, keyed "SC_<sceneID>_<id>").
     public const string HallCommentary = "HallLook";

@@ -38,13 +38,15 @@ public class GameplayJobTests : GameRun
     static EnemyBrain Enemy => Object.FindObjectsOfType<EnemyBrain>().First(e => !(e is HazardPhantasm));
 
     // J17: a room started as pressing Play in it loads the managers' scene, runs the managers'
-    // setup and scene entry, places the player at its entrance and reaches free play.
+    // setup and scene entry, places the player at its entrance and reaches free play, with the
+    // boot's button layouts (the prompts name the pad's buttons).
     [Fact]
     public void EnteringARoomReachesFreePlayAtItsEntrance()
     {
         Assert.True(Start(Rooms.OfficeBuild));
         Assert.Equal("FreePlay", State);
         Assert.True(Vector3.Distance(new Vector3(2f, 0f, -2f), Player.position) < 0.01f);
+        Assert.Equal(new[] { "A" }, UserInputManager.GetButtonNamesForAction("Confirm"));
     }
 
     // J18: the stick walks at half tilt, runs at full tilt, and the quick turn faces her about.
@@ -63,7 +65,7 @@ public class GameplayJobTests : GameRun
 
     // J19, J20: the pistol equipped from the inventory, aimed (it locks onto the office's enemy) and
     // shot three times fells the enemy, each shot shaking the camera, and its graph brings the next
-    // wave's enemy; Reload fills the magazine from the ammo; Run while aiming dashes back.
+    // wave's enemy; Reload fills the magazine from the ammo; Run while aiming dashes back, and she stops there.
     [Fact]
     public void TheEquippedPistolAimedAndShotKillsTheEnemyThenReloadsAndDashesBack()
     {
@@ -81,18 +83,28 @@ public class GameplayJobTests : GameRun
         Assert.Equal(6, ((CollectableItemSaveData)Data.GetSingleItem(Rooms.PistolItem)).WeaponAmmoRounds);
         float z = Player.position.z;
         Type("press Run", "wait 60");
-        Assert.True(Player.position.z < z - 1f);
+        Vector3 dashed = Player.position;
+        Type("wait 60");
+        Assert.True(dashed.z < z - 0.5f && Vector3.Distance(dashed, Player.position) < 0.01f, "from " + z + " to " + dashed + ", then " + Player.position);
     }
 
-    // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes.
+    // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes;
+    // J27: the hit shakes the camera.
     [Fact]
     public void TheEnemyPatrolsThenChasesAndStrikesThePlayerItSees()
     {
         Assert.True(Start(Rooms.OfficeBuild));
         Type("wait 3s");
         Assert.True(Enemy.transform.position.x > -2.5f);
-        Type("hold Horizontal Axis -1 20", "hold Vertical Axis 1 90", "wait 2s");
+        Type("hold Horizontal Axis -1 20", "hold Vertical Axis 1 90");
+        float shake = 0f;
+        for (int frame = 0; frame < 120; frame++)
+        {
+            EngineHost.Step();
+            shake = Mathf.Max(shake, Vector3.Distance(Camera.main.transform.position, Find<Cinemachine.CinemachineBrain>().ActiveVirtualCamera.State.RawPosition));
+        }
         Assert.True(Data.GetPlayerHealth() < 100f);
+        Assert.True(shake > 0.1f, "shake " + shake);
     }
 
     // J21: the phantasm the office's mirror wakes comes from the door, grabs and bites the player;
@@ -122,6 +134,7 @@ public class GameplayJobTests : GameRun
     }
 
     // J23: near the hall's commentary spot its hint shows; Action opens Caroline's commentary.
+    // Walking into the hall's cinematic spot plays its cinematic, then free play goes on.
     [Fact]
     public void ActionNearACommentarySpotShowsItsCommentary()
     {
@@ -131,6 +144,11 @@ public class GameplayJobTests : GameRun
         Type("press Confirm", "wait 60", "screen");
         Assert.Equal("CommentaryZoom", State);
         Assert.Contains("  A cold hall. The door on the far side leads to the office.", Log);
+
+        Type("press Confirm", "wait 60", "hold Horizontal Axis 1 20", "hold Vertical Axis 1 170");
+        Assert.Equal("Cinematic", State);
+        Type("wait 4s");
+        Assert.Equal("FreePlay", State);
     }
 
     // J23: Action at the hall's cabinet zooms onto it and enables its puzzle; the ammo used on its
@@ -141,7 +159,7 @@ public class GameplayJobTests : GameRun
     {
         Assert.True(Start(Rooms.HallBuild));
         Type("wait 30", "hold Horizontal Axis 1 45", "press Confirm", "wait 60", "press Cancel", "wait 60");
-        Type("hold Vertical Axis 1 14", "hold Horizontal Axis -1 145", "press Confirm", "wait 60");
+        Type("hold Vertical Axis -1 50", "hold Horizontal Axis -1 140", "press Confirm", "wait 60");
         Assert.Equal("InteractiveZoom", State);
         Type("press SkipRight", "wait 30", "hold Vertical DPAD -1 2", "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 30",
             "hold Horizontal Axis -1 24", "hold Vertical Axis 1 6", "press Confirm", "wait 60", "screen");
@@ -168,7 +186,9 @@ public class GameplayJobTests : GameRun
         Assert.Null(GameObject.Find("Pickup_" + Rooms.AmmoHintable));
     }
 
-    // J25: the inventory's resources tab holds the ammo; Examine shows its description.
+    // J25: the inventory's resources tab holds the ammo; Examine shows its description. The key's
+    // two halves (items tab) combine into the drawer's key, the clothes and a half do not; in the
+    // desk puzzle the ammo used on the drawer does not fit, the key opens it.
     [Fact]
     public void TheInventoryTabsHoldTheItemsAndExamineDescribesThem()
     {
@@ -177,6 +197,26 @@ public class GameplayJobTests : GameRun
             "press SkipRight", "wait 30", "hold Vertical DPAD -1 2", "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 60", "screen");
         Assert.Equal("OptionMenu", State);
         Assert.Contains("  Rounds for the pistol.", Log);
+
+        const string Down = "hold Vertical DPAD -1 2";
+        Type("press Cancel", "wait 60", "press Cancel", "wait 60", "hold Horizontal Axis -1 130", "press Confirm", "wait 60", "press Cancel", "wait 60",
+            "hold Vertical Axis 1 30", "hold Horizontal Axis 1 25", "press Confirm", "wait 60", "press Cancel", "wait 60",
+            "press Menu", "wait 60", "press Horizontal DPAD", "wait 10", "press Confirm", "wait 30", Down, "wait 10", "press Confirm", "wait 30",
+            "hold Horizontal DPAD -1 2", "wait 10", "press Confirm", "wait 10", "screen");
+        Assert.Contains(Log, l => l.StartsWith("  These don"));
+        Type("press Horizontal DPAD", "wait 10", "press Confirm", "wait 30", Down, "wait 10", "press Confirm", "wait 30",
+            "hold Horizontal DPAD 1 2", "wait 10", "press Confirm", "wait 60", "screen");
+        Assert.Contains("  A small key, whole again.", Log);
+        Assert.Null(Data.ItemInventoryGetByName(Rooms.KeyHandleItem));
+
+        Type("press Cancel", "wait 60", "press Cancel", "wait 60", "hold Horizontal Axis 1 30", "hold Vertical Axis 1 30", "wait 30", "press Confirm", "wait 60",
+            "press SkipRight", "wait 30", Down, "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 30",
+            "hold Horizontal Axis -1 20", "hold Vertical Axis -1 5", "press Confirm", "wait 10", "screen");
+        Assert.Contains(Log, l => l.StartsWith("  That does"));
+        Type("press Cancel", "wait 30", "press SkipLeft", "wait 30", Down, "wait 10", "press Horizontal DPAD", "wait 10", "press Confirm", "wait 30",
+            "press Confirm", "wait 30", "hold Horizontal Axis -1 37", "hold Vertical Axis -1 5", "press Confirm", "wait 3s");
+        Assert.True(GameObject.Find("Drawer").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
+        Assert.Null(Data.ItemInventoryGetByName(Rooms.DrawerKeyItem));
     }
 
     // J26: Action at the hall's door takes the player into the office, at the paired door.

@@ -51,7 +51,7 @@ public class GameplayRulesTests : GameRun
     }
 
     // J22: the lantern the hall's shelf gives (the flow's lantern packets) is lit, and she keeps
-    // it lit in the next room.
+    // it lit in the next room, where it lights the dark corner for her.
     [Fact]
     public void TheLanternFromTheShelfStaysLitInTheNextRoom()
     {
@@ -60,6 +60,8 @@ public class GameplayRulesTests : GameRun
             "hold Horizontal Axis -1 75", "press Confirm", "until Office", "wait 3s");
         LanternSwitcher lantern = Find<LanternSwitcher>();
         Assert.True(lantern.meshTargets.activeSelf && lantern.lightTargets.activeSelf);
+        Type("hold Horizontal Axis -1 100", "hold Vertical Axis -1 45", "wait 8s");
+        Assert.Equal("FreePlay", State);
     }
 
     // J23: Action at the office's television (a video) plays its video, then free play resumes;
@@ -76,7 +78,8 @@ public class GameplayRulesTests : GameRun
         Assert.True(Find<GameplaySceneManager>().GetUserDataManager().IsInteractableRegistered(Rooms.OfficeId, Rooms.RadioHintable));
     }
 
-    // J25: Heal with the first-aid kit (after a bite) restores its amount and uses the kit up.
+    // J25: Heal with the first-aid kit (after a bite) restores its amount and uses the kit up; the
+    // kit counts as found medicine in the results and as used medicine (no Untouchable trophy).
     [Fact]
     public void HealingWithAFirstAidKitRestoresHealthAndUsesItUp()
     {
@@ -87,6 +90,8 @@ public class GameplayRulesTests : GameRun
         UserDataManager data = Find<GameplaySceneManager>().GetUserDataManager();
         Assert.Equal(100f, data.GetPlayerHealth());
         Assert.Null(data.ItemInventoryGetByName(Rooms.FirstAidItem));
+        Assert.Equal(1, data.GetMedicalKitsFounded());
+        Assert.True(data.GetMedicineUsed());
     }
 
     // J25: the map button opens the map only once it is in the inventory.
