@@ -5,20 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// The typed commands: each presses the player's controls or lets time pass; `screen` prints what the screen shows.
-//   press <Action> [<times>]       press a controller action (Confirm, Cancel, Menu...) and run 1 frame; given a
-//                                  count, press it so many times, a frame apart (mash a button)
-//   hold <Axis> <value> <frames>   hold an axis ("Vertical DPAD", "Horizontal Axis"...) at value for those frames
-//   keep <Axis> <value> <frames>   hold it so for the coming frames without running them: the next commands run
-//                                  while it is held (aim while shooting, run while moving)
-//   press|hold|keep 1 ...          the same for player 1, the second controller (the photo camera's)
-//   key <KeyCode>                  press a key (Escape, Return, Mouse0...) and run 1 frame
-//   device <Controller>            the player picks up that device (Joystick, Keyboard, Mouse): it becomes the last
-//                                  active controller and presses come from it; runs 1 frame
-//   wait <frames> | wait <sec>s    run frames
-//   until <SceneName>              run frames until that scene is active (at most 60 s)
-//   screen                         the active scene and the text of every active text component
-//   quit                           end (so does the end of the input)
+// The typed commands, as the README's table lists them.
 public static class Commands
 {
     const float MaxSeconds = 60f;

@@ -22,8 +22,8 @@ public static class DebugTools
 
     public static void Register()
     {
-        EngineHost.RegisterScene(LoadTestInit, LoadTestScene);
-        EngineHost.RegisterScene(LoadTestInitNormal, NormalTestScene);
+        EngineHost.RegisterScene(LoadTestInit, TestScene<LoadTestManager>);
+        EngineHost.RegisterScene(LoadTestInitNormal, TestScene<LoadTestManagerNormal>);
         EngineHost.RegisterScene(LoadTestMid, () => Build.Add<TestingMidScene>("TestingMidScene"));
         EngineHost.RegisterScene(LoadTestCancel, () => Build.Add<LoadCancelManager>("LoadCancelManager"));
         foreach (string room in LoadTestRooms)
@@ -58,30 +58,17 @@ public static class DebugTools
         menu.panel.SetActive(false);
     }
 
-    // The load test's first scene: the timings it shows.
-    static void LoadTestScene()
+    // The load test's first scene (LoadTestManager) and the normal test's (LoadTestManagerNormal): the timings they show.
+    static void TestScene<T>() where T : MonoBehaviour
     {
-        LoadTestManager manager = Build.Add<LoadTestManager>("LoadTestManager");
+        T manager = Build.Add<T>(typeof(T).Name);
         Canvas canvas = BootUi.Canvas("LoadTestCanvas", manager.transform);
-        manager.loadSceneName = Label(canvas, "SceneName", 600f);
-        manager.unloadSceneTime = Label(canvas, "UnloadTime", 560f);
-        manager.loadSceneTime = Label(canvas, "LoadTime", 520f);
-        manager.totalSceneTime = Label(canvas, "TotalTime", 480f);
-        manager.loadSceneTimerText = Label(canvas, "Timer", 440f);
-        manager.stopLoadingButtonText = Label(canvas, "StopLoading", 400f);
-    }
-
-    // The normal test's first scene: the same timings.
-    static void NormalTestScene()
-    {
-        LoadTestManagerNormal manager = Build.Add<LoadTestManagerNormal>("LoadTestManagerNormal");
-        Canvas canvas = BootUi.Canvas("LoadTestCanvas", manager.transform);
-        manager.loadSceneName = Label(canvas, "SceneName", 600f);
-        manager.unloadSceneTime = Label(canvas, "UnloadTime", 560f);
-        manager.loadSceneTime = Label(canvas, "LoadTime", 520f);
-        manager.totalSceneTime = Label(canvas, "TotalTime", 480f);
-        manager.loadSceneTimerText = Label(canvas, "Timer", 440f);
-        manager.stopLoadingButtonText = Label(canvas, "StopLoading", 400f);
+        Build.Set(manager, "loadSceneName", Label(canvas, "SceneName", 600f));
+        Build.Set(manager, "unloadSceneTime", Label(canvas, "UnloadTime", 560f));
+        Build.Set(manager, "loadSceneTime", Label(canvas, "LoadTime", 520f));
+        Build.Set(manager, "totalSceneTime", Label(canvas, "TotalTime", 480f));
+        Build.Set(manager, "loadSceneTimerText", Label(canvas, "Timer", 440f));
+        Build.Set(manager, "stopLoadingButtonText", Label(canvas, "StopLoading", 400f));
     }
 
     static TextMeshProUGUI Label(Canvas canvas, string name, float y)
