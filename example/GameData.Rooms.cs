@@ -38,14 +38,6 @@ public static partial class GameData
 
     static void AddRoomScenes(SceneDataSO db)
     {
-        if (db.gameScenes == null)
-        {
-            db.gameScenes = Build.Asset<SceneDefinitionsSO>("GameScenes");
-        }
-        if (db.gameScenes.scenes == null)
-        {
-            db.gameScenes.scenes = new List<SceneDefinition>();
-        }
         db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = Rooms.HallId, SceneBuildName = Rooms.HallBuild, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_Hall") }));
         db.gameScenes.scenes.Add(Rooms.Serialized(new SceneDefinition { Name = Rooms.OfficeId, SceneBuildName = Rooms.OfficeBuild, sceneType = SceneType.Normal, sceneSaveImage = Build.Sprite("Save_Office") }));
         foreach (string room in DebugTools.NormalTestRooms)
@@ -58,19 +50,11 @@ public static partial class GameData
         {
             db.sceneSettingsByType = Build.Asset<SceneTypeSettingsSO>("SceneTypeSettings");
         }
-        if (db.sceneSettingsByType.settings == null)
-        {
-            db.sceneSettingsByType.settings = new List<SceneTypeSettings>();
-        }
         if (!db.sceneSettingsByType.settings.Exists(s => s.sceneType == SceneType.Normal))
         {
             db.sceneSettingsByType.settings.Add(new SceneTypeSettings { sceneType = SceneType.Normal, profile = Build.Asset<UnityEngine.Rendering.PostProcessing.PostProcessProfile>("NormalProfile") });
         }
 
-        if (db.MultilangSceneNames == null)
-        {
-            db.MultilangSceneNames = Build.Asset<MultilangSceneNames>("MultilangSceneNames");
-        }
         // The loading curtain names the room by build name, the save slots by scene id.
         foreach (string key in new[] { Rooms.HallId, Rooms.HallBuild })
         {
@@ -89,10 +73,6 @@ public static partial class GameData
         if (db.doorData == null)
         {
             db.doorData = Build.Asset<DoorDataSO>("DoorData");
-        }
-        if (db.doorData.doorsByScene == null)
-        {
-            db.doorData.doorsByScene = new List<SceneTeleportDoor>();
         }
         db.doorData.doorsByScene.Add(new SceneTeleportDoor
         {
@@ -151,10 +131,6 @@ public static partial class GameData
         {
             db.itemsByScene = Build.Asset<ItemsBySceneSO>("ItemsByScene");
         }
-        if (db.itemsByScene.itemsByScene == null)
-        {
-            db.itemsByScene.itemsByScene = new List<InteractableGameplayItemsByScene>();
-        }
         db.itemsByScene.itemsByScene.Add(new InteractableGameplayItemsByScene
         {
             SceneID = Rooms.HallId,
@@ -181,10 +157,6 @@ public static partial class GameData
         {
             db.ItemDefinitions = Build.Asset<GameItemsSO>("GameItems");
         }
-        if (db.ItemDefinitions.weapons == null)
-        {
-            db.ItemDefinitions.weapons = new List<GameItem_Weapon>();
-        }
         db.ItemDefinitions.weapons.Add(Rooms.Serialized(new GameItem_Weapon
         {
             weaponId = Rooms.PistolItem,
@@ -206,19 +178,11 @@ public static partial class GameData
         {
             db.enemiesDefinition = Build.Asset<EnemiesDefinitionSO>("EnemiesDefinition");
         }
-        if (db.enemiesDefinition.enemies == null)
-        {
-            db.enemiesDefinition.enemies = new List<Enemies>();
-        }
         db.enemiesDefinition.enemies.Add(Rooms.Serialized(new Enemies { refNameEnemy = "Monster", enemyId = Rooms.EnemyType, StartState = EnemyController.EnemyStates.Idle, IntialHealth = 100 }));
 
         if (db.enemiesOnScene == null)
         {
             db.enemiesOnScene = Build.Asset<EnemiesBySceneSO>("EnemiesOnScene");
-        }
-        if (db.enemiesOnScene.enemiesByScene == null)
-        {
-            db.enemiesOnScene.enemiesByScene = new List<EnemiesByScene>();
         }
         db.enemiesOnScene.enemiesByScene.Add(new EnemiesByScene
         {
@@ -238,10 +202,6 @@ public static partial class GameData
         if (db.globalComments == null)
         {
             db.globalComments = Build.Asset<GlobalCommentariesSO>("GlobalCommentaries");
-        }
-        if (db.globalComments.commentaries == null)
-        {
-            db.globalComments.commentaries = new SceneCommentaryDict();
         }
         db.globalComments.commentaries["SC_" + Rooms.HallId + "_" + Rooms.HallCommentary] = Commentary("SC_" + Rooms.HallId + "_" + Rooms.HallCommentary,
             "A cold hall. The door on the far side leads to the office.",
@@ -277,10 +237,6 @@ public static partial class GameData
     // The HUD's health states and the item menu's options, shown by id.
     static void AddRoomTexts(SceneDataSO db)
     {
-        if (db.MultilanguageUITexts == null)
-        {
-            db.MultilanguageUITexts = Build.Asset<MultilanguageUISO>("MultilanguageTextUI");
-        }
         var texts = db.MultilanguageUITexts.uiTexts;
         string[][] pairs =
         {
@@ -357,19 +313,11 @@ public static partial class GameData
         {
             db.doorSoundEffects = Build.Asset<DoorSoundsSO>("DoorSounds");
         }
-        if (db.doorSoundEffects.effects == null)
-        {
-            db.doorSoundEffects.effects = new List<DoorSound>();
-        }
         db.doorSoundEffects.effects.Add(new DoorSound { SoundType = DoorSoundType.Default, clip = Build.Clip("DoorOpen", 1f), closeClip = Build.Clip("DoorClose", 1f) });
 
         if (db.generalMusic == null)
         {
             db.generalMusic = Build.Asset<GeneralMusicSO>("GeneralMusic");
-        }
-        if (db.generalMusic.musicList == null)
-        {
-            db.generalMusic.musicList = new List<GeneralMusic>();
         }
         db.generalMusic.musicList.Add(new GeneralMusic { id = "ShadowLoop", clip = Rooms.Music("Music_ShadowLoop", 20f, 1f, 19f) });
         db.generalMusic.musicList.Add(new GeneralMusic { id = "PhantasmMusic", clip = Rooms.Music("Music_Phantasm", 20f, 1f, 19f) });
@@ -381,10 +329,6 @@ public static partial class GameData
         if (db.gameCharacters == null)
         {
             db.gameCharacters = Build.Asset<GameCharactersSO>("GameCharacters");
-        }
-        if (db.gameCharacters.characters == null)
-        {
-            db.gameCharacters.characters = new List<Character>();
         }
         List<Expression> expressions = new List<Expression>();
         foreach (ExpressionEnum expression in System.Enum.GetValues(typeof(ExpressionEnum)))
@@ -420,10 +364,6 @@ public static partial class GameData
         if (db.actionablesByScene == null)
         {
             db.actionablesByScene = Build.Asset<ActionablesBySceneSO>("ActionablesByScene");
-        }
-        if (db.actionablesByScene.actionables == null)
-        {
-            db.actionablesByScene.actionables = new List<SceneActionables>();
         }
         db.actionablesByScene.actionables.Add(Rooms.Serialized(new SceneActionables
         {
@@ -465,14 +405,6 @@ public static partial class GameData
     // Each room's music: its clips are loaded by address (Addressables).
     static void AddRoomMusic(SceneDataSO db)
     {
-        if (db.sceneMusic == null)
-        {
-            db.sceneMusic = Build.Asset<SceneMusicSO>("SceneMusic");
-        }
-        if (db.sceneMusic.musicList == null)
-        {
-            db.sceneMusic.musicList = new List<SceneMusic>();
-        }
         db.sceneMusic.musicList.Add(new SceneMusic
         {
             SceneID = Rooms.HallId,
@@ -495,10 +427,6 @@ public static partial class GameData
     // haunts the hall, appearing at its other door on every entry; never the office by itself.
     static void AddRoomPhantasm(SceneDataSO db)
     {
-        if (db.phantasmData == null)
-        {
-            db.phantasmData = new List<ScenePhantasmData>();
-        }
         db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.HallId, probability = 1f }));
         db.phantasmData.Add(Rooms.Serialized(new ScenePhantasmData { sceneName = Rooms.OfficeId, probability = 0f }));
         foreach (string room in DebugTools.NormalTestRooms)
