@@ -31,7 +31,7 @@ public static partial class GameData
         GameSettingsSO settings = Build.Asset<GameSettingsSO>("GameSettings");
         settings.defaultLanguage = LanguagesEnum.EN;
         settings.selectedBuildType = GameSettingsSO.BuildTypes.Full;
-        settings.mainMenuSceneName = BootScenes.MainMenu;
+        settings.mainMenuSceneName = Scenes.MainMenu;
         settings.buildSettingByType = new List<BuildSettings>
         {
             new BuildSettings { buildType = GameSettingsSO.BuildTypes.Full, buildPackageName = "Game" },
@@ -41,7 +41,7 @@ public static partial class GameData
             buildName = "Game",
             buildVersion = "1.0",
             buildVersionPCGog = "1.0.0",
-            utilityScenesBuildName = new[] { BootScenes.Logos, BootScenes.GameDB, BootScenes.MainMenu, BootScenes.MidLoad },
+            utilityScenesBuildName = new[] { Scenes.Logos, Scenes.GameDB, Scenes.MainMenu, Scenes.MidLoad },
         };
         db.gameSettings = settings;
     }
@@ -148,7 +148,7 @@ public static partial class GameData
         UnityEngine.EngineHost.RegisterAsset(address, Build.Clip(address, 60f));
         db.sceneMusic.musicList.Add(new SceneMusic
         {
-            SceneID = BootScenes.MainMenu,
+            SceneID = Scenes.MainMenu,
             normalclip = new AudioClipWithLoop { adressableClipName = address, loopStartSeconds = 2, loopEndSeconds = 58 },
             battleclip = new AudioClipWithLoop(),
             puzzleclip = new AudioClipWithLoop(),

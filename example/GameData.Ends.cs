@@ -10,10 +10,10 @@ public static partial class GameData
     static partial void AddEndScenes(SceneDataSO db)
     {
         GameSettingsSO settings = db.gameSettings;
-        settings.loseMenuSceneName = EndScenes.LoseMenu;
-        settings.shadowsSceneName = EndScenes.Shadows;
-        settings.creditsMenuSceneName = EndScenes.Credits;
-        settings.gameResultScene = EndScenes.Results;
+        settings.loseMenuSceneName = Scenes.LoseMenu;
+        settings.shadowsSceneName = Scenes.Shadows;
+        settings.creditsMenuSceneName = Scenes.Credits;
+        settings.gameResultScene = Scenes.Results;
 
         var texts = db.MultilanguageUITexts.uiTexts;
         texts["Results_BadEnding"] = new Dictionary<LanguagesEnum, string> { { LanguagesEnum.EN, "Bad ending" }, { LanguagesEnum.ES, "Final malo" } };

@@ -17,8 +17,8 @@ public static class Program
         // cursor on the selected option for it.
         EngineHost.SetLastActiveController(Rewired.ControllerType.Joystick);
 
-        string first = args.Length > 0 ? args[0] : BootScenes.Logos;
-        string target = args.Length > 0 ? args[0] : BootScenes.MainMenu;
+        string first = args.Length > 0 ? args[0] : Scenes.Logos;
+        string target = args.Length > 0 ? args[0] : Scenes.MainMenu;
         EngineHost.LoadFirstScene(first);
         bool settled = Commands.Settle(target);
         Console.WriteLine(settled ? "[start] " + target + " is active" : "[start] " + target + " not settled after 60 s");

@@ -31,7 +31,7 @@ public static class LogosScene
         fade.logos = logos;
         fade.fadeTime = 1f;
         fade.activeTime = 2f;
-        fade.sceneName = BootScenes.MainMenu;
+        fade.sceneName = Scenes.MainMenu;
         fade.BGImage = background;
         fade.canvas = canvas.gameObject;
         fade.userDataManager = userData;

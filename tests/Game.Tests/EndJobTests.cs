@@ -35,7 +35,7 @@ public class EndJobTests : GameRun
         Type("press Confirm", "wait 1", "press Confirm", "until GameResults", "wait 3s", "screen", "press Confirm", "until MenuInit");
         Assert.Contains("  Good ending ++", Log);
         Assert.Contains("  3.3 m +", Log);
-        Assert.Equal(BootScenes.MainMenu, ActiveScene);
+        Assert.Equal(Scenes.MainMenu, ActiveScene);
     }
 
     // J13: the ending's puzzle sends its trophies to the trophy manager, which unlocks them through
@@ -53,9 +53,9 @@ public class EndJobTests : GameRun
     [Fact]
     public void TheLoseMenusConfirmGoesToTheMainMenu()
     {
-        Assert.True(Start(EndScenes.LoseMenu));
+        Assert.True(Start(Scenes.LoseMenu));
         Type("press Confirm", "until MenuInit");
-        Assert.Equal(BootScenes.MainMenu, ActiveScene);
+        Assert.Equal(Scenes.MainMenu, ActiveScene);
     }
 
     // The counted trophies: master keys unlock at the fourth, kills at exactly 20 and 40, a saved

@@ -33,8 +33,8 @@ public abstract class GameRun : TestWorld
     // Play in it; false when it does not settle.
     protected bool Start(string scene = null)
     {
-        EngineHost.LoadFirstScene(scene ?? BootScenes.Logos);
-        return Commands.Settle(scene ?? BootScenes.MainMenu);
+        EngineHost.LoadFirstScene(scene ?? Scenes.Logos);
+        return Commands.Settle(scene ?? Scenes.MainMenu);
     }
 
     // Runs the example's typed commands, one a line.
