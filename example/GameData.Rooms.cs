@@ -31,9 +31,6 @@ public static partial class GameData
         AddRoomEmptyTables(db);
         AddRoomZooms(db);
         Rooms.AddPuzzleDatabase(db);
-        Rooms.AddPhantasmPuzzle();
-        Rooms.AddLanternPuzzle();
-        Rooms.AddWavesPuzzle();
     }
 
     static void AddRoomScenes(SceneDataSO db)

@@ -11,30 +11,21 @@ public static partial class Rooms
     public const string HallLanternPuzzle = "PZ_HallLantern";
     public const string HallLanternActor = "ACT_HallLantern";
 
-    // Added to the flow director's tables after the puzzle database is built (GameData.AddRooms).
-    public static void AddLanternPuzzle()
+    // Added to the flow director's tables after the puzzle database is built (AddPuzzleDatabase).
+    static void AddLanternPuzzle()
     {
-        System.Action<string> log = EngineHost.LogHandler;
-        EngineHost.LogHandler = null;
-        try
+        FlowDirectorUnityDB fd = s_flowDB.FlowDirectorDB;
+        fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = HallLanternActor, name = "Lantern", ref_uid_scene = FDHallScene }));
+        fd.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
         {
-            FlowDirectorUnityDB fd = s_flowDB.FlowDirectorDB;
-            fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = HallLanternActor, name = "Lantern", ref_uid_scene = FDHallScene }));
-            fd.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
-            {
-                uid = HallLanternPuzzle,
-                name = "HallLantern",
-                ref_uid_scene = FDHallScene,
-                ref_triggerActor = HallLanternActor,
-                isFlowGraph = false,
-                puzzleObject = LanternGraph(),
-                ref_auxtrigger = new List<string>(),
-            }));
-        }
-        finally
-        {
-            EngineHost.LogHandler = log;
-        }
+            uid = HallLanternPuzzle,
+            name = "HallLantern",
+            ref_uid_scene = FDHallScene,
+            ref_triggerActor = HallLanternActor,
+            isFlowGraph = false,
+            puzzleObject = LanternGraph(),
+            ref_auxtrigger = new List<string>(),
+        }));
     }
 
     static FD_Graph_BaseGraph LanternGraph()

@@ -13,31 +13,22 @@ public static partial class Rooms
     public const string OfficeMirrorActor = "ACT_OfficeMirror";
     public const string OfficeGhostSpotActor = "ACT_OfficeGhostSpot";
 
-    // Added to the flow director's tables after the puzzle database is built (GameData.AddRooms).
-    public static void AddPhantasmPuzzle()
+    // Added to the flow director's tables after the puzzle database is built (AddPuzzleDatabase).
+    static void AddPhantasmPuzzle()
     {
-        System.Action<string> log = EngineHost.LogHandler;
-        EngineHost.LogHandler = null;
-        try
+        FlowDirectorUnityDB fd = s_flowDB.FlowDirectorDB;
+        fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = OfficeMirrorActor, name = "Mirror", ref_uid_scene = FDOfficeScene }));
+        fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = OfficeGhostSpotActor, name = "GhostSpot", ref_uid_scene = FDOfficeScene }));
+        fd.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
         {
-            FlowDirectorUnityDB fd = s_flowDB.FlowDirectorDB;
-            fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = OfficeMirrorActor, name = "Mirror", ref_uid_scene = FDOfficeScene }));
-            fd.table_sceneActors.Add(Serialized(new FlowDirectorUnityDB.TableData_SceneActor { uid = OfficeGhostSpotActor, name = "GhostSpot", ref_uid_scene = FDOfficeScene }));
-            fd.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
-            {
-                uid = OfficeMirrorPuzzle,
-                name = "OfficeMirror",
-                ref_uid_scene = FDOfficeScene,
-                ref_triggerActor = OfficeMirrorActor,
-                isFlowGraph = false,
-                puzzleObject = MirrorGraph(),
-                ref_auxtrigger = new List<string>(),
-            }));
-        }
-        finally
-        {
-            EngineHost.LogHandler = log;
-        }
+            uid = OfficeMirrorPuzzle,
+            name = "OfficeMirror",
+            ref_uid_scene = FDOfficeScene,
+            ref_triggerActor = OfficeMirrorActor,
+            isFlowGraph = false,
+            puzzleObject = MirrorGraph(),
+            ref_auxtrigger = new List<string>(),
+        }));
     }
 
     static FD_Graph_BaseGraph MirrorGraph()

@@ -63,6 +63,9 @@ public static partial class Rooms
         try
         {
             AddFlowDirectorTables(db);
+            AddPhantasmPuzzle();
+            AddLanternPuzzle();
+            AddWavesPuzzle();
         }
         finally
         {

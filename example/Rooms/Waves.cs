@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FlowDirector.Nodes.Gameplay.Enemies;
-using UnityEngine;
 
 // The office's waves: a puzzle graph with no trigger that listens to the enemies; when one falls,
 // it sets wave 1 on at once, and the second enemy comes in place of the first wave (Enemies.cs).
@@ -8,27 +7,18 @@ public static partial class Rooms
 {
     public const string OfficeWavesPuzzle = "PZ_OfficeWaves";
 
-    // Added to the flow director's tables after the puzzle database is built (GameData.AddRooms).
-    public static void AddWavesPuzzle()
+    // Added to the flow director's tables after the puzzle database is built (AddPuzzleDatabase).
+    static void AddWavesPuzzle()
     {
-        System.Action<string> log = EngineHost.LogHandler;
-        EngineHost.LogHandler = null;
-        try
+        s_flowDB.FlowDirectorDB.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
         {
-            s_flowDB.FlowDirectorDB.table_puzzles.Add(Serialized(new FlowDirectorUnityDB.TableData_Puzzle
-            {
-                uid = OfficeWavesPuzzle,
-                name = "OfficeWaves",
-                ref_uid_scene = FDOfficeScene,
-                isFlowGraph = false,
-                puzzleObject = WavesGraph(),
-                ref_auxtrigger = new List<string>(),
-            }));
-        }
-        finally
-        {
-            EngineHost.LogHandler = log;
-        }
+            uid = OfficeWavesPuzzle,
+            name = "OfficeWaves",
+            ref_uid_scene = FDOfficeScene,
+            isFlowGraph = false,
+            puzzleObject = WavesGraph(),
+            ref_auxtrigger = new List<string>(),
+        }));
     }
 
     static FD_Graph_BaseGraph WavesGraph()
