@@ -17,7 +17,7 @@ public static class CreditsScene
         var credits = Add<CreditsMenuManager>("CreditsMenuManager");
         credits.continuePlaying = EndParts.OptionButton("ContinueButton", "Continue", canvas, 0);
         credits.exitToMainMenu = EndParts.OptionButton("ExitButton", "Exit", canvas, -150);
-        credits.userDataManager = EndParts.UserData();
+        credits.userDataManager = Add<UserDataManager>("UserDataManager");
         credits.gameData = GameData.Get();
         credits.badEndingMusic = Music("BadEndingMusic", "Credits_BadEnding");
         credits.goodEndingMusic = Music("GoodEndingMusic", "Credits_GoodEnding");
@@ -29,7 +29,7 @@ public static class CreditsScene
         scroller.singleCredits = new List<GameObject>();
         foreach (string line in s_lines)
         {
-            scroller.singleCredits.Add(EndParts.Text("Credit", line, scroller.transform).gameObject);
+            scroller.singleCredits.Add(BootUi.Text("Credit", scroller.transform, line).gameObject);
         }
         scroller.exitButton = credits.exitToMainMenu.gameObject;
         credits.creditsScroller = scroller;

@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -10,18 +9,9 @@ public static class EndParts
     // A screen canvas that takes mouse clicks, and the scene's event system.
     public static Transform Canvas(string name)
     {
-        var go = Go(name);
-        go.AddComponent<Canvas>();
-        go.AddComponent<GraphicRaycaster>();
+        var canvas = BootUi.Canvas(name).transform;
         Add<EventSystem>("EventSystem");
-        return go.transform;
-    }
-
-    public static TextMeshProUGUI Text(string name, string text, Transform parent)
-    {
-        var label = Add<TextMeshProUGUI>(name, parent);
-        label.text = text;
-        return label;
+        return canvas;
     }
 
     // A menu option at y on the canvas: the button (MenuImageButtonBehaviour, its click wired to
@@ -34,13 +24,8 @@ public static class EndParts
         button.onClick.AddListener(button.clickBottleNeck);
         Set(option, "m_menuImageBehaviour", button);
         Set(option, "m_buttonBorderImage", Add<Image>("Border", option.transform));
-        Set(option, "m_buttonText", Text("Text", label, option.transform));
+        Set(option, "m_buttonText", BootUi.Text("Text", option.transform, label));
         option.useTextHighlighting = true;
         return option;
-    }
-
-    public static UserDataManager UserData()
-    {
-        return Add<UserDataManager>("UserDataManager");
     }
 }

@@ -9,7 +9,7 @@ public static class LoseMenuScene
         var dead = Add<DeadMenuManager>("DeadMenuManager");
         dead.continuePlaying = EndParts.OptionButton("ContinueButton", "Continue", canvas, 0);
         dead.exitToMainMenu = EndParts.OptionButton("ExitButton", "Main Menu", canvas, -150);
-        dead.userDataManager = EndParts.UserData();
+        dead.userDataManager = Add<UserDataManager>("UserDataManager");
         dead.gameData = GameData.Get();
     }
 }

@@ -9,7 +9,7 @@ public static class ResultsScene
     public static void Build()
     {
         var data = GameData.Get();
-        var userData = EndParts.UserData();
+        var userData = Add<UserDataManager>("UserDataManager");
         var texts = Add<MultilanguageUIManager>("MultilanguageUIManager");
         texts.AllScenesData = data;
         texts.dataManager = userData;
@@ -44,7 +44,7 @@ public static class ResultsScene
     static TextMeshProUGUI Row(string name, Transform canvas)
     {
         var row = Go(name, canvas).transform;
-        EndParts.Text("Caption", name, row);
-        return EndParts.Text("Value", "", row);
+        BootUi.Text("Caption", row, name);
+        return BootUi.Text("Value", row);
     }
 }

@@ -5,6 +5,7 @@ using UnityEngine.Audio;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.Video;
 using XPostProcessing;
+using static BootUi;
 
 // The GameplaySceneComponents scene: the gameplay managers under one root (GameplaySceneManager
 // keeps it across room loads), the music manager of the first room, the phantasm and the GOG holder.
@@ -79,10 +80,10 @@ public static partial class Rooms
 
     static LoadingCurtainsManager Curtain()
     {
-        GameObject go = UiGo("LoadingCurtains", null);
+        GameObject go = Go("LoadingCurtains", null);
         LoadingCurtainsManager curtain = go.AddComponent<LoadingCurtainsManager>();
         curtain.canvas = go.AddComponent<Canvas>();
-        GameObject bars = UiGo("CinematicBlackBars", go.transform);
+        GameObject bars = Go("CinematicBlackBars", go.transform);
         curtain.topBar = Image("TopBar", bars.transform);
         curtain.bottomBar = Image("BottomBar", bars.transform);
         curtain.topBar.color = curtain.bottomBar.color = new Color(0f, 0f, 0f, 0f);
@@ -157,7 +158,7 @@ public static partial class Rooms
     {
         CutSceneManager cutScenes = Build.Add<CutSceneManager>("CutSceneManager", parent);
         Build.Set(cutScenes, "videoPlayer", cutScenes.gameObject.AddComponent<VideoPlayer>());
-        GameObject texture = UiGo("VideoTexture", cutScenes.transform);
+        GameObject texture = Go("VideoTexture", cutScenes.transform);
         Build.Set(cutScenes, "videoTexture", texture);
         TopPanelButton exit = TopButton("Exit", texture.transform);
         exit.gameObject.SetActive(false);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using static BootUi;
 
 // The gameplay menu (inventory, grab and examine panels, commentary, confirm dialog, fake cursor)
 // as the GameplaySceneComponents scene holds it under GameplayMenuManager.
@@ -15,7 +16,7 @@ public static partial class Rooms
         Build.Set(menu, "m_movementManager", movement);
         Build.Set(menu, "m_defaultCursor", new Texture2D(4, 4, TextureFormat.RGB24, false));
 
-        GameObject canvasGo = UiGo("MenuCanvas", go.transform);
+        GameObject canvasGo = Go("MenuCanvas", go.transform);
         canvasGo.AddComponent<Canvas>();
         GraphicRaycaster raycaster = canvasGo.AddComponent<GraphicRaycaster>();
         Transform canvas = canvasGo.transform;
@@ -25,14 +26,14 @@ public static partial class Rooms
         Build.Set(view, "m_menuManager", menu);
         Build.Set(view, "EmptySprite", Build.Sprite("Empty"));
 
-        GameObject general = UiGo("General", canvas);
+        GameObject general = Go("General", canvas);
         Build.Set(view, "m_generalCanvas", general);
         Build.Set(view, "canvas_Animator", CanvasAnimator(general));
 
         // Behind the inventory (drawn first): a click on the inventory's background closes an open
         // item menu. It covers the inventory's side only, so the fake cursor reaches the 3D puzzle
         // objects beside it.
-        GameObject background = UiGo("BackgroundCapture", general.transform, 752f, 300f, 820f, 600f);
+        GameObject background = Go("BackgroundCapture", general.transform, 752f, 300f, 820f, 600f);
         ViewBackgroundInteractionCapture capture = background.AddComponent<ViewBackgroundInteractionCapture>();
         Build.Set(capture, "m_menuImageButtonBehaviour", ImageButton(background));
         Build.Set(view, "m_BackgroundInteractionCapture", capture);
@@ -48,7 +49,7 @@ public static partial class Rooms
         Build.Set(view, "Gui3DObject_Animator", gui3D.Gui3DObjectAnimator);
         Build.Set(view, "m_viewExaminatePanel", ItemPanel<ViewExaminateMenu>("ExaminatePanel", general.transform, gui3D));
         ViewGrabItemPanel grab = ItemPanel<ViewGrabItemPanel>("GrabItemPanel", general.transform, gui3D);
-        GameObject grabButtons = UiGo("Buttons", grab.transform);
+        GameObject grabButtons = Go("Buttons", grab.transform);
         Build.Set(grab, "m_buttonsParent", grabButtons);
         grab.m_acceptItemButton = TopButton("Accept", grabButtons.transform, 640f, 60f);
         Build.Set(view, "m_viewGrabItemPanel", grab);
@@ -59,21 +60,21 @@ public static partial class Rooms
         Build.Set(view, "m_showTextFullPanel", TextFullPanel(canvas));
         Build.Set(view, "m_ConfirmMenu", ConfirmPanel(canvas));
 
-        GameObject hint = UiGo("ButtonHint", canvas, 1200f, 40f, 60f, 60f);
+        GameObject hint = Go("ButtonHint", canvas, 1200f, 40f, 60f, 60f);
         ButtonHintView hintView = hint.AddComponent<ButtonHintView>();
         hintView.Object = Image("HintImage", hint.transform, 0f, 0f, 60f, 60f).gameObject;
         Build.Set(view, "m_buttonHintView", hintView);
 
         view.exitButton = TopButton("ExitButton", general.transform, 1180f, 110f, 160f, 50f).navButton;
-        view.ButtonTopBlocker = UiGo("ButtonTopBlocker", general.transform);
-        view.ButtonFullBlocker = UiGo("ButtonFullBlocker", general.transform);
+        view.ButtonTopBlocker = Go("ButtonTopBlocker", general.transform);
+        view.ButtonFullBlocker = Go("ButtonFullBlocker", general.transform);
 
         // The button prompts shown per menu state, in HelperState order.
         HelpersSwitcher helpers = Ui<HelpersSwitcher>("Helpers", canvas);
         helpers.states = new List<GameObject>();
         foreach (string state in System.Enum.GetNames(typeof(HelpersSwitcher.HelperState)))
         {
-            GameObject helper = UiGo("Helper" + state, helpers.transform);
+            GameObject helper = Go("Helper" + state, helpers.transform);
             helper.SetActive(false);
             helpers.states.Add(helper);
         }
@@ -100,9 +101,9 @@ public static partial class Rooms
 
     static ViewTopPannelBehaviour TopPanel(Transform parent, out NavItemParent nav)
     {
-        GameObject go = UiGo("TopPanel", parent);
+        GameObject go = Go("TopPanel", parent);
         ViewTopPannelBehaviour top = go.AddComponent<ViewTopPannelBehaviour>();
-        GameObject items = UiGo("Items", go.transform);
+        GameObject items = Go("Items", go.transform);
         Build.Set(top, "m_panelItemsParent", items);
         Build.Set(top, "m_buttonItem", TopButton("TabItems", items.transform, 400f, 660f));
         Build.Set(top, "m_buttonResources", TopButton("TabResources", items.transform, 640f, 660f));
@@ -126,15 +127,15 @@ public static partial class Rooms
 
     static ViewItemGridBehaviour ItemGrid(Transform parent, NavItemParent topNav, out NavItemParent nav)
     {
-        GameObject go = UiGo("ItemGrid", parent);
+        GameObject go = Go("ItemGrid", parent);
         ViewItemGridBehaviour grid = go.AddComponent<ViewItemGridBehaviour>();
-        GameObject panel = UiGo("PanelItems", go.transform);
+        GameObject panel = Go("PanelItems", go.transform);
         Build.Set(grid, "m_panelItems", panel);
 
         ScrollRect scroll = Ui<ScrollRect>("Scroll", panel.transform);
         scroll.verticalScrollbar = Ui<Scrollbar>("Scrollbar", scroll.transform);
         Build.Set(grid, "m_gridItemsScroll", scroll);
-        GameObject content = UiGo("Content", scroll.transform);
+        GameObject content = Go("Content", scroll.transform);
         Build.Set(grid, "m_gridItemsParent", content.transform);
         Build.Set(grid, "bottomItemNameText", AutoText("ItemName", panel.transform, "", 752f, 40f));
 
@@ -149,7 +150,7 @@ public static partial class Rooms
     // The slot the grid clones for each item.
     static ButtonItemGameplayMenuBehaviour GridSlot(Transform parent)
     {
-        GameObject go = UiGo("SlotTemplate", parent, 480f, 520f, 250f, 250f);
+        GameObject go = Go("SlotTemplate", parent, 480f, 520f, 250f, 250f);
         MenuImageButtonBehaviour image = ImageButton(go);
         ButtonItemGameplayMenuBehaviour slot = go.AddComponent<ButtonItemGameplayMenuBehaviour>();
         slot.navButton = go.AddComponent<NavItemButton>();
@@ -157,10 +158,10 @@ public static partial class Rooms
         Build.Set(slot, "m_borderImage", Image("Border", go.transform, 0f, 0f, 250f, 250f));
         Build.Set(slot, "m_selectedBorderImage", Image("SelectedBorder", go.transform, 0f, 0f, 250f, 250f));
         Build.Set(slot, "m_combiningBorderImage", Image("CombiningBorder", go.transform, 0f, 0f, 250f, 250f));
-        Build.Set(slot, "m_parentableMenuOptionTransform", UiGo("OptionsAnchor", go.transform, 0f, -60f).GetComponent<RectTransform>());
+        Build.Set(slot, "m_parentableMenuOptionTransform", Go("OptionsAnchor", go.transform, 0f, -60f).GetComponent<RectTransform>());
         Build.Set(slot, "m_itemImage", Image("Item", go.transform, 0f, 0f, 200f, 200f));
         Build.Set(slot, "TopPanelWeaponReference", Image("WeaponReference", go.transform));
-        Build.Set(slot, "m_itemEquippedObject", UiGo("Equipped", go.transform));
+        Build.Set(slot, "m_itemEquippedObject", Go("Equipped", go.transform));
         Build.Set(slot, "m_itemCount", CountBadge("Count", go.transform, 80f, -100f));
         Build.Set(slot, "m_weaponClipCount", CountBadge("Clip", go.transform, -80f, -100f));
         return slot;
@@ -169,12 +170,12 @@ public static partial class Rooms
     // The pop-up list of an item's actions (use, examine, combine...).
     static ItemMenuOptionBehaviour ItemOptions(Transform parent)
     {
-        GameObject go = UiGo("ItemOptions", parent);
+        GameObject go = Go("ItemOptions", parent);
         ItemMenuOptionBehaviour options = go.AddComponent<ItemMenuOptionBehaviour>();
-        GameObject root = UiGo("Root", go.transform);
+        GameObject root = Go("Root", go.transform);
         Build.Set(options, "m_rootObject", root.GetComponent<RectTransform>());
         // The option buttons stack downwards, as the list's layout group lays them out.
-        GameObject buttons = UiGo("Buttons", root.transform);
+        GameObject buttons = Go("Buttons", root.transform);
         buttons.AddComponent<VerticalStack>();
         Build.Set(options, "m_internalItems", buttons.GetComponent<RectTransform>());
         Build.Set(options, "ButtonPrefab", OptionButtonPrefab());
@@ -248,26 +249,26 @@ public static partial class Rooms
 
     static T ItemPanel<T>(string name, Transform parent, Gui3DObject gui3D) where T : ViewBaseItemInteraction
     {
-        GameObject go = UiGo(name, parent);
+        GameObject go = Go(name, parent);
         T panel = go.AddComponent<T>();
-        GameObject items = UiGo("Items", go.transform);
+        GameObject items = Go("Items", go.transform);
         RawImage raw = Ui<RawImage>("View", items.transform, 640f, 400f, 500f, 500f);
         ImageViewRotation rotation = raw.gameObject.AddComponent<ImageViewRotation>();
         Build.Set(rotation, "rawImage", raw);
         Build.Set(panel, "m_imageViewRotation", rotation);
         Build.Set(panel, "m_panelItemsParent", items);
-        GameObject textPanel = UiGo("TextPanel", items.transform, 640f, 130f, 900f, 100f);
+        GameObject textPanel = Go("TextPanel", items.transform, 640f, 130f, 900f, 100f);
         Build.Set(panel, "m_textPanel", textPanel);
         Build.Set(panel, "m_nonTextPanels", new GameObject[0]);
         Build.Set(panel, "m_gui3DObject", gui3D);
         Build.Set(panel, "m_descriptionText", Text("Description", textPanel.transform));
-        panel.actionDesctiptionPanel = UiGo("ActionDescription", items.transform);
+        panel.actionDesctiptionPanel = Go("ActionDescription", items.transform);
         return panel;
     }
 
     static GameplayMenuFakeCursor FakeCursor(Transform parent, GraphicRaycaster raycaster, GameplayMenuManager menu)
     {
-        GameObject go = UiGo("FakeCursor", parent, 640f, 360f, 32f, 32f);
+        GameObject go = Go("FakeCursor", parent, 640f, 360f, 32f, 32f);
         GameplayMenuFakeCursor cursor = go.AddComponent<GameplayMenuFakeCursor>();
         Image pointer = Image("Pointer", go.transform, 0f, 0f, 32f, 32f);
         Build.Set(cursor, "m_pointerImage", pointer.rectTransform);
@@ -282,12 +283,12 @@ public static partial class Rooms
 
     static ViewCommentaryPanel CommentaryPanel(Transform parent)
     {
-        GameObject go = UiGo("CommentaryPanel", parent);
+        GameObject go = Go("CommentaryPanel", parent);
         ViewCommentaryPanel panel = go.AddComponent<ViewCommentaryPanel>();
-        GameObject items = UiGo("PanelItems", go.transform);
+        GameObject items = Go("PanelItems", go.transform);
         items.SetActive(false);
         // The first child holds the portraits, one image per side.
-        GameObject portraits = UiGo("Portraits", items.transform);
+        GameObject portraits = Go("Portraits", items.transform);
         Image("PortraitLeft", portraits.transform);
         Image("PortraitRight", portraits.transform);
         Build.Set(panel, "PanelItems", items);
@@ -296,8 +297,8 @@ public static partial class Rooms
         Build.Set(panel, "NextText", "Next");
         Build.Set(panel, "ExitText", "Exit");
         Build.Set(panel, "TypewriterTextManager", Typewriter(go));
-        Build.Set(panel, "backgroundBig", UiGo("BackgroundBig", items.transform).GetComponent<RectTransform>());
-        Build.Set(panel, "backgroundSmall", UiGo("BackgroundSmall", items.transform).GetComponent<RectTransform>());
+        Build.Set(panel, "backgroundBig", Go("BackgroundBig", items.transform).GetComponent<RectTransform>());
+        Build.Set(panel, "backgroundSmall", Go("BackgroundSmall", items.transform).GetComponent<RectTransform>());
         return panel;
     }
 
@@ -313,9 +314,9 @@ public static partial class Rooms
 
     static ViewDownPanel DownPanel(Transform parent)
     {
-        GameObject go = UiGo("DownPanel", parent);
+        GameObject go = Go("DownPanel", parent);
         ViewDownPanel panel = go.AddComponent<ViewDownPanel>();
-        GameObject items = UiGo("Items", go.transform);
+        GameObject items = Go("Items", go.transform);
         Build.Set(panel, "m_panelItemsParent", items);
         Build.Set(panel, "m_exitbutton", TopButton("Exit", items.transform, 1180f, 40f, 160f, 50f));
         return panel;
@@ -323,13 +324,13 @@ public static partial class Rooms
 
     static ShowTextFullPanel TextFullPanel(Transform parent)
     {
-        GameObject go = UiGo("TextFullPanel", parent);
+        GameObject go = Go("TextFullPanel", parent);
         ShowTextFullPanel panel = go.AddComponent<ShowTextFullPanel>();
-        GameObject items = UiGo("Items", go.transform);
+        GameObject items = Go("Items", go.transform);
         Build.Set(panel, "PanelItemsParent", items);
         Build.Set(panel, "m_text", Text("Text", items.transform, "", 640f, 400f));
         Build.Set(panel, "m_backButton", OptionButton("Back", items.transform, "", 640f, 60f));
-        GameObject pages = UiGo("Pages", items.transform);
+        GameObject pages = Go("Pages", items.transform);
         PageMovement movement = pages.AddComponent<PageMovement>();
         Build.Set(movement, "m_leftButton", OptionButton("Left", pages.transform, "", 200f, 360f, 80f, 80f));
         Build.Set(movement, "m_rightButton", OptionButton("Right", pages.transform, "", 1080f, 360f, 80f, 80f));
@@ -341,9 +342,9 @@ public static partial class Rooms
 
     static ViewConfirmExit ConfirmPanel(Transform parent)
     {
-        GameObject go = UiGo("ConfirmExit", parent);
+        GameObject go = Go("ConfirmExit", parent);
         ViewConfirmExit panel = go.AddComponent<ViewConfirmExit>();
-        GameObject items = UiGo("Items", go.transform);
+        GameObject items = Go("Items", go.transform);
         Build.Set(panel, "m_panelItemsParent", items);
         Build.Set(panel, "m_exitbutton", TopButton("Exit", items.transform, 500f, 320f));
         Build.Set(panel, "m_cancelbutton", TopButton("Cancel", items.transform, 780f, 320f));
@@ -353,11 +354,11 @@ public static partial class Rooms
     // The description texts that type out in the HUD (a prefab per alignment).
     static DescriptionTextManager DescriptionTexts(Transform parent)
     {
-        GameObject go = UiGo("DescriptionTexts", parent);
+        GameObject go = Go("DescriptionTexts", parent);
         DescriptionTextManager manager = go.AddComponent<DescriptionTextManager>();
         manager.baseDescriptionTextCenter = DescriptionTextPrefab("DescriptionTextCenter");
         manager.baseDescriptionTextLeft = DescriptionTextPrefab("DescriptionTextLeft");
-        manager.alternateCanvas = UiGo("AlternateCanvas", parent);
+        manager.alternateCanvas = Go("AlternateCanvas", parent);
         return manager;
     }
 
@@ -384,12 +385,12 @@ public static partial class Rooms
 
     static DebugBuildInfo DebugInfo(Transform parent)
     {
-        GameObject go = UiGo("DebugBuildInfo", parent);
+        GameObject go = Go("DebugBuildInfo", parent);
         DebugBuildInfo info = go.AddComponent<DebugBuildInfo>();
-        info.gameVersion = Text("Version", UiGo("VersionRow", go.transform).transform);
-        info.currentScene = Text("Scene", UiGo("SceneRow", go.transform).transform);
-        info.lastDoor = Text("Door", UiGo("DoorRow", go.transform).transform);
-        info.fpsCount = Text("Fps", UiGo("FpsRow", go.transform).transform);
+        info.gameVersion = Text("Version", Go("VersionRow", go.transform).transform);
+        info.currentScene = Text("Scene", Go("SceneRow", go.transform).transform);
+        info.lastDoor = Text("Door", Go("DoorRow", go.transform).transform);
+        info.fpsCount = Text("Fps", Go("FpsRow", go.transform).transform);
         return info;
     }
 }
