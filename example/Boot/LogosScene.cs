@@ -102,7 +102,7 @@ public static class LogosScene
     }
 
     // The full-screen fade with the loading text, the cinematic bars and the skip hint.
-    static LoadingCurtainsManager Curtain()
+    public static LoadingCurtainsManager Curtain()
     {
         GameObject go = BootUi.Go("LoadingCurtains", null, 0f, 0f, 1280f, 720f);
         Canvas canvas = go.AddComponent<Canvas>();

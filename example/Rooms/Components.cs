@@ -74,31 +74,8 @@ public static partial class Rooms
         // and element maps). The start's scenes hold the first of each; when the game starts in
         // a room these are the ones (a second copy removes itself).
         Build.Add<GogGalaxyManager>("GogGalaxyManager");
-        Curtain();
+        LogosScene.Curtain();
         LogosScene.RewiredInput();
-    }
-
-    static LoadingCurtainsManager Curtain()
-    {
-        GameObject go = Go("LoadingCurtains", null);
-        LoadingCurtainsManager curtain = go.AddComponent<LoadingCurtainsManager>();
-        curtain.canvas = go.AddComponent<Canvas>();
-        GameObject bars = Go("CinematicBlackBars", go.transform);
-        curtain.topBar = Image("TopBar", bars.transform);
-        curtain.bottomBar = Image("BottomBar", bars.transform);
-        curtain.topBar.color = curtain.bottomBar.color = new Color(0f, 0f, 0f, 0f);
-        bars.SetActive(false);
-        curtain.CinematicBlackBars = bars;
-        curtain.fadeImage = Image("Fade", go.transform);
-        curtain.fadeImage.color = new Color(0f, 0f, 0f, 0f);
-        TMPro.TextMeshProUGUI loading = Text("LoadingText", go.transform);
-        loading.gameObject.SetActive(false);
-        curtain.loadingText = loading.gameObject;
-        curtain.skipCinematicHint = Image("SkipCinematicHint", go.transform).gameObject;
-        curtain.defaultInOutTime = 1f;
-        curtain.defaultMinimumBlackTime = 0.5f;
-        curtain.m_minimumBlackTime = 0.5f;
-        return curtain;
     }
 
     static InteractuableManager Interactables(Transform parent)
