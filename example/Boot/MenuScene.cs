@@ -26,7 +26,7 @@ public static class MenuScene
         lang.AllScenesData = data;
         lang.dataManager = userData;
         QualitySettingsManager quality = Quality();
-        MusicLooper music = Music(data);
+        MusicLooper music = Music(Build.Go("MusicManager"), data);
 
         Canvas canvas = BootUi.Canvas("MenuCanvas");
         Transform ui = canvas.transform;
@@ -64,42 +64,46 @@ public static class MenuScene
     }
 
     // The graphics settings reach a post-processing profile with the three effects it sets, and the mixer's volumes.
-    static QualitySettingsManager Quality()
+    public static QualitySettingsManager Quality(Transform parent = null)
     {
-        PostProcessProfile profile = Build.Asset<PostProcessProfile>("MenuProfile");
+        QualitySettingsManager quality = Build.Add<QualitySettingsManager>("QualitySettingsManager", parent);
+        PostProcessProfile profile = Build.Asset<PostProcessProfile>("QualityProfile");
         profile.settings.Add(Build.Asset<Tonemap>("Tonemap"));
         profile.settings.Add(Build.Asset<MotionBlur>("MotionBlur"));
         profile.settings.Add(Build.Asset<Grain>("Grain"));
-        PostProcessVolume volume = Build.Add<PostProcessVolume>("PostProcessVolume");
-        volume.isGlobal = true;
-        volume.profile = profile;
-
-        QualitySettingsManager quality = Build.Add<QualitySettingsManager>("QualitySettingsManager");
-        quality.volume = volume;
-        quality.masterBus = EngineHost.CreateAudioMixer("MasterMixer");
+        quality.volume = quality.gameObject.AddComponent<PostProcessVolume>();
+        quality.volume.isGlobal = true;
+        quality.volume.profile = profile;
+        quality.masterBus = Mixer();
         return quality;
     }
 
-    // The menu's MusicLooper: two sources for each of the normal, battle and puzzle layers.
-    static MusicLooper Music(SceneDataSO data)
+    static AudioMixer s_mixer;
+
+    // The master mixer: the quality settings set its volumes, the music managers its music effects.
+    static AudioMixer Mixer()
     {
-        GameObject go = Build.Go("MusicManager");
+        if (s_mixer == null)
+        {
+            s_mixer = EngineHost.CreateAudioMixer("Master");
+        }
+        return s_mixer;
+    }
+
+    // A music manager (MusicLooper): six sources (normal, battle and puzzle pairs) and the mixer groups.
+    public static MusicLooper Music(GameObject go, SceneDataSO data)
+    {
         go.tag = "MusicManager";
-        AudioMixer mixer = EngineHost.CreateAudioMixer("MusicMixer");
-        AudioMixerGroup group = EngineHost.CreateAudioMixerGroup("Music");
         MusicLooper music = go.AddComponent<MusicLooper>();
         music.audioSources = new AudioSource[6];
         for (int i = 0; i < 6; i++)
         {
-            AudioSource source = go.AddComponent<AudioSource>();
-            source.playOnAwake = false;
-            source.outputAudioMixerGroup = group;
-            music.audioSources[i] = source;
+            music.audioSources[i] = Build.Add<AudioSource>("Source" + i, go.transform);
         }
-        music.masterMixer = mixer;
-        music.defaultMusicGroup = group;
-        music.defaultShadowMusicGroup = EngineHost.CreateAudioMixerGroup("ShadowMusic");
         music.data = data;
+        music.masterMixer = Mixer();
+        music.defaultMusicGroup = EngineHost.CreateAudioMixerGroup("Music");
+        music.defaultShadowMusicGroup = EngineHost.CreateAudioMixerGroup("ShadowMusic");
         return music;
     }
 

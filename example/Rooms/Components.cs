@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Cinemachine;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.Video;
 using XPostProcessing;
@@ -29,7 +28,7 @@ public static partial class Rooms
         refs.dataQueryManager = query;
 
         refs.interactableManager = Interactables(t);
-        refs.qualityManager = Quality(t);
+        refs.qualityManager = MenuScene.Quality(t);
         refs.hintableManager = Build.Add<HintableManager>("HintableManager", t);
         refs.entranceManager = Build.Add<GameplayEntranceManager>("GameplayEntranceManager", t);
         refs.cutSceneManager = CutScenes(t);
@@ -62,7 +61,7 @@ public static partial class Rooms
 
         // The first room plays this music manager; each later room gets a copy of the prefab.
         refs.musicManagerGO = MusicManagerPrefab();
-        MusicLooper music = BuildMusicManager(Build.Go("MusicManager"), db);
+        MusicLooper music = MenuScene.Music(Build.Go("MusicManager"), db);
         music.gameplayManager = sceneManager;
         refs.musicManager = music;
 
@@ -103,32 +102,11 @@ public static partial class Rooms
         return type;
     }
 
-    static QualitySettingsManager Quality(Transform parent)
-    {
-        QualitySettingsManager quality = Build.Add<QualitySettingsManager>("QualitySettingsManager", parent);
-        quality.volume = quality.gameObject.AddComponent<PostProcessVolume>();
-        quality.volume.isGlobal = true;
-        quality.volume.profile = Profile("QualityProfile", Build.Asset<Tonemap>("Tonemap"), Build.Asset<MotionBlur>("MotionBlur"), Build.Asset<Grain>("Grain"));
-        quality.masterBus = Mixer();
-        return quality;
-    }
-
     static PostProcessProfile Profile(string name, params PostProcessEffectSettings[] settings)
     {
         PostProcessProfile profile = Build.Asset<PostProcessProfile>(name);
         profile.settings = new List<PostProcessEffectSettings>(settings);
         return profile;
-    }
-
-    static AudioMixer s_mixer;
-
-    static AudioMixer Mixer()
-    {
-        if (s_mixer == null)
-        {
-            s_mixer = EngineHost.CreateAudioMixer("Master");
-        }
-        return s_mixer;
     }
 
     static CutSceneManager CutScenes(Transform parent)
@@ -205,30 +183,13 @@ public static partial class Rooms
         return sounds;
     }
 
-    // A music manager: six sources (normal, battle and puzzle pairs) and the mixer groups.
-    static MusicLooper BuildMusicManager(GameObject go, SceneDataSO db)
-    {
-        go.tag = "MusicManager";
-        MusicLooper music = go.AddComponent<MusicLooper>();
-        music.audioSources = new AudioSource[6];
-        for (int i = 0; i < 6; i++)
-        {
-            music.audioSources[i] = Build.Add<AudioSource>("Source" + i, go.transform);
-        }
-        music.data = db;
-        music.masterMixer = Mixer();
-        music.defaultMusicGroup = EngineHost.CreateAudioMixerGroup("Music");
-        music.defaultShadowMusicGroup = EngineHost.CreateAudioMixerGroup("ShadowMusic");
-        return music;
-    }
-
     static GameObject s_musicPrefab;
 
     static GameObject MusicManagerPrefab()
     {
         if (s_musicPrefab == null)
         {
-            s_musicPrefab = EngineHost.CreatePrefab("MusicManager", go => BuildMusicManager(go, GameData.Get()));
+            s_musicPrefab = EngineHost.CreatePrefab("MusicManager", go => MenuScene.Music(go, GameData.Get()));
         }
         return s_musicPrefab;
     }
