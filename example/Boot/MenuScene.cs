@@ -282,10 +282,10 @@ public static class MenuScene
     }
 
     // The controller's cursor: a pointer image (the Normal pointer type) that the cursor handler moves onto
-    // the selected option; what lies under it gets the clicks.
-    static GameplayMenuFakeCursor FakeCursor(Transform ui, GraphicRaycaster raycaster)
+    // the selected option; what lies under it gets the clicks. It starts at y (the gameplay menu's at the centre).
+    public static GameplayMenuFakeCursor FakeCursor(Transform ui, GraphicRaycaster raycaster, float y = 600f)
     {
-        GameObject go = BootUi.Go("FakeCursor", ui, 640f, 600f, 32f, 32f);
+        GameObject go = BootUi.Go("FakeCursor", ui, 640f, y, 32f, 32f);
         GameplayMenuFakeCursor cursor = go.AddComponent<GameplayMenuFakeCursor>();
         Image pointer = BootUi.Image("Pointer", go.transform, 0f, 0f, 32f, 32f);
         Build.Set(cursor, "m_pointerImage", pointer.rectTransform);

@@ -54,7 +54,9 @@ public static partial class Rooms
         grab.m_acceptItemButton = TopButton("Accept", grabButtons.transform, 640f, 60f);
         Build.Set(view, "m_viewGrabItemPanel", grab);
 
-        Build.Set(view, "m_fakeMenuCursor", FakeCursor(canvas, raycaster, menu));
+        GameplayMenuFakeCursor cursor = MenuScene.FakeCursor(canvas, raycaster, 360f);
+        cursor.m_gameplayMenuManager = menu;
+        Build.Set(view, "m_fakeMenuCursor", cursor);
         Build.Set(view, "m_commentaryPanel", CommentaryPanel(canvas));
         Build.Set(view, "m_downPanel", DownPanel(general.transform));
         Build.Set(view, "m_showTextFullPanel", TextFullPanel(canvas));
@@ -264,21 +266,6 @@ public static partial class Rooms
         Build.Set(panel, "m_descriptionText", Text("Description", textPanel.transform));
         panel.actionDesctiptionPanel = Go("ActionDescription", items.transform);
         return panel;
-    }
-
-    static GameplayMenuFakeCursor FakeCursor(Transform parent, GraphicRaycaster raycaster, GameplayMenuManager menu)
-    {
-        GameObject go = Go("FakeCursor", parent, 640f, 360f, 32f, 32f);
-        GameplayMenuFakeCursor cursor = go.AddComponent<GameplayMenuFakeCursor>();
-        Image pointer = Image("Pointer", go.transform, 0f, 0f, 32f, 32f);
-        Build.Set(cursor, "m_pointerImage", pointer.rectTransform);
-        Build.Set(cursor, "pointerTypes", new GameplayMenuFakeCursor.PointerTypes[]
-        {
-            new GameplayMenuFakeCursor.PointerTypes { PointerType = "Normal", Pointer = GameplayMenuFakeCursor.PointerType.Normal, PointerGO = pointer.gameObject, defaultSprite = pointer.sprite },
-        });
-        cursor.m_Raycaster = raycaster;
-        cursor.m_gameplayMenuManager = menu;
-        return cursor;
     }
 
     static ViewCommentaryPanel CommentaryPanel(Transform parent)
