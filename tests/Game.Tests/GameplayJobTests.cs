@@ -152,8 +152,9 @@ public class GameplayJobTests : GameRun
     }
 
     // J23: Action at the hall's cabinet zooms onto it and enables its puzzle; the ammo used on its
-    // latch is the wrong item, and Cancel leaves it unsolved. Its latch clicked with an empty hand solves it: the latch's commentary shows, the
-    // puzzle is recorded as used, its hint is off and play is back in free play.
+    // latch is the wrong item, and Cancel leaves it unsolved. Its latch clicked with an empty hand
+    // solves it: the latch's commentary shows, the puzzle is recorded as used, its hint is off and
+    // play is back in free play.
     [Fact]
     public void ActionAtAnInteractiveZoomRunsItsPuzzleUntilSolvedOrCancelled()
     {
