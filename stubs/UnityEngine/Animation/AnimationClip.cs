@@ -1,5 +1,6 @@
-// Stand-in for Unity's AnimationClip and AnimationEvent: a named length with events that call methods on the animated object.
+// Stand-in for Unity's AnimationClip and AnimationEvent: a named length with events that call methods on the animated object, and Transform scale curves.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
@@ -11,6 +12,41 @@ namespace UnityEngine
         // Looping clips start over and fire their events on every loop.
         public bool isLooping { get; set; }
         private AnimationEvent[] m_Events = new AnimationEvent[0];
+        private readonly List<(string path, string property, AnimationCurve curve)> m_Curves = new List<(string, string, AnimationCurve)>();
+
+        // Only Transform "localScale.x/y/z" curves are sampled; relativePath names a child of the animated object ("" itself).
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            m_Curves.Add((relativePath, propertyName, curve));
+        }
+
+        // Writes the curves' values at this time (seconds since the clip started, held at the last key) onto the target's transforms.
+        internal void SampleCurves(float time, GameObject target)
+        {
+            foreach (var (path, property, curve) in m_Curves)
+            {
+                Transform t = string.IsNullOrEmpty(path) ? target.transform : target.transform.Find(path);
+                if (t == null)
+                {
+                    continue;
+                }
+                float value = curve.Evaluate(time);
+                Vector3 scale = t.localScale;
+                if (property == "localScale.x")
+                {
+                    scale.x = value;
+                }
+                else if (property == "localScale.y")
+                {
+                    scale.y = value;
+                }
+                else if (property == "localScale.z")
+                {
+                    scale.z = value;
+                }
+                t.localScale = scale;
+            }
+        }
 
         public AnimationEvent[] events
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator: plays a controller asset's state machines (parameters, layers, transitions, state behaviours, clip events) frame by frame.
+// Stand-in for Unity's Animator: plays a controller asset's state machines (parameters, layers, transitions, state behaviours, clip events and curves) frame by frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Animations;
@@ -590,6 +590,7 @@ namespace UnityEngine
             AnimationClip clip = playing.Clip(m_Controller);
             if (clip != null)
             {
+                clip.SampleCurves(seconds, gameObject);
                 clip.FireEvents(playing.eventCursor, seconds, gameObject);
             }
             playing.eventCursor = seconds;
