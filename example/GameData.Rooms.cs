@@ -110,6 +110,12 @@ public static partial class GameData
         firstAid.ItemData.HealAmount = 50;
         db.collectableDefinition.itemsDB[Rooms.FirstAidItem] = firstAid;
         db.collectableDefinition.itemsDB[Rooms.MapItem] = Rooms.Item(Rooms.MapItem, CollectableItem.ItemType.Archives, description: "A map of the ward: the hall, the office and the chapel.");
+        // The hall's letter, a file of one part: its page's text (an item observation text) opens
+        // in pages.
+        ItemSO letter = Rooms.Item(Rooms.LetterItem, CollectableItem.ItemType.Archives, description: "A letter, folded twice.");
+        letter.ItemData.ArchiveFolderData = new ArchiveFolder { { Rooms.LetterPart, Rooms.Serialized(new ItemObservation.ArchiveFileText { textOnPageList = new List<string> { Rooms.LetterText } }) } };
+        EngineHost.RegisterAsset("Items/" + Rooms.LetterItem + ".prefab", Rooms.LetterPrefab());
+        db.collectableDefinition.itemsDB[Rooms.LetterItem] = letter;
         // Each half of the drawer's key names the other and the key they make.
         ItemSO handle = Rooms.Item(Rooms.KeyHandleItem, CollectableItem.ItemType.Item, description: "The handle of a broken key.");
         ItemSO blade = Rooms.Item(Rooms.KeyBladeItem, CollectableItem.ItemType.Item, description: "The blade of a broken key.");
@@ -137,6 +143,7 @@ public static partial class GameData
                 Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.AmmoHintable, ItemID = Rooms.AmmoItem, Quantity = 6 }),
                 Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.KeyHandleHintable, ItemID = Rooms.KeyHandleItem, Quantity = 1 }),
                 Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.KeyBladeHintable, ItemID = Rooms.KeyBladeItem, Quantity = 1 }),
+                Rooms.Serialized(new InteractableGameplayItemInfo { hintableID = Rooms.LetterHintable, ItemID = Rooms.LetterItem, Quantity = 1, FolderArchiveFile = Rooms.LetterPart }),
             }
         });
         db.itemsByScene.itemsByScene.Add(new InteractableGameplayItemsByScene
@@ -260,6 +267,7 @@ public static partial class GameData
             new[] { "Costume_A", "Clothes", "Ropa" },
             new[] { Rooms.FirstAidItem, "First-aid kit", "Botiquín" },
             new[] { Rooms.MapItem, "Map", "Mapa" },
+            new[] { Rooms.LetterItem, "Letter", "Carta" },
             new[] { Rooms.KeyHandleItem, "Key handle", "Mango de llave" },
             new[] { Rooms.KeyBladeItem, "Key blade", "Paletón de llave" },
             new[] { Rooms.DrawerKeyItem, "Drawer key", "Llave del cajón" },
@@ -335,9 +343,9 @@ public static partial class GameData
         db.gameCharacters.characters.Add(new Character { character = CharacterEnum.Caroline, expressions = expressions });
     }
 
-    // Tables a gameplay run looks in even when the rooms have nothing there (interactive zooms,
-    // item observation texts), the hall's corner cinematic, the office's television video and
-    // its radio (an actionable), and the phantasm's settings.
+    // Tables a gameplay run looks in even when the rooms have nothing there (interactive zooms),
+    // the item observation texts (the hall's letter's), the hall's corner cinematic, the office's
+    // television video and its radio (an actionable), and the phantasm's settings.
     static void AddRoomEmptyTables(SceneDataSO db)
     {
         if (db.cinematicVideos == null)
@@ -375,6 +383,15 @@ public static partial class GameData
         {
             db.ItemObservationTexts = Build.Asset<ItemObservationTexts>("ItemObservationTexts");
         }
+        db.ItemObservationTexts.itemTexts[Rooms.LetterText] = new ItemObservation.ItemObsText
+        {
+            textType = ItemObservation.TextType.LETTERPOPUP,
+            locTexts = new ItemObservation.ItemObsTextLocList
+            {
+                { LanguagesEnum.EN, new ItemObservation.ItemObsTextLocalized { textList = new List<string> { "Dear Caroline, the ward is closing.", "Keep the office key safe.", "Do not go to the chapel at night." } } },
+                { LanguagesEnum.ES, new ItemObservation.ItemObsTextLocalized { textList = new List<string> { "Querida Caroline, el pabellón va a cerrar.", "Guarda bien la llave de la oficina.", "No vayas a la capilla de noche." } } },
+            },
+        };
         if (db.phantasmSettings == null)
         {
             db.phantasmSettings = Build.Asset<PhantasmSettingsSO>("PhantasmSettings");

@@ -210,9 +210,12 @@ public static partial class Rooms
     // The 3D view of an item in the grab and examine panels, with its own camera and animator.
     static Gui3DObject Gui3D(Transform parent)
     {
+        // Away from the rooms, the item two metres before its camera.
         GameObject go = Build.Go("Gui3DObject", parent);
+        go.transform.localPosition = new Vector3(0f, -100f, 0f);
         Gui3DObject gui3D = go.AddComponent<Gui3DObject>();
         GameObject rotate = Build.Go("ToRotate", go.transform);
+        rotate.transform.localPosition = new Vector3(0f, 0f, 2f);
         rotate.AddComponent<MeshRenderer>();
         Build.Set(gui3D, "m_toRotateObject", rotate.transform);
         Camera camera = Build.Add<Camera>("Gui3DCamera", go.transform);
@@ -228,7 +231,12 @@ public static partial class Rooms
         AnimatorStateMachine machine = controller.AddLayer("Base Layer").stateMachine;
         AnimatorState empty = machine.AddState("Empty");
         AnimatorState disabled = machine.AddState("Disabled");
+        // The clip scales the item up from nothing (OnItemLoaded sets its scale to zero).
         AnimationClip inClip = new AnimationClip { name = "RotateObjectIn", length = 0.5f };
+        foreach (string axis in new[] { "x", "y", "z" })
+        {
+            inClip.SetCurve("ToRotate", typeof(Transform), "localScale." + axis, new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.4f, 1f)));
+        }
         inClip.events = new[] { new AnimationEvent { time = 0.4f, functionName = "OnItemInReady" } };
         AnimatorState rotateIn = machine.AddState("RotateObjectIn", inClip);
         AnimatorState idle = machine.AddState("Idle");

@@ -9,9 +9,9 @@ using UnityEngine.Rendering.PostProcessing;
 public static partial class Rooms
 {
     // The hall: the player's start, the door to the office at the far end, a pistol and its
-    // ammo and the two halves of the drawer's key to pick up, a commentary spot, the stairs, the
-    // lantern (Lantern.cs), the desk puzzle, in the far left corner a cinematic spot and in the near
-    // left corner a cabinet (Cabinet.cs).
+    // ammo, the two halves of the drawer's key and a letter (Letter.cs) to pick up, a commentary
+    // spot, the stairs, the lantern (Lantern.cs), the desk puzzle, in the far left corner a
+    // cinematic spot and in the near left corner a cabinet (Cabinet.cs).
     public static void BuildHall()
     {
         RoomParts room = BuildRoom("Hall", new Vector3(0f, 0f, -3f));
@@ -20,6 +20,7 @@ public static partial class Rooms
         ItemPickup(AmmoHintable, new Vector3(3f, 0f, -2f));
         ItemPickup(KeyHandleHintable, new Vector3(-4.5f, 0f, -2f));
         ItemPickup(KeyBladeHintable, new Vector3(-4.5f, 0f, 1f));
+        ItemPickup(LetterHintable, new Vector3(-2.5f, 0f, 5.5f));
         CommentarySpot(HallCommentary, new Vector3(-3f, 0f, -4f));
         Stairs(new Vector3(5f, 0f, -6f), 4);
         Cabinet(new Vector3(-5.5f, 0f, -5.5f));
