@@ -189,7 +189,8 @@ public class GameplayJobTests : GameRun
 
     // J25: the inventory's resources tab holds the ammo; Examine shows its description. The key's
     // two halves (items tab) combine into the drawer's key, the clothes and a half do not; in the
-    // desk puzzle the ammo used on the drawer does not fit, the key opens it.
+    // desk puzzle the ammo used on the drawer does not fit, the key opens it. The letter picked up
+    // beside the desk (files tab), examined and its page clicked, reads page by page.
     [Fact]
     public void TheInventoryTabsHoldTheItemsAndExamineDescribesThem()
     {
@@ -218,6 +219,13 @@ public class GameplayJobTests : GameRun
             "press Confirm", "wait 30", "hold Horizontal Axis -1 37", "hold Vertical Axis -1 5", "press Confirm", "wait 3s");
         Assert.True(GameObject.Find("Drawer").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
         Assert.Null(Data.ItemInventoryGetByName(Rooms.DrawerKeyItem));
+
+        Type("hold Horizontal Axis 1 25", "press Confirm", "wait 60", "press Cancel", "wait 60", "press Menu", "wait 60", "press SkipLeft", "wait 30",
+            Down, "wait 10", "press Confirm", "wait 30", "press Confirm", "wait 60", "hold Horizontal Axis -1 48", "hold Vertical Axis 1 30",
+            "press Confirm", "wait 30", "screen");
+        Assert.Contains("  Dear Caroline, the ward is closing.", Log);
+        Type("press SkipRight", "wait 10", "screen");
+        Assert.Contains("  Keep the office key safe.", Log);
     }
 
     // J26: Action at the hall's door takes the player into the office, at the paired door.
