@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // The hall's letter: an archive file of one part. Its 3D view holds the part's tab and a page
