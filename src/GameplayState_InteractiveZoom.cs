@@ -57,6 +57,8 @@ public class GameplayState_InteractiveZoom : GameplayState_MenuBase
         m_gameplayMenuManager.OpenMenuRefactor(GameplayMenuManager.GameplayMenuState.InteractuableZoom, true);
         // An item grabbed in the zoom's inventory is the one the puzzle's interactables are used with.
         m_zoomView.OnGrabUsableItemEvent = m_puzzle.GameplayOnGrabUsingItem;
+        // A puzzle item solved in the zoom's examine view reports to the puzzle that opened it.
+        m_zoomView.OnItemPuzzleReadyEvent = m_puzzle.ObservationPuzzleReady;
 
         m_puzzle.EnablePuzzle(new HintablePuzzleGamePlayCallbacks
         {
