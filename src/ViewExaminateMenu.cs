@@ -39,6 +39,7 @@ public class ViewExaminateMenu : ViewBaseItemInteraction
     /// </summary>
     public void OpenPanel(string itemId, string itemText, CollectableGuiItem item, GameObject objectPrefab, object payload, System.Action onOpenReady = null)
     {
+        m_gui3DObject.OnPuzzleItemCompleted = OnPuzzleCompleded;
         Open(itemText, objectPrefab, item, onOpenReady);
     }
 
