@@ -116,6 +116,9 @@ public static partial class GameData
         letter.ItemData.ArchiveFolderData = new ArchiveFolder { { Rooms.LetterPart, Rooms.Serialized(new ItemObservation.ArchiveFileText { textOnPageList = new List<string> { Rooms.LetterText } }) } };
         EngineHost.RegisterAsset("Items/" + Rooms.LetterItem + ".prefab", Rooms.LetterPrefab());
         db.collectableDefinition.itemsDB[Rooms.LetterItem] = letter;
+        // The office chest's padlock, opened in the examine view from its zoom, never picked up.
+        db.collectableDefinition.itemsDB[Rooms.PadlockItem] = Rooms.Item(Rooms.PadlockItem, CollectableItem.ItemType.Item, description: "A padlock with four drums.");
+        EngineHost.RegisterAsset("Items/" + Rooms.PadlockItem + ".prefab", Rooms.PadlockPrefab());
         // Each half of the drawer's key names the other and the key they make.
         ItemSO handle = Rooms.Item(Rooms.KeyHandleItem, CollectableItem.ItemType.Item, description: "The handle of a broken key.");
         ItemSO blade = Rooms.Item(Rooms.KeyBladeItem, CollectableItem.ItemType.Item, description: "The blade of a broken key.");

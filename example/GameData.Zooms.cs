@@ -1,7 +1,7 @@
 using static SceneDataSO;
 
-// The rooms' interactive zooms: the hall's cabinet, its latch's answers, and the default answers
-// a clickable point left empty takes.
+// The rooms' interactive zooms: the hall's cabinet, its latch's answers, the office's chest, and
+// the default answers a clickable point left empty takes.
 public static partial class GameData
 {
     static void AddRoomZooms(SceneDataSO db)
@@ -21,6 +21,11 @@ public static partial class GameData
                     ClickeablePoints = new[] { Rooms.Serialized(new SceneInteractivePuzzle_Clickeable { InteractuableId = Rooms.CabinetLatch, OnItemCorrect = "CabinetOpen" }) },
                 }),
             },
+        }));
+        db.interactiveZoom.zoomByScenes.Add(Rooms.Serialized(new SceneInteractiveZooms
+        {
+            SceneID = Rooms.OfficeId,
+            PuzzleList = new[] { Rooms.Serialized(new SceneInteractivePuzzle { PuzzleId = Rooms.ChestHintable }) },
         }));
 
         db.globalComments.commentaries["SC_" + Rooms.HallId + "_CabinetOpen"] = Commentary("SC_" + Rooms.HallId + "_CabinetOpen",

@@ -42,9 +42,9 @@ public static partial class Rooms
     // The office: the door back to the hall, the chapel's electric door in the dark corner, a key,
     // a first-aid kit and the map to pick up, a commentary spot that zooms in, a radio to switch
     // on, a television that plays a video, the patrolling enemies (Enemies.cs, Waves.cs), the
-    // mirror (Phantasm.cs) and a placed copy of the wall switch flow graph. The enemies patrol the
-    // far half; the spots the player uses stay in the near half, out of their see and hear
-    // triggers. Its near camera rides a dolly rail.
+    // mirror (Phantasm.cs), a placed copy of the wall switch flow graph and a padlocked chest
+    // (Padlock.cs). The enemies patrol the far half; the spots the player uses stay in the near
+    // half, out of their see and hear triggers. Its near camera rides a dolly rail.
     public static void BuildOffice()
     {
         RoomParts room = BuildRoom("Office", new Vector3(2f, 0f, -2f));
@@ -61,6 +61,7 @@ public static partial class Rooms
         tv.transform.position = new Vector3(2.5f, 0f, 3f);
         Hintable(TvHintable, tv.transform, tv.transform.position, new Vector3(1.5f, 2.5f, 1.5f), false);
         HintableBehaviour look = CommentarySpot(OfficeCommentary, new Vector3(4f, 0f, -1f));
+        Chest(new Vector3(-0.5f, 0f, 0.3f));
         room.required.SingleSceneEnemyManager = OfficeEnemy();
 
         // Its commentary zooms to a camera over the papers, and back to the room's cameras after.

@@ -176,6 +176,31 @@ public class GameplayJobTests : GameRun
         Assert.False(Find<HintableManager>().IsShowingHintable);
     }
 
+    // J23: Action at the office's chest zooms onto it; its padlock clicked opens the padlock item in
+    // the examine view, whose four drums clicked to 1, 2, 3, 5 hand the item solved to the chest's
+    // puzzle: it is recorded as used and play is back in free play.
+    [Fact]
+    public void APuzzleItemSolvedInTheZoomsExamineViewSolvesItsPuzzle()
+    {
+        Assert.True(Start(Rooms.OfficeBuild));
+        Type("wait 30", "hold Horizontal Axis -1 55", "hold Vertical Axis 1 25", "press Confirm", "wait 60", "press Confirm", "wait 60", "screen");
+        Assert.Contains("  A padlock with four drums.", Log);
+        Type("hold Horizontal Axis -1 71");
+        string move = "hold Vertical Axis -1 15";
+        foreach (int turns in new[] { 1, 2, 3, 5 })
+        {
+            Type(move);
+            for (int i = 0; i < turns; i++)
+            {
+                Type("press Confirm", "wait 5");
+            }
+            move = "hold Horizontal Axis 1 7";
+        }
+        Type("wait 75", "screen");
+        Assert.Equal("FreePlay", State);
+        Assert.True(Data.IsInteractableRegistered(Rooms.OfficeId, Rooms.ChestHintable));
+    }
+
     // J24: the ammo picked up through its grab screen is in the save data and gone from the hall.
     [Fact]
     public void APickedUpItemIsInTheSaveDataAndGoneFromTheRoom()
