@@ -12,31 +12,38 @@ public static partial class Rooms
 
     static void Cabinet(Vector3 position)
     {
-        GameObject cabinet = Build.Go("Cabinet");
-        cabinet.transform.position = position;
-        HintableBehaviour hintable = Hintable(CabinetHintable, cabinet.transform, position + new Vector3(1f, 0f, 0f), new Vector3(1.5f, 2.5f, 1.5f), false);
-
-        // The latch on the cabinet's front takes the fake cursor's clicks.
-        GameObject latch = Build.Go(CabinetLatch, cabinet.transform);
-        latch.layer = PuzzleItemLayer;
-        latch.transform.position = position + new Vector3(0.3f, 1f, 0f);
-        latch.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
-
-        Animation open = cabinet.AddComponent<Animation>();
-        open.clip = new AnimationClip { name = "CabinetOpen", length = 0.5f };
-        BathroomExitDoorPuzzle puzzle = hintable.gameObject.AddComponent<BathroomExitDoorPuzzle>();
-        puzzle.m_actionableAnimation = open;
-        puzzle.m_timeToLingerFinish = 1f;
-        Build.Set(puzzle, "PuzzleSceneInteractables", new[] { Serialized(new PuzzleInteractables { InteractableId = CabinetLatch, InteractableBehaviour = latch.AddComponent<PuzzleModelInteractuable>() }) });
+        BathroomExitDoorPuzzle puzzle = ZoomPuzzle<BathroomExitDoorPuzzle>("Cabinet", CabinetHintable, CabinetLatch, position, 1f);
         Build.Set(puzzle, "itemToMix", "");
         Build.Set(puzzle, "idClickableToSolve", CabinetLatch);
+    }
 
-        // Facing the cabinet from its left, so the latch stands right of the inventory on the
-        // screen, where the fake cursor starts. Not live until the zoom.
-        CinemachineVirtualCamera zoom = Build.Add<CinemachineVirtualCamera>("CM CabinetZoom", cabinet.transform);
-        zoom.transform.position = position + new Vector3(1.6f, 0.95f, -0.67f);
-        zoom.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+    // An interactive zoom's parts: the object at position, its hintable and its clickable on the side
+    // it faces (side 1: +x, -1: -x), its open animation, the puzzle with that clickable, and a zoom
+    // camera facing its front from one side, so the clickable stands right of the inventory on the
+    // screen, under the fake cursor where it starts. Not live until the zoom.
+    static T ZoomPuzzle<T>(string name, string hintableId, string clickableId, Vector3 position, float side) where T : HintablePuzzleBehaviour
+    {
+        GameObject root = Build.Go(name);
+        root.transform.position = position;
+        HintableBehaviour hintable = Hintable(hintableId, root.transform, position + new Vector3(side, 0f, 0f), new Vector3(1.5f, 2.5f, 1.5f), false);
+
+        GameObject clickable = Build.Go(clickableId, root.transform);
+        clickable.layer = PuzzleItemLayer;
+        clickable.transform.position = position + new Vector3(0.3f * side, 1f, 0f);
+        clickable.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
+
+        Animation open = root.AddComponent<Animation>();
+        open.clip = new AnimationClip { name = name + "Open", length = 0.5f };
+        T puzzle = hintable.gameObject.AddComponent<T>();
+        puzzle.m_actionableAnimation = open;
+        puzzle.m_timeToLingerFinish = 1f;
+        Build.Set(puzzle, "PuzzleSceneInteractables", new[] { Serialized(new PuzzleInteractables { InteractableId = clickableId, InteractableBehaviour = clickable.AddComponent<PuzzleModelInteractuable>() }) });
+
+        CinemachineVirtualCamera zoom = Build.Add<CinemachineVirtualCamera>("CM " + name + "Zoom", root.transform);
+        zoom.transform.position = position + new Vector3(1.6f * side, 0.95f, -0.67f * side);
+        zoom.transform.rotation = Quaternion.Euler(0f, -90f * side, 0f);
         zoom.Priority = 0;
         hintable.gameObject.AddComponent<InteractiveZoomHintable>().m_virtualCamera = zoom;
+        return puzzle;
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cinemachine;
 using UnityEngine;
 
 // The office's chest, in the middle of the room: an interactive zoom whose padlock, clicked, opens
@@ -13,31 +12,8 @@ public static partial class Rooms
 
     static void Chest(Vector3 position)
     {
-        GameObject chest = Build.Go("Chest");
-        chest.transform.position = position;
-        HintableBehaviour hintable = Hintable(ChestHintable, chest.transform, position + new Vector3(-1f, 0f, 0f), new Vector3(1.5f, 2.5f, 1.5f), false);
-
-        // The padlock on the chest's front takes the fake cursor's clicks.
-        GameObject padlock = Build.Go(ChestPadlock, chest.transform);
-        padlock.layer = PuzzleItemLayer;
-        padlock.transform.position = position + new Vector3(-0.3f, 1f, 0f);
-        padlock.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.15f, 0.1f);
-
-        Animation open = chest.AddComponent<Animation>();
-        open.clip = new AnimationClip { name = "ChestOpen", length = 0.5f };
-        PadLockPuzzle puzzle = hintable.gameObject.AddComponent<PadLockPuzzle>();
-        puzzle.m_actionableAnimation = open;
-        puzzle.m_timeToLingerFinish = 1f;
-        Build.Set(puzzle, "PuzzleSceneInteractables", new[] { Serialized(new PuzzleInteractables { InteractableId = ChestPadlock, InteractableBehaviour = padlock.AddComponent<PuzzleModelInteractuable>() }) });
+        PadLockPuzzle puzzle = ZoomPuzzle<PadLockPuzzle>("Chest", ChestHintable, ChestPadlock, position, -1f);
         Build.Set(puzzle, "padlockItemId", PadlockItem);
-
-        // Facing the chest's front from one side, so the padlock stands right of the inventory on
-        // the screen, under the fake cursor where it starts. Not live until the zoom.
-        CinemachineVirtualCamera zoom = Build.Add<CinemachineVirtualCamera>("CM ChestZoom", chest.transform);
-        zoom.transform.position = position + new Vector3(-1.6f, 0.95f, 0.67f);
-        zoom.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-        zoom.Priority = 0;
-        hintable.gameObject.AddComponent<InteractiveZoomHintable>().m_virtualCamera = zoom;
     }
 
     // The padlock item's 3D view: four drums in a row the examine view's fake cursor clicks.
