@@ -47,7 +47,7 @@ public static partial class Rooms
     public static void BuildChapel()
     {
         RoomParts room = BuildRoom(ChapelBuild, new Vector3(0f, 0f, -3f));
-        Door(room, ChapelDoor, new Vector3(0f, 0f, 6f));
+        Door(room, ChapelDoor, new Vector3(0f, 0f, 7f));
         BoxCollider lightZone = room.required.SceneLights.lights.GetComponentInChildren<BoxCollider>();
         lightZone.center = new Vector3(0f, 0f, 1f);
         lightZone.size = new Vector3(12f, 8f, 10f);

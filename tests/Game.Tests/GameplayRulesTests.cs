@@ -108,7 +108,8 @@ public class GameplayRulesTests : GameRun
 
     // J22, J26: the chapel's electric door stands in the office's dark corner: before the wall
     // switch (the flow) turns the lights on, Action there only says it is too dark; after, the
-    // corner is lit and the door leads to the chapel.
+    // corner is lit and the door leads to the chapel, where she arrives clear of the lectern's
+    // trigger, so walking up to it and Action there shows its text the first time.
     [Fact]
     public void TheElectricDoorInTheDarkOpensOnceTheFlowHasTheLightsOn()
     {
@@ -117,8 +118,10 @@ public class GameplayRulesTests : GameRun
         Assert.Contains(Log, l => l.StartsWith("  It is too dark to do anything"));
         Assert.Equal("FreePlay", State);
         Type("hold Horizontal Axis 1 150", "hold Vertical Axis -1 50", "press Confirm", "wait 2s",
-            "hold Horizontal Axis -1 130", "hold Vertical Axis -1 55", "press Confirm", "until Chapel", "wait 3s");
+            "hold Horizontal Axis -1 130", "hold Vertical Axis -1 55", "press Confirm", "until Chapel", "wait 15s");
         Assert.Equal(Rooms.ChapelBuild, ActiveScene);
+        Type("hold Vertical Axis -1 15", "press Confirm", "wait 1s");
+        Assert.Equal("A prayer book lies open on the lectern.", Object.FindObjectOfType<DescriptionText>().textMesh.text);
     }
 
     // J27: the office's near camera rides its dolly rail after the player; its commentary zooms
