@@ -121,7 +121,7 @@ public class GameplayRulesTests : GameRun
             "hold Horizontal Axis -1 130", "hold Vertical Axis -1 55", "press Confirm", "until Chapel", "wait 15s");
         Assert.Equal(Rooms.ChapelBuild, ActiveScene);
         Type("hold Vertical Axis -1 15", "press Confirm", "wait 1s");
-        Assert.Equal("A prayer book lies open on the lectern.", Object.FindObjectOfType<DescriptionText>().textMesh.text);
+        Assert.Equal("A prayer book lies open on the lectern.", Find<DescriptionText>().textMesh.text);
     }
 
     // J27: the office's near camera rides its dolly rail after the player; its commentary zooms
