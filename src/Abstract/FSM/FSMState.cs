@@ -113,7 +113,10 @@ namespace Abstract.FSM
 
         public virtual void Destroy()
         {
-            m_behaviours[0]?.Destroy();
+            foreach (var b in m_behaviours)
+            {
+                b?.Destroy();
+            }
         }
     }
 
