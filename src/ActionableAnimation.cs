@@ -72,9 +72,9 @@ public class ActionableAnimation : MonoBehaviour, IHintableCustomBehaviour
             string _animName = m_actionableAnimation.clip.name;
             float _animLength = m_actionableAnimation[_animName].length;
             float _animNormal = m_actionableAnimation[_animName].normalizedTime;
-            // Ends when the normalized time reaches the clip length or reads 0. The clip is then
+            // Ends when the normalized time reaches 1 or reads 0. The clip is then
             // parked on its last frame and the children are signalled.
-            if (_animNormal >= _animLength || _animNormal == 0)
+            if (_animNormal >= 1f || _animNormal == 0)
             {
                 m_animationPlaying = false;
                 m_actionableAnimation.Stop();
