@@ -172,6 +172,7 @@ public class ActorEvent_OldTv : SceneActorEvent
     /// </summary>
     void CheckCombination(TvInstruction dialMove)
     {
+        if (m_combinationCracked) return;
         if (!isTvOn)
         {
             currentCombinationIndex = 0;
