@@ -94,10 +94,12 @@ public class ActorEvent_OnOffRotator : SceneActorEvent
 
 		if (rotationPivot == RotPivot.x)
 		{
-			// Only the pivot axis targets the stored angle; the other axes keep the element's
-			// current values.
-			newAngles.x = turnOn ? qOnAngle.eulerAngles.x : qOffAngle.eulerAngles.x;
-			
+			// Past 90 degrees on x the euler angles read back with y and z turned by 180, so the
+			// x pivot turns between the stored rotations themselves.
+			Quaternion from = rotateElement.localRotation;
+			Quaternion to = turnOn ? qOnAngle : qOffAngle;
+			onOffTween = LeanTween.value(rotateElement.gameObject, 0f, 1f, speed).setEaseInCubic().setOnUpdate((float t) => rotateElement.localRotation = Quaternion.Slerp(from, to, t));
+			return;
 		}else if (rotationPivot == RotPivot.y)
 		{
 			newAngles.y = turnOn ? qOnAngle.eulerAngles.y : qOffAngle.eulerAngles.y;
