@@ -13,6 +13,7 @@ public class BoxAttackWithSound : FireWeaponBehaviour
 
     private bool playerHit;
 
+    [SerializeField]
     private string SFXId;
 
     // Start is called before the first frame update
