@@ -85,7 +85,8 @@ public class CandleLightFlicker : MonoBehaviour
         foreach (Light light in candleLight)
         {
             currentLightStrengh = light.range;
-            targetLight = (currentLightStrengh < maxLightStrengh) ? maxLightStrengh : minLightStrengh;
+            if (currentLightStrengh >= maxLightStrengh) targetLight = minLightStrengh;
+            else if (currentLightStrengh <= minLightStrengh || targetLight != minLightStrengh) targetLight = maxLightStrengh;
             currentLightStrengh =
                 Mathf.MoveTowards(currentLightStrengh, targetLight, Time.deltaTime * lightChangeSpeed);
             light.range = currentLightStrengh;
