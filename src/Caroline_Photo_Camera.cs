@@ -60,6 +60,10 @@ public class Caroline_Photo_Camera : MonoBehaviour
             DestroyImmediate(renderT);
 
         byte[] bytes = texture.EncodeToPNG();
+        if (Application.isPlaying)
+            Destroy(texture);
+        else
+            DestroyImmediate(texture);
         File.WriteAllBytes(foldername + date + ".png", bytes);
 
     }
