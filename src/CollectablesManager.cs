@@ -93,9 +93,9 @@ public class CollectablesManager : InteractuableType
         InteractuableManager.Interactuable interactuable = null;
 
 
-        // Reads the cache directly, so the id must have gone through GetInteractuable first, or
-        // this throws KeyNotFoundException.
-        interactuable = GenerateInteractuable(id, collectableObjectsCache[id]);
+        // Goes through GetInteractuable, which serves cached ids and otherwise looks the id up in
+        // the scene collectable list.
+        interactuable = GetInteractuable(id);
         if (interactuable != null && interactuable.InteractuableData is CollectableBase)
         {
             collectableItem = (CollectableBase)interactuable.InteractuableData;
