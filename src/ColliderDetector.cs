@@ -98,13 +98,12 @@ public class ColliderDetector : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (playerControllerRef == other.GetComponent<PlayerController>())
+        PlayerController pc = other.GetComponent<PlayerController>();
+        if (pc == null)
+            pc = other.GetComponentInParent<PlayerController>();
+        if (playerControllerRef == pc)
         {
             playerControllerRef = null;
         }
-        
-        // Leaving the zone runs the entry checks once more, which re-stores the player reference
-        // cleared above.
-        OnTriggerEnter(other);
     }
 }
