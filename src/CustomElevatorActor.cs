@@ -280,6 +280,13 @@ public class CustomElevatorActor : SceneActorEvent
                 {
                     m_currDoorStatus = DoorStatus.DoorOpened;
                     m_changingDoorState = true;
+
+                    if (returnPacket != null && returnPacket.open)
+                    {
+                        returnPacket.OnDoorsOpened = true;
+                        SendEvent(returnPacket);
+                        returnPacket = null;
+                    }
                 }
 
                 break;
