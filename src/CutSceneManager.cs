@@ -84,7 +84,8 @@ public class CutSceneManager : TormentedManager
     
     public void Skip(MenuImageButtonBehaviour.ButtonBehaviour buttonBehaviour)
     {
-        if (m_video.isSkippable && buttonBehaviour == MenuImageButtonBehaviour.ButtonBehaviour.PointerClick) {
+        // Before playback has started there is no end callback yet, and the skip waits for it.
+        if (m_video.isSkippable && OnVideoEndCallback != null && buttonBehaviour == MenuImageButtonBehaviour.ButtonBehaviour.PointerClick) {
             OnVideoEndCallback.Invoke();
             Hide();
         }
@@ -127,6 +128,18 @@ public class CutSceneManager : TormentedManager
     private void VideoPlayerOnErrorReceived(VideoPlayer source, string message)
     {
         Debug.LogError(message);
+        if (currState == PlaybackState.LoadingA || currState == PlaybackState.LoadingB)
+        {
+            currState = PlaybackState.ReadyForPlay;
+            Action onReady = OnVideoLoadingReadyCallback;
+            OnVideoLoadingReadyCallback = null;
+            onReady?.Invoke();
+        }
+        if (currState == PlaybackState.Playing)
+        {
+            currState = PlaybackState.OnEnd;
+            OnVideoEndCallback?.Invoke();
+        }
     }
 
     private void VideoPlayerOnLoopPointReached(VideoPlayer source)
