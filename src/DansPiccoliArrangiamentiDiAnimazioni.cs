@@ -19,14 +19,14 @@ public class DansPiccoliArrangiamentiDiAnimazioni : MonoBehaviour
     }
 
     /// <summary>
-    /// The target reduces to Vector3.right in world space, not an offset from this object, so every
-    /// instance looks toward that single point.
+    /// The target is Vector3.right as an offset from this object, so every
+    /// instance looks along that direction from its own position.
     /// </summary>
     private void AimAxisToThisPlace()
     {
         var myLocation = transform.position;
         
-        var someplace = myLocation + Vector3.right - myLocation;
+        var someplace = myLocation + Vector3.right;
         transform.LookAt(someplace);
     }
 
