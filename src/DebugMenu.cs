@@ -724,10 +724,10 @@ public class DebugMenu : MonoBehaviour
             bool lanternState = movementManager.GetLanternStatus();
             if (action == UserInputManager.UserAction.ReloadButton)
             {
-                // Inverted before the call, so ObtainLantern receives the original status, and the
-                // label shows the inverted value.
+                // Inverted before the call, so ObtainLantern receives the new status, and the
+                // label shows the same value.
                 lanternState = !lanternState;
-                movementManager.ObtainLantern(!lanternState);
+                movementManager.ObtainLantern(lanternState);
             }
 
             bool godModeState = userDataManager.GetGodModeStatus();

@@ -195,7 +195,8 @@ public class MenuJobTests : GameRun
     }
 
     // J14: the cheat key sequence unlocks the debug menu; the D-pad turns its pages: the items page adds
-    // the shown item, the scene page teleports to the shown room through the hop, and the load test
+    // the shown item, the scene page teleports to the shown room through the hop, Reload on the
+    // switches page gives her the lantern, and the load test
     // page starts the load test, which cycles its test rooms through LoadTest_MidScene, or the normal test,
     // which takes the game through its rooms.
     [Fact]
@@ -217,6 +218,10 @@ public class MenuJobTests : GameRun
         Type(Left, "wait 2", Down, "wait 2", Down, "wait 2", "press LanternSwitch", "wait 5s");
         Assert.Equal("Room_Office", menu.Label2.text);
         Assert.Equal("Office", ActiveScene);
+
+        Type(Right, "wait 2", Right, "wait 2", "press Reload", "wait 10");
+        Assert.True(Find<PlayerController>().GetLanternStatus());
+        Type(Left, "wait 2", Left, "wait 2");
 
         Log.Clear();
         Type(Right, "wait 2", Right, "wait 2", Right, "wait 2", Right, "wait 2", "press Reload", "wait 20s");
