@@ -250,7 +250,7 @@ public class EnemyBrain : MonoBehaviour, WeaponOwnerInterface
 
         // Pause again after turning on because rebuilding the state machine links and re-enabling
         // the agent would otherwise leave a paused enemy running.
-        if (isPaused) { Pause(); }
+        if (isPaused) { PauseMovement(); PauseStateMachineBehaviours(true); }
     }
 
     private void SetupComponents()
@@ -427,11 +427,12 @@ public class EnemyBrain : MonoBehaviour, WeaponOwnerInterface
         PlayReceiveHitSound(attackData);
         if (!attackData.isTrap)
         {
-            // Trap hits keep the previous target, so CurrentTarget must already be non-null or the
-            // distance below throws.
+            // Trap hits keep the previous target. Without a target, the distance below is measured
+            // to the attacker instead.
             m_enemyStats.UpdateTarget(attackData.Attacker);
         }
-        float distanceToTarget = Vector3.Distance(m_enemyStats.CurrentTarget.transform.position, transform.position);
+        GameObject distanceSource = m_enemyStats.CurrentTarget != null ? m_enemyStats.CurrentTarget : attackData.Attacker;
+        float distanceToTarget = Vector3.Distance(distanceSource.transform.position, transform.position);
         m_currentAttackReceived = attackData;
         SelectHitAnim(attackData);
         m_enemyStats.ApplyDamage(attackData.GetDamageByDistance(distanceToTarget));
