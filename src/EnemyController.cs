@@ -180,10 +180,13 @@ public class EnemyController : MonoBehaviour, WeaponOwnerInterface
             }
         }
 
-        // This part sits outside the guard and runs on every call, so an early call from AddState
-        // plus Unity's own Start wraps the override twice.
-        m_animatorOverride = new AnimatorOverrideController(m_anim.runtimeAnimatorController);
-        m_anim.runtimeAnimatorController = m_animatorOverride;
+        // This part sits outside the guard and runs on every call; the override is created only
+        // once, so an early call from AddState plus Unity's own Start does not wrap it twice.
+        if (m_animatorOverride == null)
+        {
+            m_animatorOverride = new AnimatorOverrideController(m_anim.runtimeAnimatorController);
+            m_anim.runtimeAnimatorController = m_animatorOverride;
+        }
         if (enemyReactions == null)
         {
             Debug.LogWarning("no reactions added to this enemy", this);
