@@ -207,8 +207,8 @@ public class EnemySM_ChaseTarget : SceneLinkedSMB<EnemyBrain>
 
         RaycastHit hit;
 
-        // Returns true only when the ray hits a collider on the Player layer tagged Player.
-        if (Physics.Raycast(position, direction, out hit, direction.magnitude, LayerMask.GetMask("Player")))
+        // Returns true only when the first solid collider the ray hits is tagged Player.
+        if (Physics.Raycast(position, direction, out hit, direction.magnitude, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
         {
             if (hit.transform.CompareTag("Player"))
             {

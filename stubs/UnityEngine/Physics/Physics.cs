@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        private const int DefaultRaycastLayers = ~(1 << 2);
+        public const int DefaultRaycastLayers = ~(1 << 2);
         private const int AllLayers = ~0;
         // Solid colliders this close count as touching (Unity's default contact offset).
         private const float ContactOffset = 0.01f;
@@ -44,6 +44,18 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
+            hitInfo = hits.Count > 0 ? hits[0] : default(RaycastHit);
+            return hits.Count > 0;
+        }
+
+        // Ignore leaves the triggers out of the query.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
+            if (queryTriggerInteraction == QueryTriggerInteraction.Ignore)
+            {
+                hits.RemoveAll(h => h.collider.isTrigger);
+            }
             hitInfo = hits.Count > 0 ? hits[0] : default(RaycastHit);
             return hits.Count > 0;
         }
@@ -441,5 +453,12 @@ namespace UnityEngine
         }
 
         public GameObject gameObject => transform.gameObject;
+    }
+
+    public enum QueryTriggerInteraction
+    {
+        UseGlobal = 0,
+        Ignore = 1,
+        Collide = 2
     }
 }
