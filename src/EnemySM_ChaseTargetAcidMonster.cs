@@ -158,7 +158,7 @@ public class EnemySM_ChaseTargetAcidMonster : EnemySM_ChaseTarget
     private bool IsPointInsideNavmesh(Vector3 point)
     {
         NavMeshHit hit;
-        if (NavMesh.SamplePosition(point, out hit, 0.1f, NavMesh.GetAreaFromName("Walkable")))
+        if (NavMesh.SamplePosition(point, out hit, 0.1f, 1 << NavMesh.GetAreaFromName("Walkable")))
         {
             return true;
         }
