@@ -15,7 +15,7 @@ public class EnemySM_TentacleDead : SceneLinkedSMB <EnemyBrain>
 
     public override void OnSLStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        listener.TentacleHurt(listener.gameObject);
+        listener.TentacleHurt(m_Brain.gameObject);
     }
 
     private void OnDestroy()
