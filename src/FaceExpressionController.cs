@@ -76,7 +76,7 @@ public class FaceExpressionController : MonoBehaviour
             return;
 
         // Outside a light zone the face is forced to Scared every frame; ChangeExpression ignores
-        // the repeat only once the same value is stored as the previous expression.
+        // the repeat once the same value is stored as the current expression.
         if (!m_playerController.IsInLightZone())
         {
             m_anim.SetLayerWeight(m_anim.GetLayerIndex("FacialGestures"), 1f);
@@ -110,6 +110,7 @@ public class FaceExpressionController : MonoBehaviour
             {
                 var m_stateName = Enum.GetName(typeof(CarolinExpressions), prevExpression);
                 m_anim.CrossFade(m_stateName, transitionSpeed, expressionsLayerIndex);
+                currentExpression = prevExpression;
 
                 returnToPrevius = false;
             }
@@ -118,9 +119,9 @@ public class FaceExpressionController : MonoBehaviour
 
     public void ChangeExpression(CarolinExpressions carolineExpression)
     {
-        // Compares against the previous expression, not the current one, so the same expression
-        // requested twice in a row still cross-fades again.
-        if (prevExpression == carolineExpression)
+        // Compares against the current expression, so the same expression requested twice in a
+        // row does not cross-fade again.
+        if (currentExpression == carolineExpression)
             return;
 
         prevExpression = currentExpression;
