@@ -103,9 +103,19 @@ public class FlowActorBatchMaker : MonoBehaviour
 		for (int i = 0; i < targets.Length; i++)
 		{
 			var go = targets[i];
+			var actor = go.GetComponent<SceneFlowActor>();
+			if (actor != null)
+			{
+				Undo.RecordObject(actor, "EventTriggers");
+			}
 			methodToConfigure(go);
 			EditorUtility.SetDirty(go);
 			PrefabUtility.RecordPrefabInstancePropertyModifications(go);
+			if (actor != null)
+			{
+				EditorUtility.SetDirty(actor);
+				PrefabUtility.RecordPrefabInstancePropertyModifications(actor);
+			}
 		}
 	}	
 	#endif
