@@ -18,6 +18,7 @@ namespace FlowDirector.Editor
         public ExternalListener_UnusedActorsOnNode(string listeningNodeId, DataSource_UsedNodesOnPuzzleDict usedNodesOnPuzzle,
             DataSource_DictUsedActorsOnPuzzle usedActorsOnPuzzle)
         {
+            m_listeningNodeId = listeningNodeId;
             isSelfBinded = true;
             ListenSource(usedNodesOnPuzzle, this);
             ListenSource(usedActorsOnPuzzle, this);
