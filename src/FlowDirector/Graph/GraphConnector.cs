@@ -151,6 +151,8 @@ namespace FlowDirector.Graph
                 ActorsUsedByNode.Remove(uid);
             if (PuzzleDataUsedByNode != null)
                 PuzzleDataUsedByNode.Remove(uid);
+            if (ExternalPuzzleDataUsedByNode != null)
+                ExternalPuzzleDataUsedByNode.Remove(uid);
         }
 
         public void CopyNode(string oldUid, string newUid, Node newNode)
@@ -620,8 +622,8 @@ namespace FlowDirector.Graph
                 {
                     List<Node> nodes = new List<Node>();
                     // Unlike the actor build, a node uid missing from NodeListByID throws here.
-                    // RemoveNode clears this map but not ExternalPuzzleDataUsedByNode, so the
-                    // external build can throw the same way.
+                    // RemoveNode clears this map and ExternalPuzzleDataUsedByNode, so removed
+                    // nodes are not looked up by either build.
                     Node node = NodeListByID[nodeUid];
                     nodes.Add(node);
                     NodesUsedByPuzzleData.Add(dataUid, nodes);
