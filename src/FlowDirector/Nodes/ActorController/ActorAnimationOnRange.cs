@@ -46,7 +46,8 @@ namespace FlowDirector.Nodes.ActorController
                         
                     // Flow continues at once. Nothing waits for the actor's rotation to finish.
                     SendEventToNodePort("FlowOutput");
-                    SendEventToExternalActor(actorPort.actorID, packet);
+                    if (actorPort != null)
+                        SendEventToExternalActor(actorPort.actorID, packet);
                     break;
             }
         }
