@@ -43,7 +43,7 @@ namespace FlowDirector.Nodes.ActorEvents
         {
             
             ActorPort actorPort = GetInputValue<ActorPort>("Actor", null);
-            if (string.Equals(actorId, actorPort.actorID))
+            if (actorPort != null && string.Equals(actorId, actorPort.actorID))
             {
                 var packet = o as Packet;
                 if (packet != null)
