@@ -83,7 +83,7 @@ namespace FlowDirector.Nodes.ActorEvents
 
             Ports.ActorPort currentPort = GetInputValue<Ports.ActorPort>(nameof(Actor));
             // Only events from the connected actor count.
-            if (string.Equals(actorId, currentPort.actorID))
+            if (currentPort != null && string.Equals(actorId, currentPort.actorID))
             {
                 if (o is Packet packet)
                 {
