@@ -29,9 +29,9 @@ namespace FlowDirector.Nodes.Basic
             switch (port.fieldName)
             {
               case "OutputValue":
-                  // Throws if nothing is connected, because the input value is used without a null
-                  // check.
-                  return GetInputValue<DataValue>("InputValue").Get<bool>() ? 1f : 0f;
+                  // Falls back to the backing value if nothing is connected, and to 0f if there is no value.
+                  DataValue inputValue = GetInputValue<DataValue>("InputValue", InputValue);
+                  return inputValue != null && inputValue.Get<bool>() ? 1f : 0f;
             }
 
             return null;
