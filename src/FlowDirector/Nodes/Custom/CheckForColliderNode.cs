@@ -53,9 +53,9 @@ namespace FlowDirector.Nodes.Custom
         {
             base.OnExternalActorEvent(actorId, o);
             Packet packetTest = o as Packet;
-            Debug.Log("------------------exit event received for node animator " + packetTest.nodeID);
+            Debug.Log("------------------exit event received for node animator " + packetTest?.nodeID);
             Debug.Log("Sender|uid: " + uid);
-            Debug.Log("Sender|string comp: " + string.Equals(uid, packetTest.nodeID));
+            Debug.Log("Sender|string comp: " + string.Equals(uid, packetTest?.nodeID));
             if (o is Packet packet)
             {
                 if (string.Equals(uid, packet.nodeID))
