@@ -52,6 +52,11 @@ namespace FlowDirector.Nodes.Custom
         protected override void EventOnPortReceived(string nodePortName)
         {
             Ports.ActorPort actorPort = GetInputValue<Ports.ActorPort>("Actor", null);
+            if (actorPort == null)
+            {
+                Debug.LogWarning("CustomElevator: Actor input is not connected.");
+                return;
+            }
             CustomElevatorPacket packet = new CustomElevatorPacket();
             packet.nodeID = this.uid;
 
@@ -59,7 +64,7 @@ namespace FlowDirector.Nodes.Custom
             {
                 case "OpenFlow":
                     packet.open = true;
-                    // An unbound Actor port returns null, and reading actorID then throws.
+                    // An unbound Actor port returns null; that case is handled above.
                     SendEventToExternalActor(actorPort.actorID, packet);
                     break;
                 case "CloseFlow":
@@ -96,6 +101,11 @@ namespace FlowDirector.Nodes.Custom
 
             if (packet != null)
             {
+                if (!string.IsNullOrEmpty(packet.nodeID) && packet.nodeID != this.uid)
+                {
+                    return;
+                }
+
                 if (!string.IsNullOrEmpty(packet.customAction))
                 {
                     SendEventToNodePort(packet.customAction);
