@@ -32,6 +32,11 @@ namespace FlowDirector.Nodes.Custom
         protected override void EventOnPortReceived(string nodePortName)
         {
             Ports.ActorPort actorPort = GetInputValue<Ports.ActorPort>("Actor", null);
+            if (actorPort == null)
+            {
+                Debug.LogWarning("CustomSecurityPanelNode: no actor connected to the Actor input.");
+                return;
+            }
             CustomSecurityPanelPacket packet = new CustomSecurityPanelPacket();
             packet.nodeID = this.uid;
             packet.name = nodePortName;
