@@ -144,8 +144,9 @@ namespace FlowDirector.Nodes.Gameplay.Enemies
                         p.setNow = setNow;
                         p.waveNumber = waveNumber-1;
                         p.stateToSet = stateToSet;
-                        // stateReady is never fired by this node, so nothing connected to it runs.
+                        // stateReady fires once the packet has been sent to the game.
                         SendEventToGame(p);
+                        SendEventToNodePort("stateReady");
                         break;
                     }
             }
