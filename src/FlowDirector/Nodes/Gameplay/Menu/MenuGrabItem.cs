@@ -33,7 +33,7 @@ namespace FlowDirector.Nodes.Gameplay.Menu
 
                 // The id goes into exactly one field: itemOnSceneID when linked to a scene item,
                 // and itemID otherwise.
-                string itemId = this.GetInputValue<DataValue>("ItemID", null).Get<string>();
+                string itemId = this.GetInputValue<DataValue>("ItemID", this.ItemID)?.Get<string>();
                 if (IsLinkedSceneItem)
                 {
                     packet.itemOnSceneID = itemId;
