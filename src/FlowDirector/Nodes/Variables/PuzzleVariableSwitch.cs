@@ -73,12 +73,12 @@ namespace FlowDirector.Nodes.Variables{
       switch(nodePortName){
         
         case "setEvent":
-          // Throws if puzzleData is not connected, because the port value is used without a null
-          // check.
+          // Does nothing if puzzleData is not connected or its source yields no value.
           var puzzleDataToSet = GetInputValue<PuzzleDataPort>("puzzleData");
+          if (puzzleDataToSet == null) break;
           var dataToSet = PuzzleDataGet(puzzleDataToSet.dataUID);
           // The type checks only log; the toggle below still runs.
-          if (dataToSet == null) Debug.LogError("null value");
+          if (dataToSet == null) { Debug.LogError("null value"); break; }
           if(dataToSet.type != DataType.BOOL){
             Debug.LogError("This node only works with bools");
           }
