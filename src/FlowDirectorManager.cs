@@ -675,14 +675,15 @@ public class FlowDirectorManager : TormentedManager
             var item = (InventoryManagement_RemoveSaveItem.Packet)packetEvent.packet;
             if (item.eventTriggered == InventoryManagement_RemoveSaveItem.Packet.EventType.AddItemToInventory)
             {
-                // The completion reply sends the original packetEvent, so the status and save data
-                // in the newly built packet are not what the graph receives.
+                // The completion reply sends the packetEvent carrying the newly built packet, so
+                // the graph receives the status and save data.
                 m_sceneManager.AddItemToInventory(item.itemID, (bool b, CollectableSaveData saveData) =>
                 {
                     InventoryManagement_RemoveSaveItem.Packet packet = new FlowDirector.Nodes.Gameplay.DataManager.InventoryManagement_RemoveSaveItem.Packet();
                     packet.eventTriggered = InventoryManagement_RemoveSaveItem.Packet.EventType.AddItemToInventory;
                     packet.status = b;
                     packet.savedData = saveData;
+                    packetEvent.packet = packet;
                     SendGamePacketEventToPuzzle(packetEvent);
                 });
 
@@ -696,6 +697,7 @@ public class FlowDirectorManager : TormentedManager
                 InventoryManagement_RemoveSaveItem.Packet packet = new FlowDirector.Nodes.Gameplay.DataManager.InventoryManagement_RemoveSaveItem.Packet();
                 packet.eventTriggered = InventoryManagement_RemoveSaveItem.Packet.EventType.RemoveItemFromInventory;
                 packet.status = removeStatus;
+                packetEvent.packet = packet;
                 SendGamePacketEventToPuzzle(packetEvent);
             }
         }
