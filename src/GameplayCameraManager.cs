@@ -231,6 +231,7 @@ public class GameplayCameraManager : TormentedManager
         m_mainVirtualCamera.m_Priority = 0;
         cameraToGo.m_Priority = 10000;
         m_inCameraTransition = true;
+        lastCameraPos = Vector3.positiveInfinity;
         // Transition end is judged against this position, or against the camera stopping, in
         // U_CameraTransition.
         finalCamPosition = cameraToGo.VirtualCameraGameObject.transform.position;
@@ -265,6 +266,7 @@ public class GameplayCameraManager : TormentedManager
             return;
         }
         m_inCameraTransition = true;
+        lastCameraPos = Vector3.positiveInfinity;
         m_OnEndAnimationCallback = OnEndAnimationCallback;
     }
 
@@ -342,8 +344,8 @@ public class GameplayCameraManager : TormentedManager
 
     /// <summary>
     /// A transition ends when the camera is within 0.1 units of the target or moved less than 0.1
-    /// units since the last frame. On the first frame after a start, lastCameraPos may be stale and
-    /// end it early if the camera has not yet moved.
+    /// units since the last frame. lastCameraPos is reset when a transition starts, so the first
+    /// frame only ends it if the camera is already within 0.1 units of the target.
     /// </summary>
     void U_CameraTransition()
     {
@@ -518,8 +520,10 @@ public class GameplayCameraManager : TormentedManager
 
         ShadowsPostProcess.weight = currentWeight;
 
-        glitchNoise.NoiseFading.value = currentNoiseFading;
-        blockGlitch.Fade.value = currentBlockFading;
+        if (glitchNoise != null)
+            glitchNoise.NoiseFading.value = currentNoiseFading;
+        if (blockGlitch != null)
+            blockGlitch.Fade.value = currentBlockFading;
 
     }
 
@@ -552,7 +556,8 @@ public class GameplayCameraManager : TormentedManager
             .setOnUpdate((float val) =>
             {
                 glitchNoise.NoiseFading.value = val;
-                blockGlitch.Fade.value = val;
+                if (blockGlitch != null)
+                    blockGlitch.Fade.value = val;
             }).id;
 
     }
@@ -598,6 +603,11 @@ public class GameplayCameraManager : TormentedManager
     /// </summary>
     public void GenerateShake(TypeOfShake typeOfShake, Transform source)
     {
+        if (impulseSource == null)
+        {
+            GenerateShake();
+            return;
+        }
         switch (typeOfShake)
         {
             case TypeOfShake.Hit:
