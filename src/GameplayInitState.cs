@@ -68,14 +68,15 @@ public class GameplayInitState : FSMBehaviour
                 SceneRequiredComponents foundSceneRequiredComponents = MonoBehaviour.FindObjectOfType<SceneRequiredComponents>();
             
             
-                // On a missing component the step reports failure, then also reports success and
-                // stores null; the censorship step checks for null, but the version-items step
+                // On a missing component the step reports failure and returns without storing;
+                // the censorship step checks for null, but the version-items step
                 // dereferences it.
                 if (foundSceneRequiredComponents == null)
                 {
                     Debug.LogError("No se encontró el componente requerido en la escena");
                     Debug.LogError("-->SceneRequiredComponents");
                     noError?.Invoke(false);
+                    return;
                 }
                 m_gameplayManagerRefs.sceneRequiredComponents = foundSceneRequiredComponents;
                 noError?.Invoke(true);
@@ -248,6 +249,7 @@ public class GameplayInitState : FSMBehaviour
                   Debug.LogError("No se encontró el componente requerido en la escena");
                   Debug.LogError("-->SceneRequiredComponents");
                   noError?.Invoke(false);
+                  return;
               }
 
               noError?.Invoke(true);
@@ -264,6 +266,7 @@ public class GameplayInitState : FSMBehaviour
                     Debug.LogError("No se encontró el componente requerido en la escena");
                     Debug.LogError("-->SceneRequiredComponents");
                     noError?.Invoke(false);
+                    return;
                 }
                 m_gameplayManagerRefs.sceneRequiredComponents = foundSceneRequiredComponents;
                 noError?.Invoke(true);
