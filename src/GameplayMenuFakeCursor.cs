@@ -85,7 +85,7 @@ public class GameplayMenuFakeCursor : MonoBehaviour, IFakeCursor
 
     public static void DisableInputs()
     {
-        Instance.panelEnabled = true;
+        Instance.panelEnabled = false;
     }
 
     /// <summary>
@@ -366,6 +366,8 @@ public class GameplayMenuFakeCursor : MonoBehaviour, IFakeCursor
 
     public void OnMouseClickLeftUp()
     {
+        m_mouseClickUp = true;
+        m_mouseClickDown = false;
         // A hovered element takes the click; only when nothing is hovered is OnMouseLeftUp raised
         // with the position.
         if (lastElement != null)
