@@ -576,11 +576,11 @@ public class GameplayMenuManager : TormentedManager
                     saveScreenStateReference.OnUserSaveCancel = () =>
                     {
                         saveScreenStateReference.OnExit();
-                        pk.OnUserSaveCancel();
+                        pk?.OnUserSaveCancel();
                     };
                     saveScreenStateReference.OnUserSaveAccepted = () => {
                         saveScreenStateReference.OnExit();
-                        pk.OnUserSaveOK();
+                        pk?.OnUserSaveOK();
                     };
                     saveScreenStateReference.OnEnter();
 
@@ -721,9 +721,9 @@ public class GameplayMenuManager : TormentedManager
             var align = commentList[0].Align;
             commentaryStateReference.EnableCharacterPortraits(showPortraint, align);
 
-            // With one line, index 0 counts as last right away. The index is only reset to 0 in
-            // CloseCommentaryMenu, so a dialogue opened before the last one closed starts partway
-            // through.
+            // With one line, index 0 counts as last right away. The index is reset to 0 here, so
+            // a dialogue opened before the last one closed starts from its first line.
+            m_currCommentaryIndex = 0;
             bool lastText = (m_currCommentaryIndex >= commentList.Count - 1);
             commentaryStateReference.SetData(commentList[m_currCommentaryIndex], lastText, showTypewriter);
 
@@ -935,7 +935,7 @@ public class GameplayMenuManager : TormentedManager
                 // Needs itemLink; a folder part picked up without a scene ID has no part to
                 // record. A part already held leaves NewlyAddedFolderItem null, so it is not
                 // marked as new again.
-                if (!baseArchiveData.FoundedArchiveFolderParts.Contains(itemLink.FolderArchiveFile))
+                if (itemLink != null && !baseArchiveData.FoundedArchiveFolderParts.Contains(itemLink.FolderArchiveFile))
                 {
                     baseArchiveData.FoundedArchiveFolderParts.Add(itemLink.FolderArchiveFile);
                     newAcessFileId = itemLink.FolderArchiveFile;
