@@ -229,7 +229,7 @@ public class GameplayState_CommentaryZoom : GameplayState_MenuBase
 
         // Actions tied to the end of the commentary run here, and the commentary is recorded as
         // used in the current scene.
-        if (commentary.triggerAfterOnCommentaryEnd)
+        if (commentary != null && commentary.triggerAfterOnCommentaryEnd)
         {
             Debug.Log("trigger after on commentary end");
             m_hintableBehaviour.TriggerAftertAction();
