@@ -49,6 +49,7 @@ public class GrabbedButtonHint : MonoBehaviour
         if (LeanTween.isTweening(m_scaleTweenId))
             LeanTween.cancel(m_scaleTweenId);
 
+        CancelInvoke("ActivateRenderer");
         this.transform.localScale = minScaleSize;
         hintRenderer.enabled = false;
     }
