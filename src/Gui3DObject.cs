@@ -221,14 +221,16 @@ public class Gui3DObject : MonoBehaviour {
 
     public void Close()
     {
-        // Nothing is destroyed or released before an item has been instantiated.
-        if (m_currentGo == null) return;
-
-        Destroy(m_currentGo);
+        // The instance is destroyed only if one exists; the handle is released even without one.
+        if (m_currentGo != null)
+            Destroy(m_currentGo);
 
         // IsValid prevents releasing the same handle twice.
         if (handle.IsValid())
+        {
+            handle.Completed -= OnItemLoaded;
             Addressables.Release(handle);
+        }
     }
 
     public void OnItemPuzzleReady(string itemId)
@@ -248,6 +250,8 @@ public class Gui3DObject : MonoBehaviour {
     public void ResetItem()
     {
         SetObjectClickable(false);
+        if (handle.IsValid())
+            handle.Completed -= OnItemLoaded;
         m_toRotateObject.transform.rotation = m_initialRot;
         if(m_imageRotation != null)
         {
