@@ -7,6 +7,7 @@ using UnityEngine;
 public class GuiFxManager : MonoBehaviour
 {
     private GuiFxAnimation m_currAnim;
+    private Action m_onAnimEnd;
     public GuiFxAnimation painFx;
     public GuiFxAnimation shadowFx;
     public enum Fx
@@ -16,11 +17,11 @@ public class GuiFxManager : MonoBehaviour
     }
 
     /// <summary>
-    /// onAnimEnd is never passed on; OnEndAnimation does nothing.
+    /// onAnimEnd is stored and invoked by OnEndAnimation when the effect ends.
     /// </summary>
     public void PlayAnim(Fx fxToTrigger, Action onAnimEnd = null)
     {
-
+        m_onAnimEnd = onAnimEnd;
         if (fxToTrigger == Fx.PainFX)
         {
             painFx.PlayAnimation(OnEndAnimation);
@@ -33,7 +34,9 @@ public class GuiFxManager : MonoBehaviour
 
     public void OnEndAnimation()
     {
-        
-        
+        Action callback = m_onAnimEnd;
+        m_onAnimEnd = null;
+        if (callback != null)
+            callback();
     }
 }
