@@ -90,7 +90,7 @@ public class HBMonitorTextureRun : SceneActorEvent
 				rend3D.materials[1].mainTexture = currentTextures[bTIndex];
 				rend3D.materials[1].SetTexture("_EmissionMap", currentTextures[bTIndex]);
 				bTIndex++;
-				if (currentHasBeat && beatIndexForAudioSignal.Contains(bTIndex))
+				if (previusHasBeat && beatIndexForAudioSignal.Contains(bTIndex))
 				{
 					SFXManagerProxy.Instance.StopMonolithicSFX("ECG_Machine");
 					SFXManagerProxy.Instance.StopMonolithicSFX("ECG_Machine_LINE");
