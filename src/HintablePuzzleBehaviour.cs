@@ -151,7 +151,7 @@ public class HintablePuzzleBehaviour : MonoBehaviour, IHintableCustomBehaviour, 
 
                     // normalizedTime is a fraction of the clip, not seconds; a 0 reading means the
                     // clip was stopped and already rewound.
-                    if ((animationTimer >= animationLenght || animationTimer == 0))
+                    if ((animationTimer >= 1f || animationTimer == 0))
                     {
                         m_animationPlaying = false;
 
@@ -339,6 +339,7 @@ public class HintablePuzzleBehaviour : MonoBehaviour, IHintableCustomBehaviour, 
     {
         foreach (PuzzleInteractables puzzleInteractable in PuzzleSceneInteractables)
         {
+            if (puzzleInteractable.InteractableBehaviour)
                 puzzleInteractable.InteractableBehaviour.SetActive(enable);
         }
     }
