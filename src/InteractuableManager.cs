@@ -201,7 +201,7 @@ public class InteractuableManager : TormentedManager
 
             // An is test against a null InteractuableData is false, so entries without data are
             // never added.
-            if(i.InteractuableData is T)
+            if(i != null && i.InteractuableData is T)
             {
                 T ite = (T)i.InteractuableData;
                 list.Add(ite);
