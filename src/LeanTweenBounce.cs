@@ -11,7 +11,7 @@ public class LeanTweenBounce : MonoBehaviour
         RectTransform rectTransform = GetComponent<RectTransform>();
         // The target is computed once from the start position, so the bounce always moves between
         // the same two points.
-        LeanTween.move(GetComponent<RectTransform>(), rectTransform.localPosition + distance, time).
+        LeanTween.move(GetComponent<RectTransform>(), rectTransform.anchoredPosition3D + distance, time).
             setEase(curve).setLoopPingPong(-1);
     }
 

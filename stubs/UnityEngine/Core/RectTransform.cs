@@ -23,6 +23,12 @@ namespace UnityEngine
             set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
         }
 
+        public Vector3 anchoredPosition3D
+        {
+            get { return m_LocalPosition; }
+            set { m_LocalPosition = value; }
+        }
+
         public Vector2 pivot
         {
             get { return m_Pivot; }
