@@ -196,14 +196,14 @@ public class LightsManager : TormentedManager
             }
             else
             {
+                int colorIndex = 0;
                 foreach (int i in (0).To(item.materials.Count(), 1))
                 {
                     if (item.materials[i].HasProperty("_EmissionColor"))
                     {
-                        // Indexing by material position assumes every material has _EmissionColor.
-                        // Otherwise the recorded list is shorter and the index shifts or goes out
-                        // of range.
-                        item.materials[i].SetColor("_EmissionColor", emissionMappings[item.gameObject.GetInstanceID()][i]);
+                        // The recorded list holds only materials with _EmissionColor, so it is
+                        // indexed by a separate counter rather than by material position.
+                        item.materials[i].SetColor("_EmissionColor", emissionMappings[item.gameObject.GetInstanceID()][colorIndex++]);
                     }
                 }
             }
@@ -236,11 +236,12 @@ public class LightsManager : TormentedManager
             }
             else
             {
+                int colorIndex = 0;
                 foreach (int i in (0).To(item.materials.Count(), 1))
                 {
                     if (item.materials[i].HasProperty("_EmissionColor"))
                     {
-                        item.materials[i].SetColor("_EmissionColor", emissionMappings[item.gameObject.GetInstanceID()][i]);
+                        item.materials[i].SetColor("_EmissionColor", emissionMappings[item.gameObject.GetInstanceID()][colorIndex++]);
                     }
                 }
             }
