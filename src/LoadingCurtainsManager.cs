@@ -277,17 +277,17 @@ public class LoadingCurtainsManager : MonoBehaviour
                 // Bars are activated before fading in, but deactivated only when the fade-out
                 // completes so they stay visible while fading.
                 m_instance.CinematicBlackBars.SetActive(active);
-                LeanTween.value(m_instance.topBar.gameObject, 0, 1, m_instance.fadeTime).setOnUpdate((float val) =>
+                m_instance.tweenID = LeanTween.value(m_instance.topBar.gameObject, 0, 1, m_instance.fadeTime).setOnUpdate((float val) =>
                 {
                     Color c = m_instance.topBar.color;
                     c.a = val;
                     m_instance.topBar.color = c;
                     m_instance.bottomBar.color = c;
-                });
+                }).id;
             }
             else
             {
-                LeanTween.value(m_instance.topBar.gameObject, 1, 0, m_instance.fadeTime)
+                m_instance.tweenID = LeanTween.value(m_instance.topBar.gameObject, 1, 0, m_instance.fadeTime)
                     .setOnUpdate((float val) =>
                     {
                         Color c = m_instance.topBar.color;
@@ -296,7 +296,7 @@ public class LoadingCurtainsManager : MonoBehaviour
                         m_instance.bottomBar.color = c;
                         ShowSkipCinematicHint(false);
                     })
-                    .setOnComplete(() => { m_instance.CinematicBlackBars.SetActive(active); });
+                    .setOnComplete(() => { m_instance.CinematicBlackBars.SetActive(active); }).id;
             }
         }
         else
