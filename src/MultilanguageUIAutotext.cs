@@ -74,7 +74,7 @@ public class MultilanguageUIAutotext : MonoBehaviour
         }
 
         // If language changed
-        if (oldLanguage != MultilanguageUIManager.Instance.GetCurrentLanguage())
+        if (MultilanguageUIManager.Instance != null && oldLanguage != MultilanguageUIManager.Instance.GetCurrentLanguage())
         {
             oldLanguage = MultilanguageUIManager.Instance.GetCurrentLanguage();
             SetText();
