@@ -291,9 +291,10 @@ public class MusicLooper : TormentedManager
     static public AudioClip LoadAudioClipFromAdressable(string adressName, GameObject parent)
     {
         AsyncOperationHandle<AudioClip> handle = instance.GetMusicAudioClipHandler(adressName, parent);
-        if(handle.Result == null)
+        if(!handle.IsValid() || handle.Result == null)
         {
             Debug.LogError("Failed to load music adressable! Result is null!");
+            return null;
         }
         
         return handle.Result;
@@ -532,7 +533,8 @@ public class MusicLooper : TormentedManager
             // do cross-fade on audio source 1 or 2 depending on where we need to swap, when their end time has reached
             if (audioSources[i].time > clipRealEndTime)
             {
-                audioSources[i].volume -= crossfadeFactor;
+                // The fade-in step applied later in Update is offset here so the old source still fades out.
+                audioSources[i].volume -= crossfadeFactor + fadePerSecond;
                 audioSources[1 - i].volume += crossfadeFactor;
 
                 if (audioSources[i].volume <= 0)
@@ -578,7 +580,7 @@ public class MusicLooper : TormentedManager
         {
             if (audioSources[i].time > (musicData.battleclip.loopEndMinutes * 60) + musicData.battleclip.loopEndSeconds + musicData.battleclip.loopEndCents / 100.0f)
             {
-                audioSources[i].volume -= crossfadeFactor;
+                audioSources[i].volume -= crossfadeFactor + fadePerSecond;
                 audioSources[5 - i].volume += crossfadeFactor;
 
                 if (audioSources[i].volume <= 0)
@@ -619,7 +621,7 @@ public class MusicLooper : TormentedManager
         {
             if (audioSources[i].time > (musicData.puzzleclip.loopEndMinutes * 60) + musicData.puzzleclip.loopEndSeconds + musicData.puzzleclip.loopEndCents / 100.0f)
             {
-                audioSources[i].volume -= crossfadeFactor;
+                audioSources[i].volume -= crossfadeFactor + fadePerSecond;
                 audioSources[9 - i].volume += crossfadeFactor;
 
                 if (audioSources[i].volume <= 0)

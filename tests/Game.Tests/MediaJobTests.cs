@@ -14,9 +14,9 @@ public class MediaJobTests : GameRun
     static string[] Sounds => Object.FindObjectsOfType<CleanAudioSource>().Select(s => s.currentSource.clip.name).ToArray();
 
     // J8: the menu's music fades out when a new game starts and the hall's plays; at its loop end
-    // (36 s) the second source comes in from the loop start (4 s). Through the door the hall's
-    // music fades out for the office's; the door's closing sound plays on arrival and is cleaned
-    // up when it ends.
+    // (36 s) the second source comes in from the loop start (4 s) and the first fades out, queued
+    // again at the loop start. Through the door the hall's music fades out for the office's; the
+    // door's closing sound plays on arrival and is cleaned up when it ends.
     [Fact]
     public void EachRoomPlaysItsLoopingMusicAndSoundsAreCleanedUp()
     {
@@ -26,8 +26,8 @@ public class MediaJobTests : GameRun
         AudioSource first = Music.audioSources[0], second = Music.audioSources[1];
         Assert.Equal("Music_Hall", second.clip.name);
         Assert.True(first.isPlaying && second.isPlaying);
-        Assert.InRange(first.time, 36f, 40f);
-        Assert.Equal(first.time - 36f, second.time - 4f, 0.05f);
+        Assert.Equal(4f, first.time, 0.05f);
+        Assert.InRange(second.time, 5f, 6f);
 
         Type("hold Vertical Axis 1 150", "press Confirm", "until Office", "wait 20");
         Assert.Contains("DoorClose", Sounds);
