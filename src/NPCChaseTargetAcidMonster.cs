@@ -18,6 +18,10 @@ public class NPCChaseTargetAcidMonster : NPCChaseTargetBehaviour
         {
             m_navMeshAgent.SetDestination(target.position);
         }
+        else
+        {
+            return;
+        }
 
         // The range band is checked first, so inside it a ranged attack wins over a melee
         // approach.
