@@ -102,8 +102,6 @@ public class NPCSimpleAttackBehaviour : NPCStandardBehavior
     public virtual void EndAttack()
     {
         isAttacking = false;
-        // Clearing this makes later rolls eligible to taunt.
-        m_enemyController.isFirstAttack = false;
         if (typeOfAttack == TypeOfAttack.MeleeAttack)
         {
             m_attackBase.StopAttack();
@@ -122,7 +120,10 @@ public class NPCSimpleAttackBehaviour : NPCStandardBehavior
     {
         // For example, with a probability of 0.5 about half of the non-first rolls taunt and the
         // rest detect the player again.
-        if (UnityEngine.Random.Range(0f, 1f) <= m_tauntProbability && !m_enemyController.isFirstAttack)
+        bool wasFirstAttack = m_enemyController.isFirstAttack;
+        // Clearing this makes later rolls eligible to taunt.
+        m_enemyController.isFirstAttack = false;
+        if (UnityEngine.Random.Range(0f, 1f) <= m_tauntProbability && !wasFirstAttack)
             m_stateMachine.SendEvent(EnemyController.BehaviourEvents.MakeTaunt.ToString());
         else
             m_stateMachine.SendEvent(EnemyController.BehaviourEvents.PlayerDetected.ToString());
