@@ -132,7 +132,7 @@ public class NPCSimplePatrolBehaviour : NPCStandardBehavior
     private void CheckIfTargetWasReached()
     {
         // remainingDistance within 1 unit counts as arrival.
-        if (traveling && m_navMeshAgent.remainingDistance <= 1f)
+        if (traveling && !m_navMeshAgent.pathPending && m_navMeshAgent.remainingDistance <= 1f)
         {
             traveling = false;
             if (dynamicPatrolPoint == true)

@@ -54,6 +54,9 @@ namespace UnityEngine.AI
 
         public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
 
+        // Straight lines need no computing: a path is ready as soon as it is asked for.
+        public bool pathPending => false;
+
         // Straight-line distance left to the destination; 0 without one.
         public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, Goal) : 0f;
 
