@@ -54,7 +54,7 @@ public class PadlockPuzzleItem : MonoBehaviour, IItemPuzzle
 
         m_itemData.PadlockPositions = posDrums;
 
-        return null;
+        return m_itemData;
     }
 
     /// <summary>
