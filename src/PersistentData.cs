@@ -303,7 +303,7 @@ public class PersistentData
 
     public static GameplayData LoadGameplayDataFromSelectedOrNew()
     {
-        if (instance.m_currSelectedSaveSlot != null)
+        if (instance.m_currSelectedSaveSlot != null && instance.m_saveSlots[instance.m_currSelectedSaveSlot] != null)
         {
             instance.m_gameplayData = CloneFromSlot(instance.m_currSelectedSaveSlot);           
         }
@@ -341,6 +341,7 @@ public class PersistentData
         catch (Exception e)
         {
             Debug.LogError(e);
+            OnLoadData?.Invoke(false);
         }
     }
 
