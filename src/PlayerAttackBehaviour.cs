@@ -142,8 +142,8 @@ public class PlayerAttackBehaviour : MonoBehaviour {
     float dist = 1000.0f;
 
     for (int i = 0; i < enemies.Count; i++) {
-      // These only log; a null entry still reaches the distance call below.
-      if (enemies[i] == null) { print("enemigo nulo!"); }
+      // A null entry is logged and skipped; the transform check only logs.
+      if (enemies[i] == null) { print("enemigo nulo!"); continue; }
       if (enemies[i].transform == null) { print("transform nulo!"); }
       float temp = Vector3.Distance(transform.position, enemies[i].transform.position);
       // Distance is checked before the raycast so farther enemies skip the physics cost.
