@@ -44,6 +44,7 @@ public class PlayerAttackState : FSMBehaviour
         if (this.m_cameraTransform == null)
         {
             this.m_moveBehaviour.SetupComponents(m_playerController, m_rigidbody, m_anim, m_playerController.GetPlayerCamera());
+            this.m_cameraTransform = m_playerController.GetPlayerCamera();
         }
 
         // The weapon is fetched again on each enter because the constructor's weapon may have been
