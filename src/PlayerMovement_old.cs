@@ -444,7 +444,7 @@ public class PlayerMovement_old : MonoBehaviour {
         // floor correction.
         tempRotationAngle = -3 * (tempRotationAngle) + 270;
       }
-      if (tempRotationAngle < 0) {
+      else if (tempRotationAngle < 0) {
         tempRotationAngle += (temp);
         tempRotationAngle = -(3 * tempRotationAngle + 270);
       }
