@@ -29,6 +29,7 @@ public class PlayerSM_Aim : SceneLinkedSMB<PlayerController>
 
     private float currentCameraAngle;
     private int m_allowManualRotationTweenId = -1;
+    private int m_rotateToEnemyTweenId = -1;
 
     private void OnDestroy()
     {
@@ -139,13 +140,16 @@ public class PlayerSM_Aim : SceneLinkedSMB<PlayerController>
         Quaternion look = Quaternion.LookRotation(targetTransform.position - transform.position);
         var euler = look.eulerAngles;
 
-        // A new rotate tween starts on every tracking frame. Manual rotation opens 0.3 seconds
-        // after a turn completes.
-        LeanTween.rotateY(m_ownGO, euler.y, rotateToEnemySpeed).setOnComplete(() =>
+        // A new rotate tween starts only once the previous one has finished. Manual rotation opens
+        // 0.3 seconds after a turn completes.
+        if (LeanTween.isTweening(m_rotateToEnemyTweenId))
+            return;
+
+        m_rotateToEnemyTweenId = LeanTween.rotateY(m_ownGO, euler.y, rotateToEnemySpeed).setOnComplete(() =>
         {
             m_allowManualRotationTweenId = LeanTween.delayedCall(0.3f, AllowManualRotation).id;
             SetAllowFreeAim(false);
-        });
+        }).id;
     }
 
     void AllowManualRotation()
@@ -264,6 +268,8 @@ public class PlayerSM_Aim : SceneLinkedSMB<PlayerController>
 
     void SetAllowFreeAim(bool allow)
     {
+        if (allow)
+            TryCancelTween(m_rotateToEnemyTweenId);
         allowFreeAim = allow;
     }
 

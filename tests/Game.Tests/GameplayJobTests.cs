@@ -88,6 +88,21 @@ public class GameplayJobTests : GameRun
         Assert.True(dashed.z < z - 0.5f && Vector3.Distance(dashed, Player.position) < 0.01f, "from " + z + " to " + dashed + ", then " + Player.position);
     }
 
+    // J19: aiming turns her to the office's enemy; once that turn ends, the stick turns her away from
+    // it and she stays turned.
+    [Fact]
+    public void WhileAimingTheStickTurnsHerAwayFromTheLockedEnemy()
+    {
+        Assert.True(Start(Rooms.HallBuild));
+        Type(PickUpAmmoAndPistol);
+        Type(EquipPistol);
+        Type(PistolToOffice);
+        Type("hold Vertical Axis 1 95", "keep Aim 1 600", "wait 30");
+        Vector3 locked = Player.forward;
+        Type("keep Horizontal Axis 1 20", "wait 90");
+        Assert.True(Vector3.Angle(locked, Player.forward) > 45f, "from " + locked + " to " + Player.forward);
+    }
+
     // J20: the office's enemy patrols, sees the player who comes near, chases her and strikes;
     // J27: the hit shakes the camera.
     [Fact]
