@@ -63,7 +63,7 @@ public class PlayerSM_DamageMachine : SceneLinkedSMBSubMachine<PlayerController>
             return;
         }
 
-        if (m_currentAttack.isGrabAttack && !animator.GetBool("Grabbed"))
+        if (m_currentAttack != null && m_currentAttack.isGrabAttack && !animator.GetBool("Grabbed"))
         {
             animator.SetTrigger("Grab");
             return;
