@@ -18,7 +18,7 @@ public class RewiredInputManagerSingletonFix : MonoBehaviour
         }
         else
         {
-            DestroyImmediate(this);
+            DestroyImmediate(gameObject);
         }
     }
 

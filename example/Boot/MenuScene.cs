@@ -19,7 +19,8 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         Build.Go("EventSystem").AddComponent<EventSystem>();
-        LogosScene.RewiredInput().AddComponent<UserInputManager>().hintableMarks = LogosScene.Prompts();
+        LogosScene.RewiredInput();
+        Build.Add<UserInputManager>("UserInputManager").hintableMarks = LogosScene.Prompts();
 
         UserDataManager userData = Build.Add<UserDataManager>("UserDataManager");
         MultilanguageUIManager lang = Build.Add<MultilanguageUIManager>("MultilanguageUIManager");
