@@ -1000,10 +1000,14 @@ public class SceneDataSO : ScriptableObject
             if (dict.Value.CommentaryID == commentaryID)
             {
                 // This indexes the list by the enum's numeric value, so it relies on
-                // CommentaryPerLanguageList being in enum order with no gaps. Every commentary
+                // CommentaryPerLanguageList being in enum order with no gaps. A language past the
+                // end of the list is appended instead. Every commentary
                 // with a matching ID is overwritten, not just the first. The language cache built
                 // by GenerateLangDict is not refreshed by this.
-                dict.Value.CommentaryPerLanguageList [(int) lang] = l;
+                if ((int) lang < dict.Value.CommentaryPerLanguageList.Count)
+                    dict.Value.CommentaryPerLanguageList [(int) lang] = l;
+                else
+                    dict.Value.CommentaryPerLanguageList.Add(l);
             }
         }
     }
