@@ -29,6 +29,7 @@ public class SpriteAnimation : GuiFxAnimation
         // With fps 0 the frame time becomes infinite and the frame never advances.
         m_frametime = 1/fps;
 
+        forward = !inverted;
         if (inverted)
         {
             m_currFrame = m_maxFrame;
