@@ -179,7 +179,7 @@ namespace TS.Gameplay.Menu
             m_menuView.ExaminateItemPanel.HideNoLetterItems(false);
             m_menuView.TextFullPanel.Close();
 
-            m_menuView.GrabItemPanel.Set3dGuiTouch(true);
+            m_menuView.ExaminateItemPanel.Set3dGuiTouch(true);
             m_menuView.currentOption = null;
 
             m_gameplayMenuManager.helperSwitcher.SwitchHelper(HelpersSwitcher.HelperState.ExaminateInit);
@@ -373,6 +373,7 @@ namespace TS.Gameplay.Menu
         #region Forced Reset
         public void ForcedReset()
         {
+            m_menuView.ExaminateItemPanel.SetDescriptionTextItems(true);
             m_menuView.notInGrid = false;
             m_gameplayMenuManager.helperSwitcher.TurnAllOff();
             m_menuView.GrabItemPanel.OpenLetterPanelEvent = null;
