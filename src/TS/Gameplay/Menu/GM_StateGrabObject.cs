@@ -135,7 +135,7 @@ namespace TS.Gameplay.Menu
 		{
 			m_menuView.ExaminateItemPanel.HideNoLetterItems(false);
 			m_menuView.TextFullPanel.Close();
-			m_menuView.GrabItemPanel.Set3dGuiTouch(true);
+			m_menuView.ExaminateItemPanel.Set3dGuiTouch(true);
 			m_gameplayMenuManager.helperSwitcher.SwitchHelper(HelpersSwitcher.HelperState.Examinate);
 		}
 
