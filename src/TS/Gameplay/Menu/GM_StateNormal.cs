@@ -557,8 +557,13 @@ namespace TS.Gameplay.Menu
 			{
 				currentSelectedGrid = m_menuView.ItemGrid.GetItem(m_itemOnGridSaved);
 				// The saved item may no longer be on the grid, for example after it was consumed.
-				// In that case the method stops here.
-				if (currentSelectedGrid == null) return;
+				// In that case the close callback runs and the method stops here.
+				if (currentSelectedGrid == null)
+				{
+					UserCloseExaminateCallback?.Invoke();
+					UserCloseExaminateCallback = null;
+					return;
+				}
 				m_menuView.currentOption = currentSelectedGrid.navButton;
 				// A 0.2 s delay via a zero-to-zero tween before placing the cursor on the restored
 				// item.
@@ -603,7 +608,7 @@ namespace TS.Gameplay.Menu
 		{
 			m_menuView.ExaminateItemPanel.HideNoLetterItems(false);
 			m_menuView.TextFullPanel.Close();
-			m_menuView.GrabItemPanel.Set3dGuiTouch(true);
+			m_menuView.ExaminateItemPanel.Set3dGuiTouch(true);
 			m_menuView.currentOption = null;
 			m_menuManager.helperSwitcher.SwitchHelper(HelpersSwitcher.HelperState.Examinate);
 		}
