@@ -101,8 +101,8 @@ namespace TS.Items
         public ArchiveFolder ArchiveFolderData;
 
         /// <summary>
-        /// Does not copy itemType, IsHealth amounts (HealAmount), isSkin or MaxAmount-independent
-        /// fields beyond those listed; ArchiveFolderData and ObsTextDic share the source instances.
+        /// Does not copy fields beyond those listed; ArchiveFolderData and ObsTextDic share the
+        /// source instances.
         /// </summary>
         public CollectableItem(CollectableItem colItem) : base (colItem)
         {
@@ -113,6 +113,9 @@ namespace TS.Items
             this.IsGrabbable = colItem.IsGrabbable;
             this.IsWeapon = colItem.IsWeapon;
             this.IsHealth = colItem.IsHealth;
+            this.itemType = colItem.itemType;
+            this.HealAmount = colItem.HealAmount;
+            this.isSkin = colItem.isSkin;
             this.IsStackeable = colItem.IsStackeable;
             this.Amount = colItem.Amount;
             this.MaxAmount = colItem.MaxAmount;
