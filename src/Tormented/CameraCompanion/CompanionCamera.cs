@@ -206,7 +206,7 @@ namespace Tormented.CameraCompanion
         {
             // The new mode is placed from the rendering camera and keeps the current dutch value
             // before the old mode exits.
-            camModeDict[camModeToChange].SetCameraPos(UnityEngine.Camera.current.transform, m_currCam.GetDutchValue());
+            camModeDict[camModeToChange].SetCameraPos(UnityEngine.Camera.main.transform, m_currCam.GetDutchValue());
             m_currCam.OnExit();
             m_currCamMode = camModeToChange;
             m_currCam.OnEnter();
