@@ -41,8 +41,8 @@ public class VertexAnimation : MonoBehaviour
         {
             // Reads the vertices as a grid sideLength wide; with 11, index 25 is column 3, row 2,
             // at distance 3.6.
-            int xx = i % sideLength;
-            int yy = i / sideLength;
+            int xx = i % sideLength - centerVertexIndex % sideLength;
+            int yy = i / sideLength - centerVertexIndex / sideLength;
 
             float distanceCenter = Mathf.Sqrt(xx * xx + yy * yy);
 
