@@ -275,10 +275,10 @@ public class ViewItemGridBehaviour : MonoBehaviour
 
 	public ButtonItemGameplayMenuBehaviour ForceSetSelected(CollectableGuiItem itemOnGridSaved)
 	{
-		// Every slot must have ItemData here, since empty slots are not skipped.
+		// Empty slots have no ItemData and are skipped.
 		foreach (var item in m_itemButtons)
 		{
-			if (item.ItemData.UID == itemOnGridSaved.UID)
+			if (item.ItemData != null && item.ItemData.UID == itemOnGridSaved.UID)
 			{
 				item.ForceSelectedButton();
 				return item;
