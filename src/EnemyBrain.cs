@@ -810,7 +810,7 @@ public class EnemyBrain : MonoBehaviour, WeaponOwnerInterface
         }
     }
 
-    void PauseMovement()
+    protected void PauseMovement()
     {
         if (LeanTween.isTweening(moveSpeedTween))
         {
@@ -1049,7 +1049,7 @@ public class EnemyBrain : MonoBehaviour, WeaponOwnerInterface
         isPaused = false;
     }
 
-    void PauseStateMachineBehaviours(bool value)
+    protected void PauseStateMachineBehaviours(bool value)
     {
         if (m_sceneLinkedSMBArray == null) { return; }
 

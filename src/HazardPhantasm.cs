@@ -61,7 +61,8 @@ public class HazardPhantasm : EnemyBrain
 
         if (isPaused)
         {
-            Pause();
+            PauseMovement();
+            PauseStateMachineBehaviours(true);
         }
     }
 
