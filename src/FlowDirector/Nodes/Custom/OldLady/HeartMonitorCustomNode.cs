@@ -32,7 +32,8 @@ namespace FlowDirector.Nodes.Custom.OldLady
 			if (text != null && text == "InputEvent")
 			{
 				ActorPort inputValue = GetInputValue<ActorPort>("Actor");
-				SendEventToExternalActor(inputValue.actorID, monitorPacket);
+				if (inputValue != null)
+					SendEventToExternalActor(inputValue.actorID, monitorPacket);
 				SendEventToNodePort("OnEventSent");
 			}
 		}
