@@ -31,7 +31,8 @@ namespace FlowDirector.Nodes.Custom.MusicPanel
                 case nameof(InputEvent):
                     ActorPort actor = GetInputValue<ActorPort>(nameof(Actor), null);
                     musicPanelPacket.enable = true;
-                    SendEventToExternalActor(actor.actorID, musicPanelPacket);
+                    if (actor != null)
+                        SendEventToExternalActor(actor.actorID, musicPanelPacket);
                     break;
             }
         }
