@@ -38,7 +38,7 @@ namespace FlowDirector.Nodes.ActorEvents
                     // The camera actor must have an ID; without one the request stops here and no
                     // camera packet is sent.
                     ActorPort cameraActor = GetInputValue<ActorPort>(nameof(CameraActor));
-                    if (string.IsNullOrEmpty(cameraActor.actorID))
+                    if (cameraActor == null || string.IsNullOrEmpty(cameraActor.actorID))
                     {
                         Debug.Log("actor null or not set");
                         return;
