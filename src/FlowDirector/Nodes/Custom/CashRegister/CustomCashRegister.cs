@@ -112,6 +112,11 @@ namespace FlowDirector.Nodes.Custom.CashRegister
 				
 				ActorPort playerActor = GetInputValue<ActorPort>("actor");
 				ActorPort objectActor = GetInputValue<ActorPort>("objectActor");
+				if (playerActor == null)
+				{
+					Debug.LogWarning("CustomCashRegister: no actor connected to the actor input.");
+					return;
+				}
 
 				// The index exposed on ExtraData comes from keysData, not from the digit, so
 				// Button1 reports 3 and ButtonDot reports 2.
