@@ -83,6 +83,7 @@ namespace FlowDirector.Nodes.Variables{
         case "setEvent":
           var dataToSet = GetInputValue<DataValue>("setValue");
           var puzzleDataToSet = GetInputValue<PuzzleDataPort>("puzzleData");
+          if (puzzleDataToSet == null) break;
           // Only logs; the null value is still written.
           if (dataToSet == null) Debug.LogError("null value");
           PuzzleDataSet(puzzleDataToSet.dataUID,dataToSet);
