@@ -201,7 +201,7 @@ public class EnemySM_Patrol : SceneLinkedSMB<EnemyBrain>
     private void CheckIfTargetWasReached()
     {
         // If we're traveling, check whether we've arrived
-        if (traveling && m_navMeshAgent.enabled && m_navMeshAgent.remainingDistance <= 1.0f)
+        if (traveling && m_navMeshAgent.enabled && !m_navMeshAgent.pathPending && m_navMeshAgent.remainingDistance <= 1.0f)
         {
             traveling = false;
 
