@@ -215,12 +215,12 @@ public class GameplayEntranceManager : TormentedManager
         /// </summary>
         void BuildSceneDoors()
         {
-                //TS 1893 - Extraigo los teleports de la escena que estoy cargando
+                //Extraigo los teleports de la escena que estoy cargando
                 m_doorsOnScene = m_doorData.Where(keypair => keypair.Value.IsDoorOnScene(m_gameplaySceneManager.GetCurrentSceneID())).ToDictionary(p => p.Key, q => q.Value);
         }
         void SetDoorsOnScene()
         {
-                //TS 1893 - Teniendo los datos de teleport de la escena obtengo sus estados desde UserData y los pongo en escena
+                //Teniendo los datos de teleport de la escena obtengo sus estados desde UserData y los pongo en escena
                 foreach (var d in m_doorsOnScene)
                 {
                         DoorData doorData = d.Value;
@@ -233,13 +233,13 @@ public class GameplayEntranceManager : TormentedManager
                 }
         }
 
-        //TS 1893 - Evento de cambio de luces para la puerta
+        //Evento de cambio de luces para la puerta
         private void E_OnLightChange(bool lightStatus)
         {
                 SetDoorsOnScene();
         }
 
-        //TS 1893 - Se construyen las sides a0 y a1 de las dataSO de Scene y se crea un diccionario de DoorData, la clave es la composicion de la dos PuertaIDs
+        //Se construyen las sides a0 y a1 de las dataSO de Scene y se crea un diccionario de DoorData, la clave es la composicion de la dos PuertaIDs
         public class TempDoorConnectorData
         {
                 public SceneDataSO.DoorConnector doorConnector;
@@ -252,7 +252,7 @@ public class GameplayEntranceManager : TormentedManager
         /// </summary>
         void BuildDoorPairs(List<SceneDataSO.SceneTeleportDoor> sceneTeleportDoors)
         {
-                //TS 1893 - Creo un diccionario de doorConnector con su correspondiente sceneID
+                //Creo un diccionario de doorConnector con su correspondiente sceneID
                 Dictionary<string, TempDoorConnectorData> tempDoorConnectorData = new Dictionary<string, TempDoorConnectorData>();
 
                 string currScene = m_gameplaySceneManager.GetCurrentSceneID();
@@ -271,7 +271,7 @@ public class GameplayEntranceManager : TormentedManager
                         }
                 }
 
-                //TS 1893 - Aqui construyo los datos de puertas con los doorConnector recogidos
+                //Aqui construyo los datos de puertas con los doorConnector recogidos
                 Dictionary<string, DoorData> tempDoorData = new Dictionary<string, DoorData>();
 
                 foreach (var keypairTeleport in tempDoorConnectorData)
@@ -310,7 +310,7 @@ public class GameplayEntranceManager : TormentedManager
                 }
 
 
-                // TS 2376 - Seting doors from Persistence data
+                // Seting doors from Persistence data
                 m_userDataManager.DoorDataSetOnInit(ref tempDoorData);
 
                 m_doorData = tempDoorData;
@@ -324,7 +324,7 @@ public class GameplayEntranceManager : TormentedManager
                 if (doorData == null)
                         return;
 
-                //TS 1893 - Almaceno los doorData que pertenecen a la escena actual
+                //Almaceno los doorData que pertenecen a la escena actual
                 if (string.Equals(currScene, teleportDoor.sceneID))
                 {
                         var isDataAlreadyAdded = m_doorsOnScene.ContainsKey(doorData.uid);
@@ -703,7 +703,7 @@ public class GameplayEntranceManager : TormentedManager
 
         void SetStatusOnSceneDoor(DoorData doorData, bool isLocked, System.Action OnEndCallback, bool setOnEndFrame = false)
         {
-                //TS 1893 - Busco si exites la puerta en la escena, necesito saber en que lado (A o B estoy en este script)
+                //Busco si exites la puerta en la escena, necesito saber en que lado (A o B estoy en este script)
                 HintableBehaviour interactuableDoor = null;
 
                 // Side A is preferred. Side B is only used when A has no hintable in the loaded
@@ -871,7 +871,7 @@ public class GameplayEntranceManager : TormentedManager
         }
         public bool CanEnterOnDoor(SceneDataSO.DoorConnector doorConnector)
         {
-                //TS 1893 - Resolver la puerta para ver si es de tipo A o B
+                //Resolver la puerta para ver si es de tipo A o B
                 string currScene = m_gameplaySceneManager.GetCurrentSceneID();
                 string[] doorIDs = doorConnector.GetCurrentDoorIDs(currScene);
 
