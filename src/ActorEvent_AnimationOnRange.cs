@@ -49,12 +49,12 @@ public class ActorEvent_AnimationOnRange : SceneActorEvent
     {
 		Vector3 v3 = rotateElement.transform.localEulerAngles;
 		
-		float parsedff = targetPercentage;
+		float clampedPercentage = targetPercentage;
 		if (targetPercentage < 0){ //Clamp if lower than 0
-			parsedff = 0;
+			clampedPercentage = 0;
 		}
 		if (targetPercentage > 1){ //Clamp if higher than 1
-			parsedff = 1;
+			clampedPercentage = 1;
 		}
 
 		float rotatetarget = 0f;
@@ -63,11 +63,11 @@ public class ActorEvent_AnimationOnRange : SceneActorEvent
 		// 0.25 gives 30, and min 90, max 10 gives 70.
 		if (maxAngle > minAngle)
 		{
-			rotatetarget = parsedff * (maxAngle - minAngle) + minAngle;
+			rotatetarget = clampedPercentage * (maxAngle - minAngle) + minAngle;
 		}
 		else
 		{
-			rotatetarget = minAngle - parsedff * (minAngle - maxAngle);
+			rotatetarget = minAngle - clampedPercentage * (minAngle - maxAngle);
 		}
 
 

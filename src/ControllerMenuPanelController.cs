@@ -215,12 +215,12 @@ public class ControllerMenuPanelController : BaseMenuPanelController
             if (Input.GetKeyUp(KeyCode.F5))
             {
                 int count = Enum.GetNames(typeof(JoystickType)).Length;
-                int rawV = (int)m_currJoystic;
-                rawV++;
+                int currentIndex = (int)m_currJoystic;
+                currentIndex++;
                 // Wraps after the last member: from Dualshock4 (4) back to XboxOne (0); assumes
                 // members numbered 0 up without gaps.
-                int Cev = rawV > count - 1 ? 0 : rawV;
-                m_currJoystic = (JoystickType)Cev;
+                int nextIndex = currentIndex > count - 1 ? 0 : currentIndex;
+                m_currJoystic = (JoystickType)nextIndex;
                 EnableAndUpdateJoyPanel(m_currJoystic);
             }
         }
@@ -312,10 +312,10 @@ public class ControllerMenuPanelController : BaseMenuPanelController
                 if (!string.IsNullOrEmpty(returnString))
                     returnString += "/";
 
-                string buttonken = GetActionLocalizedString(s);
+                string localizedAction = GetActionLocalizedString(s);
 
-                if (!string.IsNullOrEmpty(buttonken))
-                    returnString += buttonken;
+                if (!string.IsNullOrEmpty(localizedAction))
+                    returnString += localizedAction;
             }
             return returnString;
         }
@@ -356,9 +356,9 @@ public class ControllerMenuPanelController : BaseMenuPanelController
                         buttons += "/";
 
                     // Translations that come back empty are skipped, so no extra "/" is added.
-                    string tempKen = MultilanguageUIManager.GetTextInCurrentLang(t);
-                    if (!string.IsNullOrEmpty(tempKen))
-                        buttons += tempKen;
+                    string translation = MultilanguageUIManager.GetTextInCurrentLang(t);
+                    if (!string.IsNullOrEmpty(translation))
+                        buttons += translation;
                 }
             }
             return buttons;

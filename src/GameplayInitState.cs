@@ -523,9 +523,9 @@ public class GameplayInitState : FSMBehaviour
     /// </summary>
     public bool CheckEmptyRefs(params object[] list)
     {
-        foreach (var VARIABLE in list)
+        foreach (var reference in list)
         {
-            if (VARIABLE == null)
+            if (reference == null)
             {
                 return true;
             }

@@ -98,25 +98,25 @@ public class GenericMenuCursorHandler : MonoBehaviour, ICursorHandler
 		{
 			return LastMousePos;
 		}
-		bool flag = false;
+		bool mouseMoved = false;
 		// A mouse move is detected by comparing against the last recorded position; for the stick
 		// and the D-pad, MouseOff tells the fake cursor the hardware mouse is no longer driving
 		// it.
 		if (LastMousePos != Input.mousePosition)
 		{
-			flag = true;
+			mouseMoved = true;
 		}
-		bool flag2 = false;
+		bool analogMoved = false;
 		if (LastAnalogMovement.sqrMagnitude != 0f)
 		{
-			flag2 = true;
+			analogMoved = true;
 		}
-		bool flag3 = false;
+		bool dpadChanged = false;
 		if (lastDPADInput != DPADInput)
 		{
-			flag3 = true;
+			dpadChanged = true;
 		}
-		if (flag2)
+		if (analogMoved)
 		{
 			if (LastAnalogMovement.sqrMagnitude != 0f)
 			{
@@ -125,7 +125,7 @@ public class GenericMenuCursorHandler : MonoBehaviour, ICursorHandler
 			Cursor.UpdatePosition(LastAnalogMovement);
 			return Cursor.MousePosition;
 		}
-		if (flag)
+		if (mouseMoved)
 		{
 			Cursor.MouseOff = false;
 			Cursor.SetPosition(Input.mousePosition, true);
@@ -134,7 +134,7 @@ public class GenericMenuCursorHandler : MonoBehaviour, ICursorHandler
 		}
 		// The D-pad is acted on only when its value changes, so holding a direction moves one
 		// option, not one per frame.
-		if (flag3)
+		if (dpadChanged)
 		{
 			if (DPADInput.sqrMagnitude != 0f)
 			{

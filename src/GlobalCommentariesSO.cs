@@ -13,41 +13,41 @@ public class GlobalCommentariesSO : ScriptableObject
 	[ContextMenu("GetWorng setup texts")]
 	public void CheckWrongTexts()
 	{
-		Dictionary<string, Dictionary<SceneDataSO.LanguagesEnum, int>> dictionary = new Dictionary<string, Dictionary<SceneDataSO.LanguagesEnum, int>>();
+		Dictionary<string, Dictionary<SceneDataSO.LanguagesEnum, int>> duplicatesByKey = new Dictionary<string, Dictionary<SceneDataSO.LanguagesEnum, int>>();
 		foreach (KeyValuePair<string, SceneDataSO.SceneCommentary> commentary in commentaries)
 		{
-			Dictionary<SceneDataSO.LanguagesEnum, int> dictionary2 = new Dictionary<SceneDataSO.LanguagesEnum, int>();
-			bool flag = false;
+			Dictionary<SceneDataSO.LanguagesEnum, int> countByLanguage = new Dictionary<SceneDataSO.LanguagesEnum, int>();
+			bool hasDuplicate = false;
 			foreach (SceneDataSO.CommentaryPerLanguage commentaryPerLanguage in commentary.Value.CommentaryPerLanguageList)
 			{
-				if (!dictionary2.ContainsKey(commentaryPerLanguage.languageID))
+				if (!countByLanguage.ContainsKey(commentaryPerLanguage.languageID))
 				{
-					dictionary2.Add(commentaryPerLanguage.languageID, 1);
+					countByLanguage.Add(commentaryPerLanguage.languageID, 1);
 					continue;
 				}
-				dictionary2[commentaryPerLanguage.languageID]++;
-				flag = true;
+				countByLanguage[commentaryPerLanguage.languageID]++;
+				hasDuplicate = true;
 			}
-			if (flag)
+			if (hasDuplicate)
 			{
-				dictionary.Add(commentary.Key, dictionary2);
+				duplicatesByKey.Add(commentary.Key, countByLanguage);
 			}
 		}
 		// Nothing is logged when there are no duplicates.
-		if (dictionary.Count <= 0)
+		if (duplicatesByKey.Count <= 0)
 		{
 			return;
 		}
 		string text = "";
-		foreach (KeyValuePair<string, Dictionary<SceneDataSO.LanguagesEnum, int>> item in dictionary)
+		foreach (KeyValuePair<string, Dictionary<SceneDataSO.LanguagesEnum, int>> item in duplicatesByKey)
 		{
 			text += "------------\n";
 			text = text + "Error on key: " + item.Key + " \n";
-			foreach (KeyValuePair<SceneDataSO.LanguagesEnum, int> item2 in item.Value)
+			foreach (KeyValuePair<SceneDataSO.LanguagesEnum, int> languageCount in item.Value)
 			{
-				if (item2.Value > 1)
+				if (languageCount.Value > 1)
 				{
-					text = text + item2.Key + ": " + item2.Value + "\n";
+					text = text + languageCount.Key + ": " + languageCount.Value + "\n";
 				}
 			}
 		}

@@ -11,7 +11,7 @@ public class IdleCharacterAnimationRamdomizer : MonoBehaviour
 	[SerializeField]
 	private string[] secundaryIdleNames;
 
-	private int iNRR;
+	private int secondaryIdleCount;
 
 	private string currentAnimName;
 
@@ -20,25 +20,25 @@ public class IdleCharacterAnimationRamdomizer : MonoBehaviour
 	private void Start()
 	{
 		// secundaryIdleNames must not be empty, or Random.Range(0, 0) gives 0 and indexing fails.
-		iNRR = secundaryIdleNames.Length;
+		secondaryIdleCount = secundaryIdleNames.Length;
 		anim.Play(mainIdleName);
 		currentAnimName = mainIdleName;
 	}
 
 	private void Update()
 	{
-		bool boolean = anim.GetCurrentAnimatorStateInfo(0).IsName(currentAnimName);
+		bool inCurrentState = anim.GetCurrentAnimatorStateInfo(0).IsName(currentAnimName);
 		float normalizedTime = anim.GetCurrentAnimatorStateInfo(0).normalizedTime;
 		// Switches just before the clip ends. The state-name check stops a state still blending in
 		// from triggering early.
-		if (boolean && normalizedTime >= 0.985f)
+		if (inCurrentState && normalizedTime >= 0.985f)
 		{
 			// Main and a random secondary idle alternate; Random.Range with ints excludes the
 			// upper bound.
-			string text = (goToMain ? mainIdleName : secundaryIdleNames[Random.Range(0, iNRR)]);
-			currentAnimName = text;
+			string nextAnimName = (goToMain ? mainIdleName : secundaryIdleNames[Random.Range(0, secondaryIdleCount)]);
+			currentAnimName = nextAnimName;
 			goToMain = !goToMain;
-			anim.Play(text);
+			anim.Play(nextAnimName);
 		}
 	}
 }

@@ -101,13 +101,13 @@ public class InitMenuController : BaseMenuController
 		// up from index 0 goes to 4 and down from 4 goes to 0.
 		for (int i = 0; i < navItems.Count; i++)
 		{
-			INavItem navItem = ((i <= 0) ? navItems[navItems.Count - 1] : navItems[i - 1]);
-			INavItem navItem2 = navItems[i];
-			INavItem navItem3 = ((i == navItems.Count - 1) ? navItems[0] : navItems[i + 1]);
-			if (navItem2 is NavItemButton navItemButton && !(navItemButton == null))
+			INavItem previousItem = ((i <= 0) ? navItems[navItems.Count - 1] : navItems[i - 1]);
+			INavItem currentItem = navItems[i];
+			INavItem nextItem = ((i == navItems.Count - 1) ? navItems[0] : navItems[i + 1]);
+			if (currentItem is NavItemButton navItemButton && !(navItemButton == null))
 			{
-				navItemButton.navigationReferences.up = navItem;
-				navItemButton.navigationReferences.down = navItem3;
+				navItemButton.navigationReferences.up = previousItem;
+				navItemButton.navigationReferences.down = nextItem;
 			}
 		}
 	}

@@ -45,7 +45,7 @@ public class PlayerMovementManager : TormentedManager
     public System.Action triggerShootInShadowsMessage;
     private bool playerControllerOnScene;
     private GameplayCameraManager m_cameraManager;
-    private GameplaySceneManager ji;
+    private GameplaySceneManager m_gameplaySceneManager;
 
     public CarolineSkinSwitcher skinChanger => m_playerController.skinChanger;
     private void OnDestroy()
@@ -77,9 +77,9 @@ public class PlayerMovementManager : TormentedManager
         m_sfxManager = managerRefs.sfxManager;
         m_cameraManager = managerRefs.cameraManager;
 
-        // ji is cast from the base's stored refs, so this assumes the scene manager is a
-        // GameplaySceneManager; any other implementation throws here.
-        ji = (GameplaySceneManager)m_managerRefs.gameplaySceneManager;
+        // m_gameplaySceneManager is cast from the base's stored refs, so this assumes the scene
+        // manager is a GameplaySceneManager; any other implementation throws here.
+        m_gameplaySceneManager = (GameplaySceneManager)m_managerRefs.gameplaySceneManager;
 
         if (onManagerReady != null)
             onManagerReady(true);
@@ -145,7 +145,7 @@ public class PlayerMovementManager : TormentedManager
     {
         if (m_managerRefs.userDataManager.CheckAndSetCommingFromRecorder())
         {
-            TapeRecorder recorder = ji.FindRecorderOnCurrScene();
+            TapeRecorder recorder = m_gameplaySceneManager.FindRecorderOnCurrScene();
             if (recorder != null)
             {
                 m_managerRefs.characterManager.SetPlayerPosition(recorder.startPoint);
@@ -154,18 +154,18 @@ public class PlayerMovementManager : TormentedManager
         else
         {
             // Scenes without entrance points leave the player wherever the scene put it.
-            if (ji.GetSceneEntrancePoints() == null)
+            if (m_gameplaySceneManager.GetSceneEntrancePoints() == null)
                 return;
             string doorMovement = m_managerRefs.userDataManager.GetDoorMovement();
             // An empty door movement means no entrance is chosen, so the player is not moved.
             if (doorMovement.Length > 0)
             {
-                Transform entrance = ji.GetSceneEntrancePoints().GetEntrancePointTransform(doorMovement);
+                Transform entrance = m_gameplaySceneManager.GetSceneEntrancePoints().GetEntrancePointTransform(doorMovement);
                 if (entrance != null)
                 {
                     if (doorMovement != "init")
                     {
-                        m_managerRefs.sfxManager.PlayCloseDoorSFX(doorMovement, entrance.gameObject, ji.GetCurrentSceneID());
+                        m_managerRefs.sfxManager.PlayCloseDoorSFX(doorMovement, entrance.gameObject, m_gameplaySceneManager.GetCurrentSceneID());
                     }
                     SetPlayerPosition(entrance);
                 }

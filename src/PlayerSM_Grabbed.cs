@@ -107,8 +107,8 @@ public class PlayerSM_Grabbed : SceneLinkedSMB<PlayerController>
                     synced = true;
                     // Offset of one frame at fpsRef, as a fraction of the clip: a 2 s Bite at 24
                     // fps gives 1/48, about 0.021.
-                    var wee = 1f / (grabberAnim.GetCurrentAnimatorStateInfo(0).length * fpsRef);
-                    animator.Play("Grabbed", 0, grabberAnim.GetCurrentAnimatorStateInfo(0).normalizedTime + wee);
+                    var oneFrameOffset = 1f / (grabberAnim.GetCurrentAnimatorStateInfo(0).length * fpsRef);
+                    animator.Play("Grabbed", 0, grabberAnim.GetCurrentAnimatorStateInfo(0).normalizedTime + oneFrameOffset);
                 }
             }
         }

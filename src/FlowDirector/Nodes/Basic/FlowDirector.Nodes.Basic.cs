@@ -39,10 +39,10 @@ namespace FlowDirector.Nodes.Basic
                 case "FlowInput":
                     break;
                 case "LogVariable":
-                    var var = GetInputValue<PuzzleDataPort>("puzzleData", null);
+                    var puzzleDataPort = GetInputValue<PuzzleDataPort>("puzzleData", null);
                     var dataValue1 = GetInputValue<DataValue>("dataValue", null);
                     // Both sources missing is the only case that reaches the console.
-                    if (var == null && dataValue1 == null)
+                    if (puzzleDataPort == null && dataValue1 == null)
                     {
                         Debug.LogError("DebugLog: Null Variable/DataValue to Log!" );
                     }
@@ -57,7 +57,7 @@ namespace FlowDirector.Nodes.Basic
                         }
                         else
                         {
-                            data = PuzzleDataGet(var.dataUID);
+                            data = PuzzleDataGet(puzzleDataPort.dataUID);
                         }
                         // Each case converts the value to text but discards the string, so nothing
                         // is printed for a found value. Types not listed here are ignored.

@@ -122,11 +122,11 @@ namespace FlowDirector.Nodes.Custom
                 var actor = GetInputValue<ActorPort>(nameof(DoorDataActor));
                 if (actor != null)
                 {
-                    var became = new ActorEvent_ElectricDoorButton.DoorData
+                    var doorDataRequest = new ActorEvent_ElectricDoorButton.DoorData
                     {
                         actorUID = actor.actorID
                     };
-                    var result = SendEventToSceneActorSync(became) as ActorEvent_ElectricDoorButton.DoorData;
+                    var result = SendEventToSceneActorSync(doorDataRequest) as ActorEvent_ElectricDoorButton.DoorData;
                     if (result != null)
                     {
                         res.Set(result.doorID);
