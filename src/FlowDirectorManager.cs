@@ -369,7 +369,7 @@ public class FlowDirectorManager : TormentedManager
             flowConnection.clonedGraph = flowConnection.puzzleData.puzzleObject.Clone();
         }
 
-        Dictionary<string, FgConnectionConsolidated> goodm_flowGraphs = new Dictionary<string, FgConnectionConsolidated>();
+        Dictionary<string, FgConnectionConsolidated> validFlowGraphs = new Dictionary<string, FgConnectionConsolidated>();
 
 
         foreach (var item in flowsConnections)
@@ -382,11 +382,11 @@ public class FlowDirectorManager : TormentedManager
             if (!flowConnection.clonedGraph.ValidateGraph())
             {
                 flowConnection.clonedGraph.OnStart(this, flowConnection);
-                goodm_flowGraphs.Add(item.Key, item.Value);
+                validFlowGraphs.Add(item.Key, item.Value);
             }
         }
 
-        m_flowGraphs = goodm_flowGraphs;
+        m_flowGraphs = validFlowGraphs;
     }
 
     public void Update()
@@ -632,12 +632,12 @@ public class FlowDirectorManager : TormentedManager
             else if (packetEvent.packet is MenuGrabItem.GrabItemPacket)
             {
                 //hookup the complete event action so we know that the user action was done
-                var conversationCommand = (MenuGrabItem.GrabItemPacket)packetEvent.packet;
-                conversationCommand.OnUserGetItem = () =>
+                var grabItemPacket = (MenuGrabItem.GrabItemPacket)packetEvent.packet;
+                grabItemPacket.OnUserGetItem = () =>
                 {
                     SendGamePacketEventToPuzzle(packetEvent);
                 };
-                m_menuManager.OpenMenuRefactor(menuPayload.menuState, menuPayload.Open, conversationCommand, null);
+                m_menuManager.OpenMenuRefactor(menuPayload.menuState, menuPayload.Open, grabItemPacket, null);
             }
             else if (packetEvent.packet is OpenSaveMenuPacket)
             {

@@ -88,7 +88,7 @@ public class GameResultSceneManager : MonoBehaviour, IGameplaySceneManager
         var _isChooseKeyDown = player.GetButtonDown("Confirm");
         // True only when Confirm was pressed from a source other than the mouse, so a mouse
         // Confirm is never handled by this method.
-        var _isChooseKeyDownMouse = _isChooseKeyDown && !player.IsCurrentInputSource("Confirm", ControllerType.Mouse);
+        var confirmNotByMouse = _isChooseKeyDown && !player.IsCurrentInputSource("Confirm", ControllerType.Mouse);
         var _isBackPressed = player.GetButtonDown("Cancel");
         var isAiming = player.GetButton("Aim");
         var isAimingReleased = player.GetButtonUp("Aim");
@@ -100,9 +100,7 @@ public class GameResultSceneManager : MonoBehaviour, IGameplaySceneManager
 
         // Only that non-mouse confirm counts here; none of the other values read above affects the
         // outcome.
-        var anyKeyPressed = _isChooseKeyDownMouse;
-        
-        if (anyKeyPressed)
+        if (confirmNotByMouse)
         {
             // Any value other than 0 falls through to exit.
             if (currentButton == 0)

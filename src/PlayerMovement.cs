@@ -115,10 +115,7 @@ public class PlayerMovement : MonoBehaviour
     public float initialAngle = 0;
     private float lastSpeed;
     bool m_madeSoundLastFrame;
-    /// <summary>
-    /// Holds a LeanTween id, not a weight, despite the name.
-    /// </summary>
-    int SmoothStairsWeight;
+    int stairsWeightTweenId;
     public float floorAngle;
     public float rotationAngle;
 
@@ -149,9 +146,9 @@ public class PlayerMovement : MonoBehaviour
             LeanTween.cancel(scaledValueTweenId);
         }
 
-        if (LeanTween.isTweening(SmoothStairsWeight))
+        if (LeanTween.isTweening(stairsWeightTweenId))
         {
-            LeanTween.cancel(SmoothStairsWeight);
+            LeanTween.cancel(stairsWeightTweenId);
         }
 
         if (LeanTween.isTweening(RotationAngleTweenId))
@@ -799,12 +796,12 @@ public class PlayerMovement : MonoBehaviour
         // Needs both the tag and the layer to enter; exit checks only the tag and list membership.
         if(collider.tag == "Stairs" && collider.gameObject.layer == LayerMask.NameToLayer("Stairs"))
         {
-            if (LeanTween.isTweening(SmoothStairsWeight))
+            if (LeanTween.isTweening(stairsWeightTweenId))
             {
-                LeanTween.cancel(SmoothStairsWeight);
+                LeanTween.cancel(stairsWeightTweenId);
             }
 
-            SmoothStairsWeight = LeanTween.value(m_gameObject, m_anim.GetFloat("StairsWeight"), 1, stairsBlendTime)
+            stairsWeightTweenId = LeanTween.value(m_gameObject, m_anim.GetFloat("StairsWeight"), 1, stairsBlendTime)
                 .setOnUpdate(SetStairsWeight).id;
 
             // The list stops a trigger firing twice from being counted twice.
@@ -884,12 +881,12 @@ public class PlayerMovement : MonoBehaviour
                 isInStairs = false;
                 floorAngle = 0f;
 
-                if (LeanTween.isTweening(SmoothStairsWeight))
+                if (LeanTween.isTweening(stairsWeightTweenId))
                 {
-                    LeanTween.cancel(SmoothStairsWeight);
+                    LeanTween.cancel(stairsWeightTweenId);
                 }
 
-                SmoothStairsWeight = LeanTween.value(m_gameObject, m_anim.GetFloat("StairsWeight"), 0, stairsBlendTime)
+                stairsWeightTweenId = LeanTween.value(m_gameObject, m_anim.GetFloat("StairsWeight"), 0, stairsBlendTime)
                     .setOnUpdate(SetStairsWeight).id;
 
                 if (LeanTween.isTweening(RotationAngleTweenId))

@@ -229,9 +229,9 @@ public class PlayerSM_Aim : SceneLinkedSMB<PlayerController>
             rotation = rotation % 360;
 
         Quaternion target = Quaternion.Euler(0f, rotation, 0f);
-        Quaternion rotationSpeed = Quaternion.Slerp(transform.rotation, target, turnSmoothTime * Time.deltaTime * 30);
+        Quaternion smoothRotation = Quaternion.Slerp(transform.rotation, target, turnSmoothTime * Time.deltaTime * 30);
 
-        transform.rotation = rotationSpeed;
+        transform.rotation = smoothRotation;
         SetIdleRotationSpeed(rotationSpeedDelta);
     }
 
@@ -249,8 +249,8 @@ public class PlayerSM_Aim : SceneLinkedSMB<PlayerController>
                 rotationAmout = 25 * Mathf.Sign(inputDir.x) * 0.8f;
 
             Quaternion newRotation = Quaternion.Euler(0, rotationAmout + transform.rotation.eulerAngles.y, 0);
-            Quaternion rotationSpeed = Quaternion.Slerp(transform.rotation, newRotation, turnSmoothTime * Time.deltaTime * 50);
-            transform.rotation = rotationSpeed;
+            Quaternion smoothRotation = Quaternion.Slerp(transform.rotation, newRotation, turnSmoothTime * Time.deltaTime * 50);
+            transform.rotation = smoothRotation;
 
             SetIdleRotationSpeed(rotationSpeedDelta);
             return;

@@ -277,11 +277,11 @@ public class QualitySettingsManager : TormentedManager
         var currentMusic = PersistentData.GetSettingsData().musicVolume;
 
         // Steps the stored 0..1 volume by 0.1 and clamps it, e.g. 0.5 with add false gives 0.4.
-        var loged = LogConvert(currentMusic, aux);
+        var newVolume = StepVolume(currentMusic, aux);
 
-        SetMusicVolume(loged);
+        SetMusicVolume(newVolume);
         Save();
-        return RoundNum(loged * 100);
+        return RoundNum(newVolume * 100);
     }
 
     public int GetMusicVolume()
@@ -295,11 +295,11 @@ public class QualitySettingsManager : TormentedManager
 
         var currentSFX = PersistentData.GetSettingsData().SFXVolume;
 
-        var loged = LogConvert(currentSFX, aux);
+        var newVolume = StepVolume(currentSFX, aux);
 
-        SetSFXVolume(loged);
+        SetSFXVolume(newVolume);
         Save();
-        return RoundNum(loged * 100);
+        return RoundNum(newVolume * 100);
     }
 
     public int GetSFXVolume()
@@ -322,8 +322,8 @@ public class QualitySettingsManager : TormentedManager
 
     public Vector2 GetMusicSFXVolume()
     {
-        float music = LogConvert(PersistentData.GetSettingsData().musicVolume, 0);
-        float SFX = LogConvert(PersistentData.GetSettingsData().SFXVolume, 0);
+        float music = StepVolume(PersistentData.GetSettingsData().musicVolume, 0);
+        float SFX = StepVolume(PersistentData.GetSettingsData().SFXVolume, 0);
 
         music = RoundNum(music * 100);
         SFX = RoundNum(SFX * 100);
@@ -336,7 +336,7 @@ public class QualitySettingsManager : TormentedManager
     /// <summary>
     /// Steps a normalized value by tenths, clamped between 0.001 and 1
     /// </summary>
-    public float LogConvert(float input, int aux)
+    public float StepVolume(float input, int aux)
     {
         // Rounds to hundredths before stepping by ten, e.g. 0.456 with aux 1 becomes 0.56; the
         // lower bound keeps Log10 finite.

@@ -17,9 +17,9 @@ public class SFXManagerProxy : MonoBehaviour
         // can reach it.
         Instance = this;
 		
-        foreach (var componentsWithDestroyType in FindObjectsOfType<BaseSceneSFX>())
+        foreach (var sceneSfx in FindObjectsOfType<BaseSceneSFX>())
         {
-            componentsWithDestroyType.InitSound();
+            sceneSfx.InitSound();
         }
     }
 

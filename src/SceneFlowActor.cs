@@ -38,9 +38,9 @@ public class SceneFlowActor : MonoBehaviour
         }
     }
     
-    public void SetActor(SceneFlowGraph sceneFlowDirector, object initialPayload)
+    public void SetActor(SceneFlowGraph sceneFlowGraph, object initialPayload)
     {
-        m_sceneFlowGraph = sceneFlowDirector;
+        m_sceneFlowGraph = sceneFlowGraph;
         foreach (SceneActorEvent ae in actorEvent)
         {
             ae?.SetComponent(this, initialPayload);

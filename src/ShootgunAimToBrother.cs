@@ -15,7 +15,7 @@ public class ShootgunAimToBrother : MonoBehaviour
     private bool inRecharge;
     private bool inHit;
 
-    private Animator pa;
+    private Animator playerAnimator;
 
     /// <summary>
     /// Requires an object named exactly "Player" with an Animator in its children.
@@ -23,7 +23,7 @@ public class ShootgunAimToBrother : MonoBehaviour
     void Start()
     {
         var go = GameObject.Find("Player");
-        pa = go.GetComponentInChildren<Animator>();
+        playerAnimator = go.GetComponentInChildren<Animator>();
     }
 
     /// <summary>
@@ -33,13 +33,13 @@ public class ShootgunAimToBrother : MonoBehaviour
     void LateUpdate()
     {
         // Layer index 2 holds the reload state checked here; layer 0 holds the hit states.
-        inRecharge = pa.GetCurrentAnimatorStateInfo(2).IsName("Reload") &&
-                     pa.GetCurrentAnimatorStateInfo(2).normalizedTime <= 5;
+        inRecharge = playerAnimator.GetCurrentAnimatorStateInfo(2).IsName("Reload") &&
+                     playerAnimator.GetCurrentAnimatorStateInfo(2).normalizedTime <= 5;
 
-        inHit = pa.GetCurrentAnimatorStateInfo(0).IsName("HitFront") ||
-                pa.GetCurrentAnimatorStateInfo(0).IsName("HitBehind") ||
-                pa.GetBool("Grabbed") ||
-                pa.GetBool("Dead");
+        inHit = playerAnimator.GetCurrentAnimatorStateInfo(0).IsName("HitFront") ||
+                playerAnimator.GetCurrentAnimatorStateInfo(0).IsName("HitBehind") ||
+                playerAnimator.GetBool("Grabbed") ||
+                playerAnimator.GetBool("Dead");
 
         if(!inRecharge && !inHit) {
             

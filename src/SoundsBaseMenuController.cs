@@ -39,9 +39,9 @@ public class SoundsBaseMenuController : BaseMenuPanelController
             return;
         }
 
-        bool isMinus = pos > 0;
+        bool increase = pos > 0;
 
-        string textValue = QualitySettingsManager.instance.IterateMusicVolume(isMinus) + "%";
+        string textValue = QualitySettingsManager.instance.IterateMusicVolume(increase) + "%";
 
         ButtonMusicVolume.SetText(textValue);
     }
@@ -60,9 +60,9 @@ public class SoundsBaseMenuController : BaseMenuPanelController
             return;
         }
 
-        bool isMinus = pos > 0;
+        bool increase = pos > 0;
 
-        string textValue = QualitySettingsManager.instance.IterateSFXVolume(isMinus) + "%";
+        string textValue = QualitySettingsManager.instance.IterateSFXVolume(increase) + "%";
 
         ButtonSFXVolume.SetText(textValue);
     }

@@ -39,13 +39,13 @@ public class SwordJumpScare : MonoBehaviour
         float dist = Vector3.Distance(gameObject.transform.position, player.transform.position);
 
         //Function to normalize the power, ala f(0.5)=1 and f(threshold)=0
-        float thresholdDiv2 = -1f / (threshold - 0.5f); //Load the slope: Must be calculated out of the pivot point.
-        float thresholdDiv3 = 1f - (thresholdDiv2 * 0.5f); //Get the interceptor.
+        float slope = -1f / (threshold - 0.5f); //Load the slope: Must be calculated out of the pivot point.
+        float intercept = 1f - (slope * 0.5f); //Get the interceptor.
 
 
         // With threshold 2: slope is -1/1.5, intercept 4/3, so at distance 1.25 the value is 0.5;
         // full under 0.5, none past 2.
-        float normalizedDist = dist > threshold ? 0 : dist < 0.5f ? 1 : (thresholdDiv2 * dist) + thresholdDiv3;
+        float normalizedDist = dist > threshold ? 0 : dist < 0.5f ? 1 : (slope * dist) + intercept;
 
         // E.g. normalized 1, threshold 2, damp 10 gives a shake of 0.2.
         float power = normalizedDist * threshold / damp;

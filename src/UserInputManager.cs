@@ -379,7 +379,7 @@ public class UserInputManager : TormentedManager
         controllerPC();
         Vector2 dpadMove = new Vector2(player.GetAxis("Horizontal DPAD"), player.GetAxis("Vertical DPAD"));
 
-        bool result = player.GetButtonDown("Confirm");
+        bool confirm = player.GetButtonDown("Confirm");
         bool cancel = player.GetButtonDown("Cancel");
         aimbutton = player.GetButton("Aim");
         bool releaseAim = player.GetButtonUp("Aim");
@@ -439,7 +439,7 @@ public class UserInputManager : TormentedManager
             OnUserActionEvent(UserAction.Options, null);
         }
 
-        if (result)
+        if (confirm)
         {
             OnUserActionEvent(UserAction.ActionateHintable, null);
         }
@@ -606,9 +606,9 @@ public class UserInputManager : TormentedManager
         m_aimLocked = true;
     }
 
-    public void ForceAction(UserAction actionateHintable)
+    public void ForceAction(UserAction action)
     {
-        OnUserActionEvent(actionateHintable, true);
+        OnUserActionEvent(action, true);
     }
 
     public static Vector2 GetRightAxis()

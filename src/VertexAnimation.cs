@@ -57,7 +57,7 @@ public class VertexAnimation : MonoBehaviour
     }
 
     [ContextMenu("Subdivide")]
-    void sub()
+    void Subdivide()
     {
         var mesh = GetComponent<MeshFilter>().sharedMesh;
         MeshHelper.Subdivide(mesh, 2);    
@@ -65,7 +65,7 @@ public class VertexAnimation : MonoBehaviour
     }
 
     [ContextMenu("GetLength")]
-    void l()
+    void LogVertexCount()
     {
         print(GetComponent<MeshFilter>().sharedMesh.vertices.Length);
     }

@@ -105,47 +105,47 @@ public class ViewItemGridBehaviour : MonoBehaviour
 		// handles them. Needs count to be a multiple of 3.
 		for (int i = 0; i < rows; i++)
 		{
-			int ii = 3;
+			int columns = 3;
 
 			parent.SetMovement(new NavReferences());
 
-			var right = m_itemButtons[i * ii + 2].navButton;
-			var left = m_itemButtons[i * ii + 1].navButton;
-			var up = i - 1 < 0 ? null : m_itemButtons[(i - 1) * ii].navButton;
-			var down = i + 1 >= rows ? null : m_itemButtons[(i + 1) * ii].navButton;
+			var left = m_itemButtons[i * columns + 2].navButton;
+			var right = m_itemButtons[i * columns + 1].navButton;
+			var up = i - 1 < 0 ? null : m_itemButtons[(i - 1) * columns].navButton;
+			var down = i + 1 >= rows ? null : m_itemButtons[(i + 1) * columns].navButton;
 
-			m_itemButtons[i * ii].navButton.SetMovement(new NavReferences()
+			m_itemButtons[i * columns].navButton.SetMovement(new NavReferences()
 			{
-				left = right,
-				right = left,
+				left = left,
+				right = right,
 				up = up,
 				down = down,
 				parent = parent
 			});
 
-			right = m_itemButtons[i * ii].navButton;
-			left = m_itemButtons[i * ii + 2].navButton;
-			up = i - 1 < 0 ? null : m_itemButtons[(i - 1) * ii + 1].navButton;
-			down = i + 1 >= rows ? null : m_itemButtons[(i + 1) * ii + 1].navButton;
+			left = m_itemButtons[i * columns].navButton;
+			right = m_itemButtons[i * columns + 2].navButton;
+			up = i - 1 < 0 ? null : m_itemButtons[(i - 1) * columns + 1].navButton;
+			down = i + 1 >= rows ? null : m_itemButtons[(i + 1) * columns + 1].navButton;
 
-			m_itemButtons[i * ii + 1].navButton.SetMovement(new NavReferences()
+			m_itemButtons[i * columns + 1].navButton.SetMovement(new NavReferences()
 			{
-				left = right,
-				right = left,
+				left = left,
+				right = right,
 				up = up,
 				down = down,
 				parent = parent
 			});
 
-			right = m_itemButtons[i * ii + 1].navButton;
-			left = m_itemButtons[i * ii].navButton;
-			up = i - 1 < 0 ? null : m_itemButtons[(i - 1) * ii + 2].navButton;
-			down = i + 1 >= rows ? null : m_itemButtons[(i + 1) * ii + 2].navButton;
+			left = m_itemButtons[i * columns + 1].navButton;
+			right = m_itemButtons[i * columns].navButton;
+			up = i - 1 < 0 ? null : m_itemButtons[(i - 1) * columns + 2].navButton;
+			down = i + 1 >= rows ? null : m_itemButtons[(i + 1) * columns + 2].navButton;
 
-			m_itemButtons[i * ii + 2].navButton.SetMovement(new NavReferences()
+			m_itemButtons[i * columns + 2].navButton.SetMovement(new NavReferences()
 			{
-				left = right,
-				right = left,
+				left = left,
+				right = right,
 				up = up,
 				down = down,
 				parent = parent

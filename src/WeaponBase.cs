@@ -129,12 +129,12 @@ public class WeaponBase : MonoBehaviour
         }
     }
 
-    private void SetHandBone(Transform HandOne, Transform weaponPoint)
+    private void SetHandBone(Transform mountPoint, Transform handMesh)
     {
-        weaponPoint.parent = HandOne;
-        weaponPoint.SetParent(HandOne);
-        weaponPoint.localPosition = Vector3.zero;
-        weaponPoint.localRotation = Quaternion.identity;
+        handMesh.parent = mountPoint;
+        handMesh.SetParent(mountPoint);
+        handMesh.localPosition = Vector3.zero;
+        handMesh.localRotation = Quaternion.identity;
     }
 
     /// <summary>

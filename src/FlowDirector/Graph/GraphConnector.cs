@@ -220,7 +220,7 @@ namespace FlowDirector.Graph
         /// </summary>
         /// <param name="nodeUid"></param>
         /// <returns></returns>
-        public string GetSelectedItemByNode(string nodeUid)
+        public string GetActorUsedOnNode(string nodeUid)
         {
             if (ActorsUsedByNode.ContainsKey(nodeUid))
                 return ActorsUsedByNode[nodeUid];

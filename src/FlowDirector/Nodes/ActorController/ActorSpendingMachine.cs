@@ -29,8 +29,8 @@ namespace FlowDirector.Nodes.ActorController
             Packet packet = new Packet();
 
 
-            ActorPort actorPadLock = GetInputValue<ActorPort>("SpendingMachine", null);
-            if (actorPadLock == null)
+            ActorPort spendingMachineActor = GetInputValue<ActorPort>("SpendingMachine", null);
+            if (spendingMachineActor == null)
             {
                 Debug.LogWarning("Actor not added!, please make sure an actor selection node is attached");
                 return;
@@ -40,7 +40,7 @@ namespace FlowDirector.Nodes.ActorController
             {
                 Debug.Log("sending combination to spending machine actor");
                 packet.nodeID = uid;
-                SendEventToExternalActor(actorPadLock.actorID, packet);
+                SendEventToExternalActor(spendingMachineActor.actorID, packet);
             }
         }
 

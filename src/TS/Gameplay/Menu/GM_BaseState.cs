@@ -158,16 +158,16 @@ namespace TS.Gameplay.Menu
             if (CollectableGuiItem.ItemsAreWeaponAndCorrectAmmoPair(currentItem, lastItem))
             {
                 //Weapon or item
-                CollectableGuiItem weapon = currentItem;
-                CollectableGuiItem ammo = lastItem;
+                CollectableGuiItem ammo = currentItem;
+                CollectableGuiItem weapon = lastItem;
 
-                if(!ammo.IsWeapon)
+                if(!weapon.IsWeapon)
                 {
-                    weapon = ammo;
-                    ammo = currentItem;
+                    ammo = weapon;
+                    weapon = currentItem;
                 }
 
-                if (m_menuManager.ReloadWeaponWithAmmo(ammo, weapon))
+                if (m_menuManager.ReloadWeaponWithAmmo(weapon, ammo))
                 {
                     //PLAY SOUND
                     string context = "MenuSFX_MenuClick";

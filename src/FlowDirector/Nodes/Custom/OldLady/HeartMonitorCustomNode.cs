@@ -28,12 +28,11 @@ namespace FlowDirector.Nodes.Custom.OldLady
 		protected override void EventOnPortReceived(string nodePortName)
 		{
 			MonitorPacket monitorPacket = new MonitorPacket();
-			string text = nodePortName;
-			if (text != null && text == "InputEvent")
+			if (nodePortName == "InputEvent")
 			{
-				ActorPort inputValue = GetInputValue<ActorPort>("Actor");
-				if (inputValue != null)
-					SendEventToExternalActor(inputValue.actorID, monitorPacket);
+				ActorPort actorPort = GetInputValue<ActorPort>("Actor");
+				if (actorPort != null)
+					SendEventToExternalActor(actorPort.actorID, monitorPacket);
 				SendEventToNodePort("OnEventSent");
 			}
 		}
