@@ -155,11 +155,11 @@ public class ActorEvent_PuzzleIllumination : SceneActorEvent
 
 
 	
-	private void LightReady(int light)
+	private void LightReady(int tweenId)
 	{
-		if (m_animsReady.ContainsKey(light))
+		if (m_animsReady.ContainsKey(tweenId))
 		{
-			m_animsReady[light] = true;
+			m_animsReady[tweenId] = true;
 			
 			if (m_animsReady.All(q => q.Value))
 			{

@@ -69,28 +69,28 @@ public class Caroline_Photo_Camera : MonoBehaviour
     }
     public void ChangeCameraFocus(float focus)
     {
-        DepthOfField Camera = GetComponentInChildren<DepthOfField>();
+        DepthOfField depthOfField = GetComponentInChildren<DepthOfField>();
 
         focusDistance = focus;
-        Camera.focalLength = focus;
+        depthOfField.focalLength = focus;
 
         if(useDepth)
         {
-            Camera.enabled = false;
-            Camera.enabled= true;
+            depthOfField.enabled = false;
+            depthOfField.enabled= true;
         }
     }
     public void ChangeCameraFocusRange(float range)
     {
-        DepthOfField Camera = GetComponentInChildren<DepthOfField>();
+        DepthOfField depthOfField = GetComponentInChildren<DepthOfField>();
 
         focusRange = range;
-        Camera.focalSize = range;
+        depthOfField.focalSize = range;
 
         if (useDepth)
         {
-            Camera.enabled = false;
-            Camera.enabled = true;
+            depthOfField.enabled = false;
+            depthOfField.enabled = true;
         }
     }
 

@@ -469,8 +469,7 @@ public class CinematicManager : TormentedManager
     {
         if (currentCinematicData.StartPoint != null)
         {
-            Transform copyOfPoint = currentCinematicData.StartPoint;
-            m_playerManager.SetPlayerPosition(copyOfPoint);
+            m_playerManager.SetPlayerPosition(currentCinematicData.StartPoint);
         }
     }
 
@@ -478,8 +477,7 @@ public class CinematicManager : TormentedManager
     {
         if (currentCinematicData.EndPoint != null)
         {
-            Transform copyOfPoint = currentCinematicData.EndPoint;
-            m_playerManager.SetPlayerPosition(copyOfPoint);
+            m_playerManager.SetPlayerPosition(currentCinematicData.EndPoint);
         }
     }
 

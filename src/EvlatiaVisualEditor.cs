@@ -176,7 +176,7 @@ public class EvlatiaVisualEditor : MonoBehaviour
     }
 
     [ContextMenu("WTF")]
-    private void wtf()
+    private void ResetCommentaryDropdown()
     {
         commentaryDropdown.value = 0;
     }

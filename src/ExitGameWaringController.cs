@@ -71,7 +71,7 @@ public class ExitGameWaringController : BaseMenuController
     /// Only Cancel is handled. It acts like the cancel button and is ignored while the panel is
     /// unselected or the exit has been accepted.
     /// </summary>
-    void OnUserActions(UserInputManager.UserAction action, object arg2)
+    void OnUserActions(UserInputManager.UserAction action, object payload)
     {
         if (!m_panelSelected) {  return;}
         if (isExitAccepted) { return; }

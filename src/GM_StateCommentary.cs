@@ -144,9 +144,8 @@ public class GM_StateCommentary : FSMBehaviour
         m_menuView.CommentaryPanel.PlayNextLineSFX();
     }
 
-    public void StartCommentary()
+    public void RaiseCommentaryTextEnd()
     {
-        // Despite the name, this only raises OnCommentaryTextEnd.
         OnCommentaryTextEnd?.Invoke();
     }
 

@@ -10,7 +10,7 @@ public class GamePlayResetState : FSMBehaviour
 {
 	ManagerRefs m_managers;
 	public Action<bool> CallOnResetReady;
-	public GamePlayResetState(ManagerRefs managerRefs, FSMState nothingState) : base(nothingState)
+	public GamePlayResetState(ManagerRefs managerRefs, FSMState owner) : base(owner)
 	{
 		m_managers = managerRefs;
 	}

@@ -277,9 +277,9 @@ public class GameplayMenuFakeCursor : MonoBehaviour, IFakeCursor
                 {
                     // Unlike SetCursorType this loop has no break, so with duplicate names the
                     // last match ends active.
-                    foreach (PointerTypes pointerTypes in pointerTypes)
+                    foreach (PointerTypes entry in pointerTypes)
                     {
-                        pointerTypes.PointerGO.SetActive(false);
+                        entry.PointerGO.SetActive(false);
                     }
                     pointerType.PointerGO.SetActive(true);
                     m_pointerImage = pointerType.PointerGO.GetComponent<RectTransform>();
@@ -299,9 +299,9 @@ public class GameplayMenuFakeCursor : MonoBehaviour, IFakeCursor
             {
                 if (pointerType.Pointer == pointerTypeToSet)
                 {
-                    foreach (PointerTypes pointerTypes in pointerTypes)
+                    foreach (PointerTypes entry in pointerTypes)
                     {
-                        pointerTypes.PointerGO.SetActive(false);
+                        entry.PointerGO.SetActive(false);
                     }
                     pointerType.PointerGO.SetActive(true);
                     m_pointerImage = pointerType.PointerGO.GetComponent<RectTransform>();

@@ -775,7 +775,7 @@ public class GameplayMenuManager : TormentedManager
             bool lastText = (m_currCommentaryIndex >= commentList.Count - 1);
             commentaryStateReference.ChangeCharacterPortrait(portrait, align);
             commentaryStateReference.SetData(commentInstance, lastText, true);
-            commentaryStateReference.StartCommentary();
+            commentaryStateReference.RaiseCommentaryTextEnd();
         }
         else
         {
@@ -1222,14 +1222,14 @@ public class GameplayMenuManager : TormentedManager
         return m_userDataManager.ReloadWeaponWithAmmo(weapon, ammo);
     }
 
-    public Abstract.FSM.FSMBehaviour GetView(GameplayMenuState optionsMenu)
+    public Abstract.FSM.FSMBehaviour GetView(GameplayMenuState menuState)
     {
-        if (optionsMenu == GameplayMenuState.OptionsMenu)
+        if (menuState == GameplayMenuState.OptionsMenu)
             return optionsMenuStateReference;
-        if (optionsMenu == GameplayMenuState.Commentary)
+        if (menuState == GameplayMenuState.Commentary)
             return commentaryStateReference;
         // The puzzle zoom shows the normal inventory state.
-        if (optionsMenu == GameplayMenuState.InteractuableZoom)
+        if (menuState == GameplayMenuState.InteractuableZoom)
             return normalStateReference;
 
         return null;

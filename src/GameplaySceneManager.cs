@@ -263,9 +263,9 @@ public class GameplaySceneManager : MonoBehaviour, IGameplaySceneManager
     private void OnSceneInit()
     {
         // Spawnear sonido del loop
-        MusicLooper me = Instantiate(managerRefs.musicManagerGO).GetComponent<MusicLooper>();
-        managerRefs.musicManager = me;
-        me.gameplayManager = this;
+        MusicLooper musicLooper = Instantiate(managerRefs.musicManagerGO).GetComponent<MusicLooper>();
+        managerRefs.musicManager = musicLooper;
+        musicLooper.gameplayManager = this;
 
         if (!stateMachine.IsCurrentState(GameplayState.ResetState.ToString()))
         {

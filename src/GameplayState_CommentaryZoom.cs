@@ -27,7 +27,7 @@ public class GameplayState_CommentaryZoom : GameplayState_MenuBase
 
     private bool HideModel= true;
    
-    public GameplayState_CommentaryZoom(ManagerRefs managerRefs, MenuBaseRefs menuBaseRefs,FSMState state_GrabItem) : base(menuBaseRefs, state_GrabItem)
+    public GameplayState_CommentaryZoom(ManagerRefs managerRefs, MenuBaseRefs menuBaseRefs,FSMState owner) : base(menuBaseRefs, owner)
     {
         m_playerController = managerRefs.characterManager;
         m_gameplayCameraManager = managerRefs.cameraManager;
@@ -111,12 +111,12 @@ public class GameplayState_CommentaryZoom : GameplayState_MenuBase
                 sfxId = defaultData.DoorBlocked_SoundFXID;
             }
             
-            SceneDataSO.SceneCommentary down = _mGameplaySceneManager.GetGeneralCommentary(commentaryID);
-            m_commentary = down;
+            SceneDataSO.SceneCommentary doorCommentary = _mGameplaySceneManager.GetGeneralCommentary(commentaryID);
+            m_commentary = doorCommentary;
             // The commentary ID, not the hintable ID, is kept for doors so TriggerPreExit later
             // looks up the same commentary.
             realHintableID = m_commentary.CommentaryID;
-            HideModel = down.hideModel;
+            HideModel = doorCommentary.hideModel;
             
 
             // Door sound is optional; an empty or null ID plays nothing.
@@ -309,7 +309,7 @@ public class GameplayState_CommentaryZoom : GameplayState_MenuBase
         m_gameplayMenuManager.OpenMenuRefactor(
             GameplayMenuManager.GameplayMenuState.Commentary, true,data);
         
-        m_commentaryView.StartCommentary();
+        m_commentaryView.RaiseCommentaryTextEnd();
     }
 
     private void OnCommentaryTextEnd()

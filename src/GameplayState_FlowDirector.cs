@@ -21,7 +21,7 @@ public class GameplayState_FlowDirector : FSMBehaviour
 	private CutSceneManager m_cutSceneManager;
 	private FlowDirectorManager m_flowDirectorManager;
 
-	public GameplayState_FlowDirector(ManagerRefs managerRefs, FSMState nothingState) : base(nothingState)
+	public GameplayState_FlowDirector(ManagerRefs managerRefs, FSMState owner) : base(owner)
 	{
 		m_interactuableManager = managerRefs.interactableManager;
 		m_entranceManager = managerRefs.entranceManager;

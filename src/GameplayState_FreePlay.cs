@@ -37,10 +37,10 @@ public class GameplayState_FreePlay : FSMBehaviour, IUpdatable
     /// Seconds spent continuously outside a light zone; reset to zero whenever the player is back
     /// in light.
     /// </summary>
-    private float safeTime;
+    private float timeInDarkness;
     /// <summary>
-    /// Darkness limit in seconds; once safeTime passes it the shadow death runs, so with 7 the
-    /// player dies on the first frame after 7 seconds of darkness.
+    /// Darkness limit in seconds; once timeInDarkness passes it the shadow death runs, so with 7
+    /// the player dies on the first frame after 7 seconds of darkness.
     /// </summary>
     private float killTime = 7f;
     /// <summary>
@@ -186,7 +186,7 @@ public class GameplayState_FreePlay : FSMBehaviour, IUpdatable
 
         if (m_playerMovement.IsInLightZone())
         {
-            safeTime = 0;
+            timeInDarkness = 0;
             shadowMusicStarted = false;
             _mGameplaySceneManager.GetMusicManager().StopShadowMusic();
             _mGameplaySceneManager.GetGameplayCameraManager().StopShadowPostProcess();
@@ -205,17 +205,17 @@ public class GameplayState_FreePlay : FSMBehaviour, IUpdatable
                 }
                 // Both effects get the elapsed darkness against the limit, for example 3.5 of 7
                 // seconds.
-                _mGameplaySceneManager.GetGameplayCameraManager().UpdateShadowPostProcess(safeTime, killTime);
-                _mGameplaySceneManager.GetMusicManager().UpdateShadowMusic(safeTime, killTime);
+                _mGameplaySceneManager.GetGameplayCameraManager().UpdateShadowPostProcess(timeInDarkness, killTime);
+                _mGameplaySceneManager.GetMusicManager().UpdateShadowMusic(timeInDarkness, killTime);
                 shadowMusicStarted = true;
-                safeTime += Time.deltaTime;
+                timeInDarkness += Time.deltaTime;
             }
         }
 
 
         // Movement is disabled before the death calls so the player cannot leave the darkness
         // during the death sequence.
-        if (safeTime > killTime && updateKillTimer)
+        if (timeInDarkness > killTime && updateKillTimer)
 		{
 			m_playerMovement.DisableMovement();
 			DeathByShadows();

@@ -20,7 +20,7 @@ public abstract class GameplayState_MenuBase : FSMBehaviour
     /// All service references are copied once from the bundle; a bundle built before the managers
     /// exist leaves these fields null.
     /// </summary>
-    public GameplayState_MenuBase(MenuBaseRefs menuBaseRefs, FSMState state_GrabItem) : base(state_GrabItem)
+    public GameplayState_MenuBase(MenuBaseRefs menuBaseRefs, FSMState owner) : base(owner)
     {
         m_gameplayMenuManager = menuBaseRefs.m_gameplayMenuManager;
         m_userInputManager = menuBaseRefs.m_userInputManager;
@@ -102,19 +102,19 @@ public abstract class GameplayState_MenuBase : FSMBehaviour
         public CutSceneManager m_cutSceneManager;
         public CinematicManager m_cinematicManager;
 
-        public MenuBaseRefs(ManagerRefs gameplayMenuManager)
+        public MenuBaseRefs(ManagerRefs managerRefs)
         {
-            m_gameplayMenuManager = gameplayMenuManager.menuManager;
-            m_userInputManager = gameplayMenuManager.inputManager;
-            m_userDataManager = gameplayMenuManager.userDataManager;
-            m_interactuableManager = gameplayMenuManager.interactableManager;
-            m_hintableManager = gameplayMenuManager.hintableManager;
-            m_cameraManager = gameplayMenuManager.cameraManager;
-            m_loadingScreen = gameplayMenuManager.screenLoaderManager;
-            MGameplaySceneManager = gameplayMenuManager.gameplaySceneManager;
-            m_gameplayTransitionManager = gameplayMenuManager.entranceManager;
-            m_cutSceneManager = gameplayMenuManager.cutSceneManager;
-            m_cinematicManager = gameplayMenuManager.cinematicManager;
+            m_gameplayMenuManager = managerRefs.menuManager;
+            m_userInputManager = managerRefs.inputManager;
+            m_userDataManager = managerRefs.userDataManager;
+            m_interactuableManager = managerRefs.interactableManager;
+            m_hintableManager = managerRefs.hintableManager;
+            m_cameraManager = managerRefs.cameraManager;
+            m_loadingScreen = managerRefs.screenLoaderManager;
+            MGameplaySceneManager = managerRefs.gameplaySceneManager;
+            m_gameplayTransitionManager = managerRefs.entranceManager;
+            m_cutSceneManager = managerRefs.cutSceneManager;
+            m_cinematicManager = managerRefs.cinematicManager;
         }
 
     }

@@ -70,11 +70,11 @@ using UnityEngine;
 
         public Transform GetElementInitPos(InfiniteSceneCustomActor.Directions direction)
             {
-            foreach (ElementsPos doorPos in elementsInitPos)
+            foreach (ElementsPos elementPos in elementsInitPos)
                 {
-                if (doorPos.direction == direction)
+                if (elementPos.direction == direction)
                     {
-                    return doorPos.initPosition;
+                    return elementPos.initPosition;
                     }
                 }
             return null;

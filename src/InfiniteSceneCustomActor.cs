@@ -289,8 +289,8 @@ public class InfiniteSceneCustomActor : SceneActorEvent
         {
         Transform elementTr = ItemsData.GetElementTransform(elementType);
         Directions elementDirection = mStateConfig.GetElementDirectionPos(elementType);
-        Transform initDoorPos = ItemsData.GetElementInitPos(elementDirection);
-        elementTr.position = initDoorPos.position;
+        Transform initElementPos = ItemsData.GetElementInitPos(elementDirection);
+        elementTr.position = initElementPos.position;
         }
     #endregion
     //creates a new config depending on given solution, random instance will be generated each time is called

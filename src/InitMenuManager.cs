@@ -227,8 +227,8 @@ public class InitMenuManager : MonoBehaviour, IGameplaySceneManager {
 
         PersistentData.LoadData(SingletonGameplaySceneManager.Instance.GetCurrentBuildVersion(), value => {
             if (value) {
-                var id = PersistentData.LoadGameplayDataFromSelectedOrNew();
-                string lastScene = gameData.GetSceneIndex(id.lastScene);
+                var gameplayData = PersistentData.LoadGameplayDataFromSelectedOrNew();
+                string lastScene = gameData.GetSceneIndex(gameplayData.lastScene);
                 PersistentData.fromRecorder = true;
 
                 StartCurtains(() => {

@@ -49,11 +49,9 @@ public class InteractiveGameplayItem : InteractuableType
         var itemB = GetItem(idB);
 
         InteractuableManager.Interactuable interactuable = null;
-        if (itemA is CollectableItem item && itemB is CollectableItem item1)
+        if (itemA is CollectableItem collectableItemA && itemB is CollectableItem collectableItemB)
         {
             // test result success or failure
-            var collectableItemA = item;
-            var collectableItemB = item1;
             if (collectableItemA.InteractuableToMixID == collectableItemB.interactableID)
             {
                 var itemId = collectableItemA.InteractuableOnMixID;

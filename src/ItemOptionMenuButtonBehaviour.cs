@@ -24,7 +24,7 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
 	public NavItemButton navButton;
 
 	public Action OnButtonPressUp;
-    bool enabled = true;
+    bool isInteractable = true;
     
 	private void OnDestroy()
 	{
@@ -57,7 +57,7 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
 	void OnButtonEvents(MenuImageButtonBehaviour.ButtonBehaviour buttonBehaviour){
 
 		// A disabled button ignores hover and click, both real and simulated.
-		if (!enabled) return;
+		if (!isInteractable) return;
 
 		switch (buttonBehaviour)
 		{
@@ -85,13 +85,13 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
 
     public void FakeOnClick()
     {
-        if (!enabled) return;
+        if (!isInteractable) return;
         OnButtonEvents(MenuImageButtonBehaviour.ButtonBehaviour.PointerClick);
     }
 
     public void FakeSelected(bool value)
     {
-        if (!enabled) return;
+        if (!isInteractable) return;
 
         if(value)
             OnButtonEvents(MenuImageButtonBehaviour.ButtonBehaviour.PointerEnter);
@@ -100,7 +100,7 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
     }
 
 	void SelectButton(bool select = true){
-        if (!enabled) return;
+        if (!isInteractable) return;
 
         if (useTextHighlighting)
         {
@@ -137,7 +137,7 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
     /// </summary>
     void EnablePressedMenu(bool enable = true)
     {
-        if (!enabled) return;
+        if (!isInteractable) return;
 
         if (enable)
         {
@@ -165,13 +165,13 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
 
     public void DisableButton()
     {
-        enabled = false;
+        isInteractable = false;
         FakeSelected(false);
     }
 
     public void EnableButton()
     {
-        enabled = true;
+        isInteractable = true;
     }
 
     public void ShowButton(bool show = true)

@@ -57,10 +57,10 @@ public class JumpscareHintable : HintableBehaviour
             return;
 
         //Collecting all the custom behaviors from the gameObject
-        IHintableCustomBehaviour[] m_customBehaviors = GetComponents<IHintableCustomBehaviour>();
+        IHintableCustomBehaviour[] foundBehaviours = GetComponents<IHintableCustomBehaviour>();
         // Adds to the existing list, so the isInitialSetupReady guard is what stops the behaviours
         // being added twice.
-        m_customBehaviours.AddRange(m_customBehaviors);
+        m_customBehaviours.AddRange(foundBehaviours);
 
         m_hintableCollider = GetComponent<Collider>();
         

@@ -123,18 +123,18 @@ public class LoadingCurtainsManager : MonoBehaviour
         }
     }
 
-    private void TweenUpdateText(float a, float b)
+    private void TweenUpdateText(float value, float ratio)
     {
-        Debug.Log(a+ " - " + b);
+        Debug.Log(value+ " - " + ratio);
         var str = "";
         // Ratio 0.1 gives ".", 0.3 "..", 0.6 "...", 0.9 "....".
-        if (b < 0.2)
+        if (ratio < 0.2)
             str = ".";
-        else if (b >= 0.2 && b < 0.4)
+        else if (ratio >= 0.2 && ratio < 0.4)
             str = "..";
-        else if (b >= 0.4 && b <= 0.8)
+        else if (ratio >= 0.4 && ratio <= 0.8)
             str = "...";
-        else if (b > 0.8)
+        else if (ratio > 0.8)
             str = "....";
 
         str = m_cachedString + str;

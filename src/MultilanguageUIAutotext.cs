@@ -37,15 +37,15 @@ public class MultilanguageUIAutotext : MonoBehaviour
 
     public void SetText()
     {
-        var t_auto = MultilanguageUIManager.Instance;
+        var manager = MultilanguageUIManager.Instance;
         // Nothing is shown until an id is set and the manager exists; the label keeps its old text
         // meanwhile.
-        if ((string.IsNullOrEmpty(id) || t_auto == null))
+        if ((string.IsNullOrEmpty(id) || manager == null))
         {
             return;
         }
         
-        data = isItemGridObject? t_auto.GetObjectNameText(id) : t_auto.GetText(id);
+        data = isItemGridObject? manager.GetObjectNameText(id) : manager.GetText(id);
 
         // A missing lookup only logs the object name and leaves the current text in place.
         if (data == null)
@@ -53,7 +53,7 @@ public class MultilanguageUIAutotext : MonoBehaviour
             Debug.LogError("OnObject: " + gameObject.name);
             return;
         } 
-        var currentLanguage = t_auto.GetCurrentLanguage();
+        var currentLanguage = manager.GetCurrentLanguage();
 
         // If the current language has no entry the text is left unchanged rather than cleared.
         if (data.ContainsKey(currentLanguage))
@@ -81,9 +81,9 @@ public class MultilanguageUIAutotext : MonoBehaviour
         }
     }
 
-    public void AddOnEnd(string printStars)
+    public void AddOnEnd(string suffix)
     {
-        endText = printStars;
+        endText = suffix;
 
         SetText();
     }

@@ -167,7 +167,7 @@ public class MultilanguageUIManager : TormentedManager
     {
         SceneDataSO.LanguagesEnum tLang = GetCurrentLanguage();
 
-        int GetCurrentLang = 0;
+        int currentLangIndex = 0;
         int nextLang;
         bool langFound = false;
         // The index is the position of the current language in the enabled list, not its enum
@@ -183,7 +183,7 @@ public class MultilanguageUIManager : TormentedManager
             }
             else
             {
-                GetCurrentLang++;
+                currentLangIndex++;
             }
         }
 
@@ -194,7 +194,7 @@ public class MultilanguageUIManager : TormentedManager
             return SceneDataSO.LanguagesEnum.EN;
         }
 
-        nextLang = GetCurrentLang + direction;
+        nextLang = currentLangIndex + direction;
 
         // Wraps around both ends: with three enabled languages, index 2 plus 1 gives index 0 and
         // index 0 minus 1 gives index 2. A step larger than 1 can still overshoot only when it

@@ -290,7 +290,7 @@ public class OptionsMenuController : BaseMenuController
         });
     }
 
-    private void OnUserAction(UserInputManager.UserAction action, object arg2)
+    private void OnUserAction(UserInputManager.UserAction action, object payload)
     {
         // Cancel is ignored while a panel swap is animating or while focus is inside a panel.
         if(isSwapingPanel == false && m_isSelected == true)

@@ -166,7 +166,7 @@ public class ViewOptionsMenu : BaseMenuController
         onEndCallback?.Invoke();
     }
 
-    private void OnUserAction(UserInputManager.UserAction action, object arg2)
+    private void OnUserAction(UserInputManager.UserAction action, object payload)
     {
         if (!m_onPannel)
         {

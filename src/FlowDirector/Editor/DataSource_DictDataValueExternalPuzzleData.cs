@@ -28,9 +28,9 @@ namespace FlowDirector.Editor
 
         protected override void OnBindedSourceInformUpdate(DataSource dataSource)
         {
-            if (dataSource is DataSource_PuzzleDataTable DataSource_PuzzleDataTable)
+            if (dataSource is DataSource_PuzzleDataTable tableSource)
             {
-                table_puzzledata = DataSource_PuzzleDataTable.GetData();
+                table_puzzledata = tableSource.GetData();
             }
 
             // Dictionary abroad

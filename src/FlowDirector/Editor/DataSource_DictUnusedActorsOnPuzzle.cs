@@ -27,13 +27,13 @@ namespace FlowDirector.Editor
         /// </summary>
         protected override void OnBindedSourceInformUpdate(DataSource dataSource)
         {
-            if (dataSource is DataSource_ActorsOnScene DataSource_ActorsOnScene)
+            if (dataSource is DataSource_ActorsOnScene sceneSource)
             {
-                actorsOnScene = DataSource_ActorsOnScene.GetData();
+                actorsOnScene = sceneSource.GetData();
             }
-            else if (dataSource is DataSource_ListActorsUsedOnPuzzle DataSource_ListActorsUsedOnPuzzle)
+            else if (dataSource is DataSource_ListActorsUsedOnPuzzle puzzleSource)
             {
-                actorsUsedOnPuzzle = DataSource_ListActorsUsedOnPuzzle.GetData();
+                actorsUsedOnPuzzle = puzzleSource.GetData();
             }
 
             Dictionary<string, string> newDict = new Dictionary<string, string>();

@@ -23,9 +23,9 @@ namespace FlowDirector.Editor
             if (data.Count == AllScenesData.collectableDefinition.GetItemCount()) { return; }
 
             data = new List<string>();
-            foreach (var evaluator in AllScenesData.collectableDefinition.GetCollectableList())
+            foreach (var collectable in AllScenesData.collectableDefinition.GetCollectableList())
             {
-                data.Add(evaluator.interactableID);
+                data.Add(collectable.interactableID);
             }
 
             InformDataUpdate(this);

@@ -22,15 +22,15 @@ namespace FlowDirector.Editor
 
         protected override void OnBindedSourceInformUpdate(DataSource dataSource)
         {
-            PuzzleDataDictionary datavalue = new PuzzleDataDictionary();
+            PuzzleDataDictionary query = new PuzzleDataDictionary();
 
             // If the query fails, the old table is kept and no update is sent.
-            if (!FD_EditorManager.Query(datavalue))
+            if (!FD_EditorManager.Query(query))
             {
                 return;
             }
 
-            puzzleDataTable = datavalue.puzzledata;
+            puzzleDataTable = query.puzzledata;
 
             InformDataUpdate(this);
         }
