@@ -126,7 +126,7 @@ public class BrightnessMenuPanelController : BaseMenuPanelController
     private int GetPercentage(float input)
     {
         // An input equal to maxGamma gives 0.
-        return (int)System.Math.Round((double)((input - QualitySettingsManager.maxGamma) * 100f) / (QualitySettingsManager.minGamma - 2f));
+        return (int)System.Math.Round((double)((input - QualitySettingsManager.maxGamma) * 100f) / (QualitySettingsManager.minGamma - QualitySettingsManager.maxGamma));
     }
 
     private void GoBackToMenu()

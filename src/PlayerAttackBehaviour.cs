@@ -61,7 +61,7 @@ public class PlayerAttackBehaviour : MonoBehaviour {
     }
     // Stick angle in degrees (0 = up, 90 = right) added to camera yaw, so up on the stick faces
     // where the camera looks; e.g. stick (1,0) with camera 30 gives 120.
-    float direction = Mathf.Atan2(inputDirection.x, inputDirection.y) * 57.29577951f + (currentCameraAngle);
+    float direction = Mathf.Atan2(inputDirection.x, inputDirection.y) * Mathf.Rad2Deg + (currentCameraAngle);
     // Only wraps values above 360; negatives are left as is, which Quaternion.Euler accepts.
     if (direction != 0 && direction / 360 > 1f)
       direction = (direction %= 360);

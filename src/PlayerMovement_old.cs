@@ -152,7 +152,7 @@ public class PlayerMovement_old : MonoBehaviour {
       } else {
         // E.g. facing 90 with stick straight up (angle 0) gives camera angle 90, so the direction
         // below stays 90.
-        float newAngle = transform.rotation.eulerAngles.y - (Mathf.Atan2(inputDirection.x, inputDirection.y) * 57.29577951f);
+        float newAngle = transform.rotation.eulerAngles.y - (Mathf.Atan2(inputDirection.x, inputDirection.y) * Mathf.Rad2Deg);
         currentCameraAngle = newAngle;
       }
 
@@ -206,7 +206,7 @@ public class PlayerMovement_old : MonoBehaviour {
       }
     } else {
       if (inputDirection != Vector2.zero) {
-        float direction = Mathf.Atan2(inputDirection.x, inputDirection.y) * 57.29577951f + (currentCameraAngle);
+        float direction = Mathf.Atan2(inputDirection.x, inputDirection.y) * Mathf.Rad2Deg + (currentCameraAngle);
         // Same wrap as the attack turn: only values above 360 are reduced.
         if (direction != 0 && direction / 360 > 1)
           direction = (direction %= 360);
