@@ -335,8 +335,7 @@ public class ActorEvent_OldTv : SceneActorEvent
         LeanTween.value(gameObject, 0f, 1f, dialRotationSpeed).setOnUpdateRatio((float val, float ratio) =>
         {
             float rotation = isTvOn ? ON_SWITCH__ROTATION : OFF_SWITCH_ROTATION;
-            float angle = rotation;
-            Quaternion quaternion = Quaternion.Euler(new Vector3(angle, DIAL_INITIAL_ROTATION,90));
+            Quaternion quaternion = Quaternion.Euler(new Vector3(rotation, DIAL_INITIAL_ROTATION,90));
             turnOnOffSwitch.transform.rotation = Quaternion.Slerp(turnOnOffSwitch.transform.rotation, quaternion, ratio);
         });
     }

@@ -40,11 +40,10 @@ public class ActorEvent_VirtualCamera : SceneActorEvent
     {
         if (actorPacketSync is PacketSync)
         {
-            var newP = new PacketSync()
+            return new PacketSync()
             {
                 virtualCamera = this.virtualCamera
             };
-            return newP;
         }
 
         return base.EventFromDirectorSync(actorPacketSync);

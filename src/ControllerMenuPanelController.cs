@@ -131,10 +131,9 @@ public class ControllerMenuPanelController : BaseMenuPanelController
         if (pos == 0)
             return;
 
-        bool toogle = !UserDataManager.Rumble;
-        UserDataManager.Rumble = toogle;
+        bool isOn = !UserDataManager.Rumble;
+        UserDataManager.Rumble = isOn;
 
-        bool isOn = toogle;
         // The label key becomes Menu_On or Menu_Off.
         ButtonRumble.SetMultilangID($"Menu_{(isOn ? "On" : "Off")}");
     }

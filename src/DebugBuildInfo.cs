@@ -96,8 +96,7 @@ public class DebugBuildInfo : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            fpsCount.text = format;
+            fpsCount.text = System.String.Format("{0:F2} FPS", fps);
             if (fps < 10)
                 fpsCount.color = Color.red;
             else if (fps < 30)

@@ -378,7 +378,7 @@ public class EnemyBrain : MonoBehaviour, WeaponOwnerInterface
     {
         // The override must be assigned before the state machine behaviours are linked, because
         // SelectHitAnim later swaps clips through this override.
-        m_animatorSM.runtimeAnimatorController = (RuntimeAnimatorController)m_animatorOverride;
+        m_animatorSM.runtimeAnimatorController = m_animatorOverride;
         m_sceneLinkedSMBArray = SceneLinkedSMB<EnemyBrain>.Initialise(m_animatorSM, this);
     }
 

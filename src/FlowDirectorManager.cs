@@ -208,8 +208,7 @@ public class FlowDirectorManager : TormentedManager
         m_triggermanager = new FlowDirectorTriggerManager();
         m_triggermanager.directorManager = this;
 
-        string cachedCurrentSceneID = (string)m_dataQueryManager.RunQuery(DataQueryManager.QueryType.Scene_CurrentID);
-        cachedCurrSceneID = cachedCurrentSceneID;
+        cachedCurrSceneID = (string)m_dataQueryManager.RunQuery(DataQueryManager.QueryType.Scene_CurrentID);
 
         m_FDDataManager = new FlowDirectorDataManager(m_dataQueryManager, m_userDataManager);
 

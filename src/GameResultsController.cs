@@ -111,8 +111,7 @@ public class GameResultsController : MonoBehaviour
 
     private void SetRanking(int rankingStars)
     {
-        string Y = PrintStars(rankingStars, false);
-        textRanking.text = Y;
+        textRanking.text = PrintStars(rankingStars, false);
     }
 
     /// <summary>

@@ -147,10 +147,7 @@ public class GameplayCameraManager : TormentedManager
 
             if (!m_postProcessDict.ContainsKey(item.cameraEffectId))
             {
-                var profile = new PostProcessProfile();
-                profile = item.cameraProfile;
-
-                m_postProcessDict.Add(item.cameraEffectId, profile);
+                m_postProcessDict.Add(item.cameraEffectId, item.cameraProfile);
             }
 
         }

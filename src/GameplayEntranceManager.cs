@@ -799,10 +799,9 @@ public class GameplayEntranceManager : TormentedManager
                 {
                         if (packet is SetDoorPacket setDoorPacket)
                         {
-                                var actorModifierData = setDoorPacket;
                                 // SetState is true for open, so it is negated to give the locked
                                 // flag.
-                                SetDoorStatus(actorModifierData.doorID, !setDoorPacket.SetState, packet.OnReady);
+                                SetDoorStatus(setDoorPacket.doorID, !setDoorPacket.SetState, packet.OnReady);
                         }
                 }
         }

@@ -659,8 +659,7 @@ public class GameplayMenuManager : TormentedManager
     {
         var currScene = m_gameplayManager.GetCurrentSceneID();
 
-        SceneCommentary commentary = m_gameplayManager.GetSceneCommentary(commentaryID, currScene);
-        m_commentary = commentary;
+        m_commentary = m_gameplayManager.GetSceneCommentary(commentaryID, currScene);
     }
 
 
@@ -669,8 +668,7 @@ public class GameplayMenuManager : TormentedManager
     {
         var currScene = m_gameplayManager.GetCurrentSceneID();
 
-        SceneCommentary commentary = m_gameplayManager.GetSceneCommentary(commentaryID, currScene);
-        m_commentary = commentary;
+        m_commentary = m_gameplayManager.GetSceneCommentary(commentaryID, currScene);
 
         
         var commentList = new List<BaseSceneCommentary>();
@@ -896,7 +894,7 @@ public class GameplayMenuManager : TormentedManager
         if (grabbedObject.itemType == CollectableItem.ItemType.Item || grabbedObject.itemType == CollectableItem.ItemType.Resources)
         {
 
-            item = new CollectableItem((CollectableItem)grabbedObject);
+            item = new CollectableItem(grabbedObject);
             if (itemLink!=null && (item as CollectableItem).IsStackeable)
             {
                 // A quantity of 0 or less keeps the template's default amount.
@@ -920,7 +918,7 @@ public class GameplayMenuManager : TormentedManager
         }
         else if (grabbedObject.itemType == CollectableItem.ItemType.Archives)
         {
-            var archItem = (CollectableItem)grabbedObject;
+            var archItem = grabbedObject;
             if (archItem.IsArchiveFolder())
             {
                 CollectableItemSaveData baseArchiveData = null;
@@ -928,7 +926,7 @@ public class GameplayMenuManager : TormentedManager
                 // across pickups.
                 var idData = (m_userDataManager.GetInventoryItemOfType(itemID)) as CollectableItemSaveData;
                 if (idData == null)
-                    baseArchiveData = ((CollectableItem)archItem).GenerateSaveData() as CollectableItemSaveData;
+                    baseArchiveData = archItem.GenerateSaveData() as CollectableItemSaveData;
                 else
                     baseArchiveData = idData;
 

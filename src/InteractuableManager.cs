@@ -257,9 +257,7 @@ public class InteractuableManager : TormentedManager
             { 
                 // Looks the merged result up again by its NameID, so it is cached and its data is
                 // cast to T.
-                T nr = GetInteractuableOfType<T>(merged.NameID);
-
-                return nr;
+                return GetInteractuableOfType<T>(merged.NameID);
             }
         }
 

@@ -86,14 +86,12 @@ public class LoadTestManagerNormal : MonoBehaviour
 
     private void OnSceneReady()
     {
-        TMP_Text tMP_Text = loadSceneTime;
         // Load time is measured from m_timeOnStartLoad and total time from m_timeOnStartUnLoad,
         // both shown in seconds. For example, 2500 ms shows "2.5", with a dot under any culture.
         double totalMilliseconds = (DateTime.UtcNow - m_timeOnStartLoad).TotalMilliseconds;
-        tMP_Text.text = (totalMilliseconds / 1000.0).ToString(CultureInfo.InvariantCulture);
-        TMP_Text tMP_Text2 = totalSceneTime;
+        loadSceneTime.text = (totalMilliseconds / 1000.0).ToString(CultureInfo.InvariantCulture);
         totalMilliseconds = (DateTime.UtcNow - m_timeOnStartUnLoad).TotalMilliseconds;
-        tMP_Text2.text = (totalMilliseconds / 1000.0).ToString(CultureInfo.InvariantCulture);
+        totalSceneTime.text = (totalMilliseconds / 1000.0).ToString(CultureInfo.InvariantCulture);
         loadSceneTime.ForceMeshUpdate();
         totalSceneTime.ForceMeshUpdate();
         // Clearing the flag lets Update restart the countdown to the next scene.

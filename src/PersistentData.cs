@@ -448,11 +448,11 @@ public class PersistentData
         }
         else if (slotA == null || string.IsNullOrEmpty(slotA.timestamp))
         {
-            return !(slotB == null || string.IsNullOrEmpty(slotB.timestamp)) ? bNum : (string)null;
+            return !(slotB == null || string.IsNullOrEmpty(slotB.timestamp)) ? bNum : null;
         }
         else if (slotB == null || string.IsNullOrEmpty(slotB.timestamp))
         {
-            return !(slotA == null || string.IsNullOrEmpty(slotA.timestamp)) ? aNum : (string)null;
+            return !(slotA == null || string.IsNullOrEmpty(slotA.timestamp)) ? aNum : null;
         }
         else
         {

@@ -352,8 +352,7 @@ public class PlayerMovement : MonoBehaviour
             else
             {
                 // En pos-record esto es un poco mas eficiente que usar Vector3.SignedAngle
-                float angle = transform.rotation.eulerAngles.y - Mathf.Atan2(inputDir.x, inputDir.y) * Mathf.Rad2Deg;
-                currentCameraAngle = angle;
+                currentCameraAngle = transform.rotation.eulerAngles.y - Mathf.Atan2(inputDir.x, inputDir.y) * Mathf.Rad2Deg;
             }
 
             CurrentScene = SceneManager.GetActiveScene().name;
@@ -374,7 +373,7 @@ public class PlayerMovement : MonoBehaviour
                 float angle = (input.y == 0 ? 30 : 20) * inputDir.x;
                 if (Mathf.Abs(inputDir.x) != 1 && input.x != 0)
                 {
-                    angle = (25 * (int)Math.Sign(inputDir.x)) * 0.8f;
+                    angle = (25 * Math.Sign(inputDir.x)) * 0.8f;
 
                 }
 

@@ -132,7 +132,7 @@ public class PushMechanicCustomActor : SceneActorEvent
 
                 playerObject.transform.SetParent(parentObject.transform);
                 playerAnimator.SetBool("Push", true);
-                var finalPosition = playerSetPosition as Transform;
+                var finalPosition = playerSetPosition;
                 playerAnimator.speed = 1;
                 if (FrontPlayerColl != null)
                 {

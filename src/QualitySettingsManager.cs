@@ -422,11 +422,10 @@ public class QualitySettingsManager : TormentedManager
     {
         debugGamma = PersistentData.GetSettingsData().currentGamma;
 
-        float aux = 1;
         if (!reset)
         {
             // Gamma changes with input per second, scaled by frame time, clamped to 0.5..2.
-            debugGamma += input.x * aux * Time.deltaTime;
+            debugGamma += input.x * Time.deltaTime;
         }
         else
         {

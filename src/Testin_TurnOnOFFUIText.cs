@@ -10,8 +10,7 @@ public class Testin_TurnOnOFFUIText : MonoBehaviour
     void Awake()
     {
         // Random head start up to 0.9 s, so several copies blink out of step.
-        float _t = Random.Range(0.0f, 0.90f);
-        timer += _t;
+        timer += Random.Range(0.0f, 0.90f);
     }
 
     // Update is called once per frame

@@ -260,14 +260,12 @@ public class UserDataManager : TormentedManager, IGameplayData
     /// </summary>
     public void AddCutSceneVideo(string sceneId, string videoId)
     {
-        string id = videoId;
-
-        if (currentGameplayData.cutseenVideos.ContainsKey(id))
+        if (currentGameplayData.cutseenVideos.ContainsKey(videoId))
         {
             Debug.LogError("CutScene video already added");
             return;
         }
-        currentGameplayData.cutseenVideos.Add(id, videoId);
+        currentGameplayData.cutseenVideos.Add(videoId, videoId);
     }
 
     /// <summary>
@@ -275,9 +273,7 @@ public class UserDataManager : TormentedManager, IGameplayData
     /// </summary>
     public bool GetCutSceneVideo(string sceneId, string videoId)
     {
-        string videoKey = videoId;
-
-        if (currentGameplayData.cutseenVideos.ContainsKey(videoKey))
+        if (currentGameplayData.cutseenVideos.ContainsKey(videoId))
         {
             return true;
         }

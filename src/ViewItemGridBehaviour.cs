@@ -56,10 +56,9 @@ public class ViewItemGridBehaviour : MonoBehaviour
 	{
 		if (m_itemButtons != null)
 		{
-			var allChildren = m_itemButtons;
 			// Destroy is deferred to frame end, so the old slots still exist during the rest of
 			// this call.
-			foreach (var child in allChildren)
+			foreach (var child in m_itemButtons)
 			{
 				GameObject.Destroy(child.gameObject);
 				GameObject.Destroy(child);

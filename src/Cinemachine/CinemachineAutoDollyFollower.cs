@@ -112,7 +112,7 @@ namespace Cinemachine
                     // The closest point is found in native path units and converted to the cart's
                     // own units before comparing with its position.
                     float posA = m_DollyCart.m_Path.FindClosestPoint(targetPosition, 0, -1, 10);
-                    posA = (float)m_DollyCart.m_Path.FromPathNativeUnits(
+                    posA = m_DollyCart.m_Path.FromPathNativeUnits(
                         posA, m_DollyCart.m_PositionUnits);
 
                     if (m_priority < 0)

@@ -51,9 +51,7 @@ namespace TS.Items
                         {
                                 return null;
                         }
-                        string ret = data[index];
-
-                        return ret;
+                        return data[index];
                 }
                 
                 public void SetObsDataOnIndex(int index,string data)

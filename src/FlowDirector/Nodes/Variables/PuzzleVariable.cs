@@ -104,8 +104,7 @@ namespace FlowDirector.Nodes.Variables{
       if(string.Equals(otherDataUID, getData.dataUID)){
         //we reference a diferent object
         Debug.Log("Externo:"+graph.name);
-        DataValue temp = new DataValue(data);
-        this.tempData = temp;
+        this.tempData = new DataValue(data);
         SendEventToNodePort("OnValueChangeExternal");
       }
     }
