@@ -13,18 +13,18 @@ public class SetTheAnimatorsToTheSameNumberForTheAnimationTestThatImMakingRightN
     int 
         currentFrameIndex;
     int
-        maxFPS;
+        frameCount;
 
     public void GoToFrame(string goToWhere)
     {
 
-        if (maxFPS == 0)
+        if (frameCount == 0)
         {
             // Frame count is taken once from the first animator's layer 0 state: a 2 s clip at 24
             // fps gives 48.
-            float refMaxFPS = theAnimators[0].GetCurrentAnimatorStateInfo(0).length * fpsRef;
-            maxFPS = (int)refMaxFPS;
-            Debug.Log(maxFPS);
+            float clipFrames = theAnimators[0].GetCurrentAnimatorStateInfo(0).length * fpsRef;
+            frameCount = (int)clipFrames;
+            Debug.Log(frameCount);
         }
         int targetVal = 0;
         switch (goToWhere)
@@ -45,14 +45,14 @@ public class SetTheAnimatorsToTheSameNumberForTheAnimationTestThatImMakingRightN
 
         currentFrameIndex += targetVal;
         Debug.Log(currentFrameIndex);
-        // Wraps both ways over 0..maxFPS inclusive, so stepping back from 0 lands on the last
+        // Wraps both ways over 0..frameCount inclusive, so stepping back from 0 lands on the last
         // frame and forward past it returns to 0.
-        currentFrameIndex = currentFrameIndex < 0 ? maxFPS : currentFrameIndex;
-        currentFrameIndex = currentFrameIndex > maxFPS ? 0 : currentFrameIndex;
+        currentFrameIndex = currentFrameIndex < 0 ? frameCount : currentFrameIndex;
+        currentFrameIndex = currentFrameIndex > frameCount ? 0 : currentFrameIndex;
 
 
         // Turns the frame into a normalized time, e.g. frame 12 of 48 gives 0.25.
-        float pos = (float)currentFrameIndex / (float)maxFPS;
+        float pos = (float)currentFrameIndex / (float)frameCount;
         foreach (Animator anim in theAnimators)
         {
             // Speed 0 freezes each animator on the frame it was just put on.

@@ -235,13 +235,12 @@ public class ViewBaseItemInteraction : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter hides the field of the same name, so the field index is advanced only by
-    /// Update.
+    /// The field index is advanced only by Update.
     /// </summary>
-    private void SetNewText(int m_tempTextIndex)
+    private void SetNewText(int textIndex)
     {
         m_descriptionText.text = "";
-        fullText = m_tempTexts[m_tempTextIndex].Text;
+        fullText = m_tempTexts[textIndex].Text;
 
         charPosition = 0;
         timer = 0f;
