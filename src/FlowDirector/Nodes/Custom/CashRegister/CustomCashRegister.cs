@@ -110,9 +110,9 @@ namespace FlowDirector.Nodes.Custom.CashRegister
 			if (nodePortName.Contains("Button"))
 			{
 				
-				ActorPort playerActor = GetInputValue<ActorPort>("actor");
+				ActorPort registerActor = GetInputValue<ActorPort>("actor");
 				ActorPort objectActor = GetInputValue<ActorPort>("objectActor");
-				if (playerActor == null)
+				if (registerActor == null)
 				{
 					Debug.LogWarning("CustomCashRegister: no actor connected to the actor input.");
 					return;
@@ -131,7 +131,7 @@ namespace FlowDirector.Nodes.Custom.CashRegister
 					currentComb = "";
 					packetReset.combination = currentComb;
 					SendEventToNodePort("OnButtonPress");
-					SendEventToExternalActor(playerActor.actorID, packetReset);
+					SendEventToExternalActor(registerActor.actorID, packetReset);
 					return;
 				}
 				
@@ -142,14 +142,14 @@ namespace FlowDirector.Nodes.Custom.CashRegister
 				if (AddNumber(nodePortName.Split('n')[1]))
 				{
 					packet.combination = this.combination;
-					SendEventToExternalActor(playerActor.actorID, packet);
+					SendEventToExternalActor(registerActor.actorID, packet);
 					SendEventToNodePort("OnComplete");
 				}
 				else
 				{
 					packet.combination = currentComb;
 					SendEventToNodePort("OnButtonPress");
-					SendEventToExternalActor(playerActor.actorID, packet);
+					SendEventToExternalActor(registerActor.actorID, packet);
 					
 					// An empty entry after a press means a fourth digit missed the code or the
 					// entry overflowed, so that press counts as wrong.
