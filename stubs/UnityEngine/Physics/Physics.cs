@@ -41,15 +41,9 @@ namespace UnityEngine
 
         // ---- queries (triggers are hit too, as Unity's default; a collider the ray starts inside is not) ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
-            hitInfo = hits.Count > 0 ? hits[0] : default(RaycastHit);
-            return hits.Count > 0;
-        }
-
         // Ignore leaves the triggers out of the query.
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
             if (queryTriggerInteraction == QueryTriggerInteraction.Ignore)
