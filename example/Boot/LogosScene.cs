@@ -40,10 +40,10 @@ public static class LogosScene
     }
 
     // Rewired's InputManager object, in each scene as its prefab is; RewiredInputManagerSingletonFix keeps the
-    // first one across scenes (a later copy destroys its own object). The first one also holds Rewired's data: the layout rule sets UserInputManager
-    // picks by index (0 "Default", 1 "joyb") and the element names the prompts list. Each scene that takes
-    // input holds the game's UserInputManager (the main menu on its own object, gameplay in its components
-    // scene); the logos take none, so no input manager outlives its scene.
+    // first one across scenes (a later copy destroys its own object). The first one also holds Rewired's data:
+    // the layout rule sets UserInputManager picks by index (0 "Default", 1 "joyb") and the element names the
+    // prompts list. Each scene that takes input holds the game's UserInputManager (the main menu on its own
+    // object, gameplay in its components scene); the logos take none, so no input manager outlives its scene.
     public static GameObject RewiredInput()
     {
         if (RewiredInputManagerSingletonFix.GetInputManager() == null)
