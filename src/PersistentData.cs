@@ -4,14 +4,16 @@ using System.Text;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using UnityEngine;
 using static SceneDataSO;
 using Sirenix.Utilities;
 
 /// <summary>
-/// This class is declared in one script instead of 3: <see cref="PersistentData"/>, <br/>
+/// This class is declared in one script instead of 4: <see cref="PersistentData"/>, <br/>
 /// <see cref="PersistentData.FillSaveSlotsHandler"/>, <br/>
-/// <see cref="PersistentData.SaveSlotInfo"/> <br/>
+/// <see cref="PersistentData.SaveSlotInfo"/>, <br/>
+/// <see cref="PersistentData.SaveTypesBinder"/> <br/>
 /// Created to avoid having a lot of classes declared in different places. Putting all here allow to have it grouped
 /// and more organized.
 /// </summary>
@@ -103,6 +105,32 @@ public class PersistentData
             string scenaName = MultilanguageUIManager.GetSceneNameByID(objValue.lastScene);
             savePointName = scenaName;
             saveSlotName = objKey;
+        }
+    }
+
+    /// <summary>
+    /// Save and settings files name the types they hold; only the game's own types, and the generic
+    /// collections of them, are bound, so a file cannot make the loader create any other type.
+    /// </summary>
+    public class SaveTypesBinder : DefaultSerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = base.BindToType(assemblyName, typeName);
+            if (!IsSaveType(type))
+            {
+                throw new JsonSerializationException("Type not allowed in a save file: " + typeName);
+            }
+            return type;
+        }
+
+        static bool IsSaveType(Type type)
+        {
+            if (type.IsGenericType && type.Namespace == "System.Collections.Generic")
+            {
+                return type.GetGenericArguments().All(IsSaveType);
+            }
+            return type.Assembly == typeof(GameplayData).Assembly || type.IsPrimitive || type == typeof(string);
         }
     }
 
@@ -289,6 +317,7 @@ public class PersistentData
             JsonSerializerSettings settings = new JsonSerializerSettings
             {
                 TypeNameHandling = TypeNameHandling.Objects,
+                SerializationBinder = new SaveTypesBinder(),
             };
 
             SettingsData data = JsonConvert.DeserializeObject<SettingsData>(json, settings);
@@ -488,6 +517,7 @@ public class PersistentData
             JsonSerializerSettings settings = new JsonSerializerSettings
             {
                 TypeNameHandling = TypeNameHandling.Objects,
+                SerializationBinder = new SaveTypesBinder(),
             };
 
             data = JsonConvert.DeserializeObject<GameplayData>(json, settings);
