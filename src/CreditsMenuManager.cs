@@ -44,18 +44,18 @@ public class CreditsMenuManager : MonoBehaviour, IGameplaySceneManager
         {
             userDataManager.Load((successLoad) =>
             {
+                // An ending value of 0 selects the bad-ending track; any other value plays the
+                // good-ending track. The ending is read only once the data has loaded.
+                if (userDataManager.GetEnding() == 0)
+                    badEndingMusic.Play();
+                else
+                    goodEndingMusic.Play();
                 LoadingCurtainsManager.ContinueCurtain(() => { });
                 exitToMainMenu.FakeSelected(true);
                 player = ReInput.players.GetPlayer(playerId);
             });
         }, false);
 
-        // An ending value of 0 selects the bad-ending track; any other value plays the good-ending
-        // track. This runs right after the load is requested, not inside its callback.
-        if (userDataManager.GetEnding() == 0)
-            badEndingMusic.Play();
-        else
-            goodEndingMusic.Play();
         Cursor.visible = false;
     }
 
