@@ -311,10 +311,15 @@ public class CustomElevatorActor : SceneActorEvent
 
                 if (m_doorApertureInterpolation <= 0)
                 {
-                    // Reaching fully closed does not call OnDoorsClosed here, so no completion
-                    // event is sent from this path.
                     m_currDoorStatus = DoorStatus.DoorClosed;
                     m_changingDoorState = true;
+
+                    // A pending close request hears back once the doors are shut.
+                    if (returnPacket != null && !returnPacket.open)
+                    {
+                        OnDoorsClosed(returnPacket);
+                        returnPacket = null;
+                    }
                 }
 
                 break;
