@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using FlowDirector;
 using FlowDirector.Editor;
 using FlowDirector.FDQuery.SceneActor;
@@ -30,5 +31,19 @@ public class EditorQueryTests : TestWorld
 
         Assert.Equal(new Dictionary<string, string> { { "A1", "Padlock" } }, actors.GetData());
         Assert.Equal(new[] { "D1" }, table.GetData().Keys);
+    }
+
+    // The item list source, ticked as the editor ticks its sources, lists the game data's items, and
+    // the listener bound to it relays them.
+    [Fact]
+    public void TheTickedItemListSourceFillsItsListener()
+    {
+        SceneDataSO data = GameData.Get();
+        var items = new DataSource_ItemList(data);
+        var listener = new ExternalListener_ItemList(items);
+        ((IDataUpdateTick)items).Update();
+
+        Assert.NotEmpty(listener.GetData());
+        Assert.Equal(data.collectableDefinition.GetCollectableList().Select(item => item.interactableID), listener.GetData());
     }
 }

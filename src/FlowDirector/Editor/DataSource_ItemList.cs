@@ -6,7 +6,7 @@ namespace FlowDirector.Editor
     /// <summary>
     /// Lists the interactable ids of all collectables in the scene data.
     /// </summary>
-    public class DataSource_ItemList : DataSource
+    public class DataSource_ItemList : DataSource, IDataUpdateTick
     {
         SceneDataSO AllScenesData;
 
@@ -17,7 +17,7 @@ namespace FlowDirector.Editor
             AllScenesData = sceneData;
         }
 
-        void Update()
+        public void Update()
         {
             // Only a change in item count causes a rebuild and a notification.
             if (data.Count == AllScenesData.collectableDefinition.GetItemCount()) { return; }

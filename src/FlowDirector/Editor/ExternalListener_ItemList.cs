@@ -12,6 +12,7 @@ namespace FlowDirector.Editor
 
         public ExternalListener_ItemList(DataSource_ItemList itemList)
         {
+            ListenSource(itemList, this);
         }
 
         /// <summary>
