@@ -165,8 +165,9 @@ public class ItemOptionMenuButtonBehaviour : MonoBehaviour{
 
     public void DisableButton()
     {
-        isInteractable = false;
+        // Deselected while still interactable, as a disabled button ignores FakeSelected.
         FakeSelected(false);
+        isInteractable = false;
     }
 
     public void EnableButton()
