@@ -26,6 +26,7 @@ public class BaseMenuPanelController : MonoBehaviour
 
     public virtual void OnDestroy()
     {
+        UserInputManager.ListenToActions(OnUserAction, true);
         m_options?.Clear();
         m_options = null;
         OnUser_PressedBackOnPanel = null;
