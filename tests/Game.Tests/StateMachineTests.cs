@@ -45,15 +45,19 @@ public class StateMachineTests
         Assert.Equal(new[] { "enter FreePlay None" }, log);
     }
 
+    // Every behaviour of every state is paused: a state with none is passed over, one with two pauses both.
     [Fact]
     public void PauseEventReachesEveryState()
     {
         var log = new List<string>();
         var fsm = Machine(log);
+        FSMState menu = fsm.GetState("Menu").GetOwner();
+        menu.AddBehaviour(new Recorder(menu, log));
+        fsm.AddState("Empty");
         fsm.Start("Init");
         fsm.PauseEvent();
         fsm.PauseEvent(false);
-        Assert.Equal(new[] { "enter Init None", "pause Init True", "pause FreePlay True", "pause Menu True",
-            "pause Init False", "pause FreePlay False", "pause Menu False" }, log);
+        Assert.Equal(new[] { "enter Init None", "pause Init True", "pause FreePlay True", "pause Menu True", "pause Menu True",
+            "pause Init False", "pause FreePlay False", "pause Menu False", "pause Menu False" }, log);
     }
 }

@@ -83,6 +83,14 @@ namespace Abstract.FSM
 
         }
 
+        public void PauseEvent(bool pause = true)
+        {
+            foreach (var b in m_behaviours)
+            {
+                b.PauseEvent(pause);
+            }
+        }
+
         public void OnUpdate()
         {
             foreach (var b in m_behaviours)

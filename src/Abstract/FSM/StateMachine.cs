@@ -126,7 +126,7 @@ namespace Abstract.FSM
         {
             foreach (var kPair in m_stateMap)
             {
-                kPair.Value.GetBehaviour().PauseEvent(pause);
+                kPair.Value.PauseEvent(pause);
             }
         }
     }
