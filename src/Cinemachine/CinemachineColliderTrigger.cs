@@ -33,8 +33,8 @@ namespace Cinemachine
                 // A single collider takes priority over the compound one.
                 if (collider != null)
                 {
-                    // The collider is treated as a BoxCollider.
-                    isInside = IsInsideBoxCollider(targetPos, (collider as BoxCollider));
+                    // A BoxCollider is tested exactly; any other collider by its bounds.
+                    isInside = collider is BoxCollider box ? IsInsideBoxCollider(targetPos, box) : collider.bounds.Contains(targetPos);
                 }
                 else if (compoundCollider != null)
                 {

@@ -31,5 +31,12 @@ namespace UnityEngine
 
         public Vector3 max => m_Center + m_Extents;
 
+        public bool Contains(Vector3 point)
+        {
+            Vector3 lo = min;
+            Vector3 hi = max;
+            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+        }
+
     }
 }
