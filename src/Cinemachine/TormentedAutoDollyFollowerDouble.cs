@@ -127,8 +127,11 @@ namespace Cinemachine
                 return path.StandardizeUnit(standardProportionUnit, CinemachinePathBase.PositionUnits.Normalized);
             }
 
-            // Any other unit is passed on as a normalized value unchanged.
-            float standardUnit = extDolly.m_Position;
+            // A path-unit position (a waypoint index) becomes its fraction of the external path;
+            // a normalized value is passed on unchanged.
+            float standardUnit = extDolly.m_PositionUnits == CinemachinePathBase.PositionUnits.PathUnits
+                ? extDolly.m_Path.FromPathNativeUnits(extDolly.m_Position, CinemachinePathBase.PositionUnits.Normalized)
+                : extDolly.m_Position;
             return path.StandardizeUnit(standardUnit, CinemachinePathBase.PositionUnits.Normalized);
         }
     }
