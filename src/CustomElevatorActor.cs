@@ -337,6 +337,8 @@ public class CustomElevatorActor : SceneActorEvent
         m_currDoorStatus = DoorStatus.DoorClosed;
         SetDoorOnInterpolation(0);
         m_changingDoorState = true;
+        OnDoorsClosed(returnPacket);
+        returnPacket = null;
     }
 
     private void StartOpeningDoors()
